@@ -1,0 +1,5 @@
+public class PayOrder
+{
+	public Currency currency;
+	public int amount;
+}

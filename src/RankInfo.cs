@@ -1,0 +1,7 @@
+public class RankInfo
+{
+	public string sName;
+	public int iScore;
+	public int iRank;
+	public int iDistance;
+}

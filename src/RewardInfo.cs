@@ -1,0 +1,4 @@
+public class RewardInfo {
+  public string type;
+  public int num;
+}

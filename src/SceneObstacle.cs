@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SceneObstacle : BaseObstacle
+{
+    void Start()
+    {
+        base.Initialize();
+    }
+}

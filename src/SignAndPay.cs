@@ -1,0 +1,17 @@
+public class SignInItem
+{
+	public int day;
+	public GameItem item = new GameItem(1,1,1);
+
+	public override string ToString()
+	{
+		return "Day: " + day + " Item: " + item.ToString();
+	}
+}
+
+public class RechargeData
+{
+	public int cashID;
+	public int discount;
+	public GameItem item = new GameItem(1,1,1);
+}
