@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Security.Cryptography;
 using System;
 using System.Resources;
-using jsonObj.MainMenu;
-using InLPBaseLib;
-using jsonObj.Login;
 using System.Collections.Generic;
 
 public class AdBoxModule {

@@ -9,7 +9,7 @@ public class BaseItem
 	public bool	isLocked;
 	public ulong uid;
 	public int id;
-	public Currency purchaseCurrency;
+	public CurrencyType purchaseCurrency;
 	public int purchasePrice;
 	public string logicName;
 	public string physicalName_chij;

@@ -54,7 +54,7 @@ public class CharGiftUIMgr:BaseUIMgr
     private void UpdateTimeInfo()
     {
         UITimeLabel tl=charGiftUI.uiRoot.Find("Anim/BuyBtn/LabelTime").GetComponent<UITimeLabel>();
-		tl.Value = Schedule<string>.GetRemainTime("CharGift");
+		tl.Value = (long)Schedule<string>.GetRemainTime("CharGift");
 		tl.Run = true;
     }
 
@@ -62,7 +62,7 @@ public class CharGiftUIMgr:BaseUIMgr
     public void RestartTimeInfo()
     {
         UITimeLabel tl = charGiftUI.uiRoot.Find("Anim/BuyBtn/LabelTime").GetComponent<UITimeLabel>();
-        tl.Value = Schedule<string>.GetRemainTime("CharGift");
+        tl.Value = (long)Schedule<string>.GetRemainTime("CharGift");
         tl.Run = true;
     }
 
@@ -154,23 +154,23 @@ public class CharGiftUIMgr:BaseUIMgr
             if ( CharacterModule.Instance.FindCharacterFromConfig(id) && !CharacterModule.Instance.FindCharacter(id))
             {
                 CharacterModule.Instance.AddItem(id);
-                AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_characters);
+                AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_characters, 1);
                 switch ( id)
                 {
                     case 10002:
-                        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_captain);
+                        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_captain, 1);
                         break;
                     case 10003:
-                        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_cowboy);
+                        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_cowboy, 1);
                         break;
                     case 10004:
-                        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_american);
+                        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_american, 1);
                         break;
                     case 10005:
-                        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_picheng);
+                        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_picheng, 1);
                         break;
                     case 10006:
-                        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_superman);
+                        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_superman, 1);
                         break;
                 }
             }

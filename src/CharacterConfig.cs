@@ -85,7 +85,7 @@ public class CharacterConfig {
 
 	private void ParsePayData(PayOrder pay,string text) {
 		string[] cost = text.Split (':');
-		pay.currency = (Currency)(System.Convert.ToInt32(cost [0]));
+		pay.currency = (CurrencyType)(System.Convert.ToInt32(cost [0]));
 		pay.amount = int.Parse(cost [1]);
 	}
 

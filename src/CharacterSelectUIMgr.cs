@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Assets.Script.Common;
-using UmPayyo;
 
 public class CharacterSelectUIMgr : BaseUIMgr
 {

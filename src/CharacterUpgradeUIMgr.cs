@@ -4,7 +4,8 @@ using UnityEngine;
 public enum CurrencyType {
     Nope = -1,
     Gold = 0,
-    Diamond = 1
+    Diamond = 1,
+    Fragment = 2
 }
 
 public class CharacterUpgradeUIMgr : BaseUIMgr {
@@ -474,12 +475,12 @@ public class CharacterUpgradeUIMgr : BaseUIMgr {
         switch (type) {
             case CurrencyType.Gold:
                 if (PlayerModule.Instance.GetGold() >= num) {
-                    PlayerModule.Instance.HandleGold(-num);
+                    PlayerModule.Instance.HandleGold(-num, false);
                 }
                 break;
             case CurrencyType.Diamond:
                 if (PlayerModule.Instance.GetDiamond() >= num) {
-                    PlayerModule.Instance.HandleDiamond(-num);
+                    PlayerModule.Instance.HandleDiamond(-num, false);
                 }
                 break;
             default:
@@ -521,9 +522,9 @@ public class CharacterUpgradeUIMgr : BaseUIMgr {
     }
 
     private void OpenAnimCharacterUpgrade(float time = 0.6f) {
-        CommonFuns.PlayTweenBounceInAnim(UISystem.Instance.topStatusUIMgr.GetMainObject(), time);
-        CommonFuns.PlayTweenBounceInAnim(characterUpgradeUI.panel, time);
-        CommonFuns.PlayTweenBounceInAnim(characterUpgradeUI.bottom, time);
+        CommonFuns.PlayTweenBounceInAnim(UISystem.Instance.topStatusUIMgr.GetMainObject(), time, Vector3.zero);
+        CommonFuns.PlayTweenBounceInAnim(characterUpgradeUI.panel, time, Vector3.zero);
+        CommonFuns.PlayTweenBounceInAnim(characterUpgradeUI.bottom, time, Vector3.zero);
     }
 
     void UpdateUpgradeLife() {

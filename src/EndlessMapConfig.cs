@@ -65,7 +65,7 @@ public class EndlessMapConfig
             layout.v3Pos.x = float.Parse(serNode.GetAttribute("PX"));
             layout.v3Pos.z = float.Parse(serNode.GetAttribute("PZ"));
             layout.v3Pos.y = float.Parse(serNode.GetAttribute("PY"));
-            layout.rotationY = CommonFuns.StringToFloat(serNode.GetAttribute("RY"));
+            layout.rotationY = CommonFuns.StringToFloat(serNode.GetAttribute("RY"), 0f);
 
             if (!sceneLayoutList.ContainsKey(layout.location))
             {

@@ -70,7 +70,7 @@ public class FreshSignItem : MonoBehaviour {
 		
 		if(PlayerModule.Instance.GetDiamond() >= 10)
 		{
-			PlayerModule.Instance.HandleDiamond(-10);
+			PlayerModule.Instance.HandleDiamond(-10, false);
 			
 			resignBtn.SetActive(false);
 			SignSuccess();

@@ -92,6 +92,7 @@ public class GameSetting
         }
 
         SetGlobalMaximumLOD(terminal);
+        LoadEditorSetting();
     }
 
     private void SetGlobalMaximumLOD(Terminal t)

@@ -56,7 +56,7 @@ public class GoodGiftPetUIMgr : BaseUIMgr
             {
                 PurchaseHelper.Instance.Purchase(CallT, 0, CommonFuns.ToYuan(pricePetGift), 0, msgPetGift);
                 SDKManager.Instance.umEventType = UMEventType.Pop;
-                SDKManager.Instance.UMPurchaseEvent((IAPItem)petData.cashid);
+                SDKManager.Instance.UMPurchaseEvent((IAPItem)petData.cashid, true);
             }
             else
             {

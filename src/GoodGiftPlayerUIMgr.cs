@@ -67,7 +67,7 @@ public class GoodGiftPlayerUIMgr : BaseUIMgr
         {
             PurchaseHelper.Instance.Purchase(PurchaseHelper.CallType.BuyChar, IdList[random], CommonFuns.ToYuan(pricePlayerGift), 0, msgPlayerGift);
             SDKManager.Instance.umEventType = UMEventType.Pop;
-            SDKManager.Instance.UMPurchaseEvent((IAPItem)characterData.cashid);
+            SDKManager.Instance.UMPurchaseEvent((IAPItem)characterData.cashid, true);
         }
         else
         {

@@ -136,14 +136,14 @@ public class Level : MonoBehaviour {
 		}
 		if(!isUnlock)
 		{
-			CommonFuns.SetWidgetShadow(gameObject, true);
+			CommonFuns.SetWidgetShadow(gameObject, true, true);
 			levelUnLock.SetActive(true);
 			SetStarShow();
 		}
 		else
 		{
 			levelUnLock.SetActive(false);
-			CommonFuns.SetWidgetShadow(gameObject, false);
+			CommonFuns.SetWidgetShadow(gameObject, false, true);
 		}
 	}
 	

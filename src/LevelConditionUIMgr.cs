@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MissionModule;
 
 public class LevelConditionUIMgr : BaseUIMgr
 {
@@ -17,7 +16,7 @@ public class LevelConditionUIMgr : BaseUIMgr
 
     GameObject monthCardItemPreb;
 
-    private MissionPreview preview;
+    private MissionModule.MissionPreview preview;
 
     public LevelConditionUIMgr()
     {
@@ -41,7 +40,7 @@ public class LevelConditionUIMgr : BaseUIMgr
         SetAndroidBack();
         //默认显示0星
         m_nEvaluateStar = 0;
-        preview = MissionModule.MissionModule.GetInstance().GetMissionPreview(m_nLevelScene, m_nLevel);
+        preview = MissionModule.GetInstance().GetMissionPreview(m_nLevelScene, m_nLevel);
       
         if (GameDataManager.LmPayment && TutorialManager.Instance.CheckTutorialFinish)
         {

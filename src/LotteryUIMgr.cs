@@ -276,7 +276,7 @@ public class LotteryUIMgr : BaseUIMgr
         lotteryConfig.AddRecord(m_CurrentType);
         if (m_CurrentType == ELotteryType.Single)
         {
-            PlayerModule.Instance.HandleGold(-K_LOTTERY_COST);
+            PlayerModule.Instance.HandleGold(-K_LOTTERY_COST, false);
         }
 
         // 修改界面

@@ -152,7 +152,7 @@ public class MenuUIMgr : BaseUIMgr
             UISystem.Instance.DelUI(TopStatusUI.UIName);
             UISystem.Instance.DelUI(RechargeShopUI.UIName);
             UISystem.Instance.ShowUI(MenuUI.UIName);
-        });
+        }, null);
     }
 
 
@@ -514,7 +514,7 @@ public class MenuUIMgr : BaseUIMgr
         }
         else
         {
-            UISystem.Instance.ShowMsgBox("需要完成关卡模式前三关才能进入", null);
+            UISystem.Instance.ShowMsgBox("需要完成关卡模式前三关才能进入");
         }
     }
 

@@ -1,5 +1,5 @@
 public class PayOrder
 {
-	public Currency currency;
+	public CurrencyType currency;
 	public int amount;
 }

@@ -983,7 +983,7 @@ public class SelectLevelUIMgr : BaseUIMgr {
 	private void ChooseGoodGift()
 	{
 		int iLevel = 0;
-		if(ShopModule.Instance.goodGiftConfig.GoodGiftStatFlag == GoodGiftConfig.GoodGiftStat.OneNoTwoNoThreeNo)
+		if(ShopModule.Instance.goodGiftConfig.GoodGiftStatFlag == GoodGiftConfig.GoodGiftStat.None)
 		{
 			int a = UnityEngine.Random.Range(0, 3);
 			iLevel = a + 1;

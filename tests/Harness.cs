@@ -1,0 +1,102 @@
+// Test helper: starts the game as the player does, in a fresh save folder, and drives it by frames and clicks.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Harness
+{
+    static Harness()
+    {
+        GameServer.Server.Start();
+    }
+
+    // A fresh engine and game (no object, no static state) with an empty save folder, then the first scene's Boot.
+    public static void Start(string dataDir = null)
+    {
+        EngineLoop.Reset();
+        ResetStatics();
+        dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataDir);
+        Environment.SetEnvironmentVariable("PROGRAM_DATA", dataDir);
+        PlayerPrefs.SetString("ServerUrl", GameServer.Server.Url + "game");
+        PlayerPrefs.SetString("ResServerUrl", GameServer.Server.Url.TrimEnd('/'));
+        GameObject boot = new GameObject("Boot");
+        boot.AddComponent<LanguageManager>();
+        boot.AddComponent<TimeManager>();
+        boot.AddComponent<Boot>();
+        EngineLoop.Step();
+    }
+
+    // Starts the game and runs frames until the main menu is open.
+    public static void ToMenu(string dataDir = null)
+    {
+        Start(dataDir);
+        Assert.True(RunUntil(() => GameObject.Find("UISystem/Root/MenuUI") != null, 60), "the menu never opened");
+        EngineLoop.Run(3);
+    }
+
+    public static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 30; i++)
+        {
+            if (done())
+                return true;
+            EngineLoop.Step();
+        }
+        return done();
+    }
+
+    public static GameObject Find(string path)
+    {
+        return GameObject.Find(path.StartsWith("UISystem/") ? path : "UISystem/Root/" + path);
+    }
+
+    // A click on the active object at that path (under the UI root unless a full path), then a second of frames.
+    public static void Click(string path, float wait = 1)
+    {
+        GameObject go = Find(path);
+        Assert.True(go != null, "no active object at " + path);
+        Assert.True(UICamera.Click(go), "nothing answers a click on " + path);
+        EngineLoop.Run(wait);
+    }
+
+    public static string Text(string path)
+    {
+        GameObject go = Find(path);
+        Assert.True(go != null, "no active object at " + path);
+        return go.GetComponent<UILabel>().text;
+    }
+
+    // Static state of the game and its stand-ins goes back to what a new process has.
+    static void ResetStatics()
+    {
+        HashSet<Type> types = new HashSet<Type>();
+        foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+        {
+            string name = asm.GetName().Name;
+            if (name != "Game" && name != "NGUI" && name != "iTween" && name != "MecanimControl" && name != "ChannelSdk")
+                continue;
+            foreach (Type t in asm.GetTypes())
+            {
+                if (!t.IsGenericTypeDefinition)
+                    types.Add(t);
+                for (Type b = t.BaseType; b != null; b = b.BaseType)
+                    if (b.IsGenericType && !b.ContainsGenericParameters)
+                        types.Add(b);
+            }
+        }
+        foreach (Type t in types)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly)
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            if (t.TypeInitializer != null)
+                t.TypeInitializer.Invoke(null, null);
+        }
+    }
+}
