@@ -1,8 +1,8 @@
 // Test helper: starts the game as the player does, in a fresh save folder, and drives it by frames and clicks.
+// Each test runs in its own load of the game (Isolated), so it starts from what a new process has.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,16 +10,23 @@ using Xunit;
 
 public static class Harness
 {
+    // What the game logged as an error or exception since the last Start.
+    public static readonly List<string> Errors = new List<string>();
+
     static Harness()
     {
         GameServer.Server.Start();
+        Application.logMessageReceived += (text, stack, type) =>
+        {
+            if (type == LogType.Error || type == LogType.Exception)
+                Errors.Add(text + "\n" + stack);
+        };
     }
 
     // A fresh engine and game (no object, no static state) with an empty save folder, then the first scene's Boot.
     public static void Start(string dataDir = null)
     {
-        EngineLoop.Reset();
-        ResetStatics();
+        Errors.Clear();
         dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataDir);
         Environment.SetEnvironmentVariable("PROGRAM_DATA", dataDir);
@@ -36,7 +43,7 @@ public static class Harness
     public static void ToMenu(string dataDir = null)
     {
         Start(dataDir);
-        Assert.True(RunUntil(() => GameObject.Find("UISystem/Root/MenuUI") != null, 60), "the menu never opened");
+        Assert.True(RunUntil(() => GameObject.Find("UISystem/Root/MenuUI") != null, 60), "the menu never opened: " + string.Join("\n", Errors));
         EngineLoop.Run(3);
     }
 
@@ -70,33 +77,5 @@ public static class Harness
         GameObject go = Find(path);
         Assert.True(go != null, "no active object at " + path);
         return go.GetComponent<UILabel>().text;
-    }
-
-    // Static state of the game and its stand-ins goes back to what a new process has.
-    static void ResetStatics()
-    {
-        HashSet<Type> types = new HashSet<Type>();
-        foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
-        {
-            string name = asm.GetName().Name;
-            if (name != "Game" && name != "NGUI" && name != "iTween" && name != "MecanimControl" && name != "ChannelSdk")
-                continue;
-            foreach (Type t in asm.GetTypes())
-            {
-                if (!t.IsGenericTypeDefinition)
-                    types.Add(t);
-                for (Type b = t.BaseType; b != null; b = b.BaseType)
-                    if (b.IsGenericType && !b.ContainsGenericParameters)
-                        types.Add(b);
-            }
-        }
-        foreach (Type t in types)
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly)
-                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (t.TypeInitializer != null)
-                t.TypeInitializer.Invoke(null, null);
-        }
     }
 }
