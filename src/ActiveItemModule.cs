@@ -223,6 +223,7 @@ public class ActiveItemModule
 		if ( ItemDataDic.ContainsKey( type ) ) 
 		{
 			ItemDataDic[type].fragmentData.currentNum += count;
+			activeItemConfig.UpdateData( ItemDataDic[type] );
 		}
 	}
 	

@@ -31,6 +31,10 @@ public class DiamondConfig
 				{
 					t.cashID = int.Parse(e.InnerText);
 				}
+				if(e.Name == "IAPID")
+				{
+					t.iapID = int.Parse(e.InnerText);
+				}
 				if(e.Name == "Count")
 				{
 					t.item.num = int.Parse(e.InnerText);

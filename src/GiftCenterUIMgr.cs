@@ -100,7 +100,7 @@ public class GiftCenterUIMgr : BaseUIMgr
             colorIndex = 0;
         else
             colorIndex = 1;
-        SetButtonState(giftCenterUI.btn1, !one, colorArray[colorIndex], colorArray[colorIndex+1]);
+        SetButtonState(giftCenterUI.btn3, !one, colorArray[colorIndex], colorArray[colorIndex+1]);
         if (two == true)
             colorIndex = 0;
         else
@@ -110,7 +110,7 @@ public class GiftCenterUIMgr : BaseUIMgr
             colorIndex = 0;
         else
             colorIndex = 1;
-        SetButtonState(giftCenterUI.btn3, !three, colorArray[colorIndex], colorArray[colorIndex + 1]);
+        SetButtonState(giftCenterUI.btn1, !three, colorArray[colorIndex], colorArray[colorIndex + 1]);
     }
 
     private void OnClickBtn1(GameObject go)

@@ -297,7 +297,7 @@ public class MenuUIMgr : BaseUIMgr
         
         AudioManager.Instance.PlaySound(AudioManager.AudioName.se_button, false, 0);
 
-        UISystem.Instance.CloseUI(CharacterSelectUI.UIName);
+        UISystem.Instance.CloseUI(MenuUI.UIName);
         UISystem.Instance.ShowUI(PropShopUI.UIName);
     }
 

@@ -38,6 +38,10 @@ public class PatchesRandomizerCS : MonoBehaviour
     private int iPatchCount;
     private int iGroupPatchCount;
     private TargetFactor currentFactor = TargetFactor.Normal;
+    /// <summary>
+    /// Objects already reported as missing, so each is reported once.
+    /// </summary>
+    private HashSet<string> missingObjects = new HashSet<string>();
 
     /// <summary>
     /// The factor of the endless target the player runs in (Normal in missions).
@@ -230,14 +234,16 @@ public class PatchesRandomizerCS : MonoBehaviour
         SceneObjectData data = MapModule.Instance.sceneObjConfig.GetSceneObject(type, objectId);
         if (data == null)
         {
-            Debug.LogWarning(string.Format("No scene object {0} {1} in SceneObjects.", type, objectId));
+            if (missingObjects.Add(type + ":" + objectId))
+                Debug.LogWarning(string.Format("No scene object {0} {1} in SceneObjects.", type, objectId));
             return null;
         }
 
         GameObject prefab = string.IsNullOrEmpty(data.physicalName) ? null : Resources.Load(data.physicalName) as GameObject;
         if (prefab == null)
         {
-            Debug.LogWarning("No prefab found for scene object: " + data.physicalName);
+            if (missingObjects.Add(data.physicalName))
+                Debug.LogWarning("No prefab found for scene object: " + data.physicalName);
             return null;
         }
 

@@ -915,7 +915,7 @@ public class PetUIMgr : BaseUIMgr
 	}
 	
 	private void BuyFireJeepSuccess() {
-		PetModule.Instance.AddItem(petData.id, 1);
+		PetModule.Instance.AddItem(20002, 1);
 		if (HaveAllPet()) {
 			GetPetGiftSuccess();
 		}
@@ -947,7 +947,7 @@ public class PetUIMgr : BaseUIMgr
 			UISystem.Instance.goodGiftPetUIMgr.BuySuccess();
 		}
 		else {
-			PetModule.Instance.AddItem(petData.id, 1);
+			PetModule.Instance.AddItem(petid, 1);
 			if (HaveAllPet()) {
 				GetPetGiftSuccess();
 			}

@@ -60,7 +60,7 @@ public class RewardTools {
       FragmentModule.GetInstance().AddFragment(1100, rewardNum);
     } else if (rewardName.Equals("CaptainFragment")) {
       FragmentModule.GetInstance().AddFragment(1101, rewardNum);
-    } else if (rewardName.Equals("BowFragment")) {
+    } else if (rewardName.Equals("BowFragment") || rewardName.Equals("CowboyFragment")) {
       FragmentModule.GetInstance().AddFragment(1102, rewardNum);
     } else if (rewardName.Equals("AmericanFragment")) {
       FragmentModule.GetInstance().AddFragment(1103, rewardNum);

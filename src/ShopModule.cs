@@ -83,7 +83,7 @@ public class ShopModule
     {
         // Only these purchase items report a gold amount, taken from the gold-pack or gift-centre
         // helpers; every other item reports 0.
-        if (iapItem == IAPItem.Buy10000Gold || iapItem == IAPItem.Buy10000Gold)
+        if (iapItem == IAPItem.Buy10000Gold || iapItem == IAPItem.Buy50000Gold)
         {
             return gFunction.GetRechargeSuccessNum();
         }

@@ -12,6 +12,7 @@ public class SignInItem
 public class RechargeData
 {
 	public int cashID;
+	public int iapID;	//支付点(IAPItem)
 	public int discount;
 	public GameItem item = new GameItem(1,1,1);
 }

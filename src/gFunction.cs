@@ -414,30 +414,30 @@ public class gFunction
         // Gold packages start a purchase; in this branch the event is sent for any item type.
         if (!GameDataManager.LmPayment || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (data.item.type == (byte)CurrencyType.Diamond)
+            if (data.item.type == (int)ItemModule.GameItemType.Diamond)
             {
                 PurchaseHelper.Instance.Purchase(PurchaseHelper.CallType.BuyDiamond, data.item.num, CommonFuns.ToYuan(price),
-                        0, message, true, data.cashID);
+                        0, message, true, data.iapID);
             }
-            else if (data.item.type == (byte)CurrencyType.Gold)
+            else if (data.item.type == (int)ItemModule.GameItemType.Gold)
             {
                 PurchaseHelper.Instance.Purchase(PurchaseHelper.CallType.BuyGold, data.item.num, CommonFuns.ToYuan(price),
-                    0, message, true, data.cashID);
+                    0, message, true, data.iapID);
             }
 
-            SDKManager.Instance.UMPurchaseEvent((IAPItem)data.cashID, true);
+            SDKManager.Instance.UMPurchaseEvent((IAPItem)data.iapID, true);
         }
         else
         {
-            if (data.item.type == (byte)CurrencyType.Diamond)
+            if (data.item.type == (int)ItemModule.GameItemType.Diamond)
             {
                 PurchaseHelper.Instance.Purchase(PurchaseHelper.CallType.BuyDiamond, data.item.num, CommonFuns.ToYuan(price),
-                    0, message, false, data.cashID);
+                    0, message, false, data.iapID);
             }
-            else if (data.item.type == (byte)CurrencyType.Gold)
+            else if (data.item.type == (int)ItemModule.GameItemType.Gold)
             {
                 PurchaseHelper.Instance.Purchase(PurchaseHelper.CallType.BuyGold, data.item.num, CommonFuns.ToYuan(price),
-                    0, message, false, data.cashID);
+                    0, message, false, data.iapID);
             }
             PurchaseHelper.Instance.OnConfirmPurchase();
         }
@@ -514,9 +514,9 @@ public class gFunction
             }
         }
         //添加资源并保存
-        if (data.item.type == (byte)CurrencyType.Gold)
+        if (data.item.type == (int)ItemModule.GameItemType.Gold)
             PlayerModule.Instance.HandleGold(num, true);
-        else if (data.item.type == (byte)CurrencyType.Diamond)
+        else if (data.item.type == (int)ItemModule.GameItemType.Diamond)
             PlayerModule.Instance.HandleDiamond(num, true);
         //更新顶层Canvas货币数量
         UISystem.Instance.topStatusUIMgr.UpdateCurrency();

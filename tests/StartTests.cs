@@ -1,4 +1,4 @@
-// The start: Boot to the main menu (jobs 1-7).
+// The start: Boot to the main menu (jobs 1-7) and the menu's own jobs (settings, exit, more games, scene change, analytics, back key).
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -6,31 +6,167 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void BootReachesTheMenuWithTheSavedCurrency()
+    public void BootShowsTheLogosThenTheUpdateCheckDownloadsWhatTheServerLists()
+    {
+        if (Isolated.Run()) return;
+        Harness.Start();
+        Assert.Equal(50, Application.targetFrameRate);
+        Assert.Equal(PlayerPrefs.GetInt("Efx") == 0 ? 201 : 211, Shader.globalMaximumLOD);
+        Assert.Equal("帮助", LanguageManager.Instance.XMLGetText("help"));
+        Assert.NotNull(Harness.Find("LogoUI/Logo_01"));
+        Assert.True(Harness.RunUntil(() => Harness.Find("CheckUpdateUI") != null, 4));
+        Assert.Null(Harness.Find("LogoUI"));
+        Assert.True(Harness.RunUntil(() => Harness.Find("LoginUI") != null, 5));
+        Assert.True(CheckUpdateModule.Instance.CheckUpdateDone);
+        Assert.Equal(File.ReadAllBytes(Path.Combine(GameServer.Server.DataFolder, "res", "Android", "AB_UpdateNote.unity3d")),
+            File.ReadAllBytes(VersionManager.Instance.GetFilePath("AB_UpdateNote.unity3d")));
+    }
+
+    [Fact]
+    public void LoginLoadsTheModulesAndTheServerConfigThenTheMenuOpensOnTheLobby()
+    {
+        if (Isolated.Run()) return;
+        Harness.Start();
+        Assert.True(Harness.RunUntil(() => Harness.Find("LoginUI/LoadProgress/UpdateResProgress") != null
+            && Harness.Text("LoginUI/LoadProgress/UpdateResProgress") == "资源加载完成", 30));
+        Assert.Equal(1f, Harness.Find("LoginUI/LoadProgress/Progress Bar").GetComponent<UIProgressBar>().value);
+        Assert.NotNull(CharacterModule.Instance.GetCharacter(10001));
+        Assert.Equal("欢迎", GameDataManager.Instance.noticeList[0].sTitle);
+        Assert.Equal("遇到问题请在游戏内反馈，我们会尽快处理。", GameDataManager.Instance.serviceContent);
+        Assert.True(Harness.RunUntil(() => Harness.Find("MenuUI") != null, 5));
+        EngineLoop.Run(3);
+        Assert.Equal("3000", Harness.Text("MenuUI/Menu/TopBar/GoldButton/Label"));
+        Assert.Equal("0", Harness.Text("MenuUI/Menu/TopBar/DiamondButton/Label"));
+        Assert.Equal("关卡进度：1-1", Harness.Text("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton/Record"));
+        Assert.Equal("最佳成绩：0米", UISystem.Instance.menuUIMgr.menuUI.endlessRecordLabel.text);
+        Assert.NotNull(GameObject.Find("SceneObjectRoot/Scene_main"));
+        Assert.NotNull(GameObject.Find("Boot/TeamManager"));
+        // A new player's first entry belongs to the tutorial: no notice until it is finished (or the server turns it off).
+        Assert.Null(Harness.Find("NoticeUI"));
+        Assert.Contains("event PlayerGold 3000", ChannelSdk.Analytics.Lines);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void ATestVersionStopsAtTheLoginPanelWhoseButtonQuits()
+    {
+        if (Isolated.Run()) return;
+        GameServer.Server.ConfigFile = "GameConfig_TestVersion.json";
+        try
+        {
+            Harness.Start();
+            Assert.True(Harness.RunUntil(() => Harness.Find("LoginUI/TestVersionPanel") != null, 30));
+            EngineLoop.Run(2);
+            Assert.Null(Harness.Find("MenuUI"));
+            Harness.Click("LoginUI/TestVersionPanel/ConfirmButton");
+            Assert.True(EngineLoop.QuitRequested);
+        }
+        finally
+        {
+            GameServer.Server.ConfigFile = "GameConfig.json";
+        }
+    }
+
+    [Fact]
+    public void WithTheTutorialOffTheFirstEntryShowsTheNoticesThenTheNewPlayerSignIn()
+    {
+        if (Isolated.Run()) return;
+        string config = Path.Combine(Path.GetTempPath(), "program-tests", "GameConfig_NoTutorial.json");
+        Directory.CreateDirectory(Path.GetDirectoryName(config));
+        File.WriteAllText(config, File.ReadAllText(Path.Combine(GameServer.Server.DataFolder, "GameConfig.json"))
+            .Replace("\"EnableTutorial\": true", "\"EnableTutorial\": false"));
+        GameServer.Server.ConfigFile = config;
+        try
+        {
+            Harness.ToMenu();
+        }
+        finally
+        {
+            GameServer.Server.ConfigFile = "GameConfig.json";
+        }
+        Assert.Equal("欢迎", Harness.Text("NoticeUI/Animation/ItemsParent/NoticeItem(Clone)/Title/Label"));
+        Harness.Click("NoticeUI/Animation/ConfirmButton");
+        Assert.Null(Harness.Find("NoticeUI"));
+        Assert.NotNull(Harness.Find("FreshAttendanceUI"));
+        Assert.Contains("event GenlClick_CloseNotice", ChannelSdk.Analytics.Lines);
+    }
+
+    [Fact]
+    public void TheBackKeyClosesTheOpenPanelThenAsksToExitAndTheExitQuits()
     {
         if (Isolated.Run()) return;
         Harness.ToMenu();
-        Assert.Equal("3000", Harness.Text("MenuUI/Menu/TopBar/GoldButton/Label"));
-        Assert.NotNull(GameObject.Find("Boot/TeamManager"));
+        Harness.Click("MenuUI/Menu/TopBar/SettingBar/StackOnButton");
+        Harness.Click("MenuUI/Menu/TopBar/SettingBar/HelpButton");
+        Assert.NotNull(Harness.Find("MenuUI/Help"));
+        Back();
+        Assert.Null(Harness.Find("MenuUI/Help"));
+        Back();
+        Assert.NotNull(Harness.Find("MenuUI/Exit"));
+        Back();
+        Assert.Null(Harness.Find("MenuUI/Exit"));
+        Back();
+        Harness.Click("MenuUI/Exit/Confirm");
+        Assert.True(EngineLoop.QuitRequested);
+    }
+
+    [Fact]
+    public void OnTheMiguChannelMoreGamesAndTheExitGoThroughTheChannelSdk()
+    {
+        if (Isolated.Run()) return;
+        ChannelSdk.Device.Channel = "Migu";
+        Harness.ToMenu();
+        Harness.Click("MenuUI/Menu/TopBar/MoreGameBtn");
+        Back();
+        Assert.Null(Harness.Find("MenuUI/Exit"));
+        Assert.Equal(new[] { "moregames", "exit" }, ChannelSdk.Shell.Calls);
+        Assert.True(EngineLoop.QuitRequested);
+    }
+
+    [Fact]
+    public void ASceneChangeShowsTheLoadingScreenWithATip()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        ModeSelector.GetInstance().Mode = ParkourMode.Endless;
+        Boot.Instance.stateMachine.ChangeState(MenuState.StateName);
+        EngineLoop.Step();
+        Assert.NotEqual("", Harness.Text("LoadSceneUI/Anchor/GameTips"));
+        Assert.True(Harness.RunUntil(() => Harness.Find("LoadSceneUI") == null && Harness.Find("MenuUI") != null, 5));
+        Assert.Empty(Harness.Errors);
     }
 
     [Fact]
     public void ASecondStartReadsBackWhatTheFirstSaved()
     {
         string dir = Path.Combine(Path.GetTempPath(), "program-tests", System.Guid.NewGuid().ToString("N"));
-        Isolated.Invoke(typeof(StartTests), nameof(EarnGold), dir);
-        Assert.Equal("3500", Isolated.Invoke(typeof(StartTests), nameof(GoldOnTheMenu), dir));
+        Isolated.Invoke(typeof(StartTests), nameof(EarnGoldAndTurnTheSoundAndEffectsOff), dir);
+        Assert.Equal("3500 True True 201", Isolated.Invoke(typeof(StartTests), nameof(GoldAndSettingsOnTheMenu), dir));
     }
 
-    static void EarnGold(string dir)
+    static void EarnGoldAndTurnTheSoundAndEffectsOff(string dir)
     {
         Harness.ToMenu(dir);
         PlayerModule.Instance.HandleGold(500, true);
+        Harness.Click("MenuUI/Menu/TopBar/SettingBar/StackOnButton");
+        if (PlayerPrefs.GetInt("Efx") == 1)
+            Harness.Click("MenuUI/Menu/TopBar/SettingBar/EfxButton");
+        Harness.Click("MenuUI/Menu/TopBar/SettingBar/MusicOffButton");
+        Assert.Equal(0, PlayerPrefs.GetInt("Music"));
     }
 
-    static string GoldOnTheMenu(string dir)
+    static string GoldAndSettingsOnTheMenu(string dir)
     {
+        File.SetLastWriteTimeUtc(VersionManager.Instance.GetFilePath("AB_UpdateNote.unity3d"), new System.DateTime(2000, 1, 1));
         Harness.ToMenu(dir);
-        return Harness.Text("MenuUI/Menu/TopBar/GoldButton/Label");
+        Harness.Click("MenuUI/Menu/TopBar/SettingBar/StackOnButton");
+        return Harness.Text("MenuUI/Menu/TopBar/GoldButton/Label") + " " + (Harness.Find("MenuUI/Menu/TopBar/SettingBar/MusicOffButton/Off") != null)
+            + " " + (Harness.Find("MenuUI/Menu/TopBar/SettingBar/EfxButton/Off") != null) + " " + Shader.globalMaximumLOD;
+    }
+
+    static void Back()
+    {
+        EngineLoop.PressKey(KeyCode.Escape);
+        EngineLoop.Run(1);
     }
 }

@@ -45,7 +45,11 @@ namespace UnityEngine
 			}
 			Invoker.Run();
 			Coroutines.Resume(false);
-			CallAll(LiveComponents(), "LateUpdate");
+			// Components added during Update start before LateUpdate and the end of the frame, as the game expects.
+			live = LiveComponents();
+			foreach (Component c in live)
+				StartIfNeeded(c);
+			CallAll(live, "LateUpdate");
 
 			inEndOfFrame = true;
 			try
