@@ -44,6 +44,7 @@ public class CharGiftUIMgr:BaseUIMgr
 			charGiftUI.label.SetActive (true);
 		}
         int charGiftCash = SDKManager.Instance.GetCashPrice(7);
+        UpdateTimeInfo();
     }
 
     public override void Close ()

@@ -942,7 +942,7 @@ public class CharacterSelectUIMgr : BaseUIMgr
             {
                 CharacterModule.Instance.AddItem(chars[index].id, false, 1); 
                 FragmentModule.GetInstance().SetFragmentNum(Convert.ToInt32(characterConfig.GetCharacterDataByLevel(charTemp.id, 1).upgradeExpense.currency), fragNum - needNum);
-                BuySuccessTheChar();
+                BuySuccessTheChar(chars[index].id);
             }
 
             UISystem.Instance.characterUpgradeUIMgr.SetCharacterData(charTemp,tempList);
@@ -981,28 +981,28 @@ public class CharacterSelectUIMgr : BaseUIMgr
         }
     }
 
-    public void BuySuccessTheChar()
+    public void BuySuccessTheChar(int charId)
     {
         UISystem.Instance.topStatusUIMgr.UpdateCurrency();
         AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_characters, 1);
 
-        if (charTemp.id == 10002)
+        if (charId == 10002)
         {
             AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_captain, 1);
         }
-        if (charTemp.id == 10003)
+        if (charId == 10003)
         {
             AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_cowboy, 1);
         }
-        if (charTemp.id == 10004)
+        if (charId == 10004)
         {
             AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_american, 1);
         }
-        if (charTemp.id == 10005)
+        if (charId == 10005)
         {
             AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_picheng, 1);
         }
-        if (charTemp.id == 10006)
+        if (charId == 10006)
         {
             AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_superman, 1);
         }

@@ -313,6 +313,7 @@ public class MenuUIMgr : BaseUIMgr
         {
             DeviceManager.Instance.GeneralEventReport("GenlClick_MenuMonthCard");
             AudioManager.Instance.PlaySound(AudioManager.AudioName.se_button, false, 0);
+            CreatMonthCardReward();
             initMonthCard();
             eMonthCardFrom = EMonthCardFrom.Menu;
             menuUI.monthCardPanel.SetActive(true);
@@ -595,6 +596,7 @@ public class MenuUIMgr : BaseUIMgr
         {
             GameObject Pet = GameObject.Find("Boot/TeamManager/" + TeamManager.Instance.Pet.logicName).gameObject;
             Pet.SetActive(false);
+            UISystem.Instance.characterSelectUIMgr.petObj = Pet;
         }
 	}
 
@@ -976,7 +978,7 @@ public class MenuUIMgr : BaseUIMgr
             MessageModule.GetInstance().Init();
             UISystem.Instance.menuUIMgr.SetMsgTip();
             menuUI.achievementPanel.SetActive(false);
-            menuUI.scrollView.ResetPosition();
+            menuUI.sv_Achievement.ResetPosition();
         }
     }
 

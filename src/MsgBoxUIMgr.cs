@@ -81,7 +81,7 @@ public class MsgBoxUIMgr : BaseUIMgr
 
         DeviceManager.Instance.AndroidBackEvent = delegate ()
         {
-            UIEventListener.Get(msgBoxUI.cancelBtn.gameObject).onClick(msgBoxUI.cancelBtn.gameObject);
+            UIEventListener.Get(msgBoxUI.confirmBtn.gameObject).onClick(msgBoxUI.confirmBtn.gameObject);
         };
       
     }

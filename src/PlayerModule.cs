@@ -318,6 +318,7 @@ public class PlayerModule
     /// <param name="count"></param>
     public void SetFreeReveiveCount(int count)
     {
+        iFreeReveiveCount = count;
         tbUser.SetAndSaveValue<int>("FreeReveive", count);
     }
 

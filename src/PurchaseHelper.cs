@@ -156,7 +156,7 @@ public class PurchaseHelper
             case CallType.CharBuy:
                 CharacterModule.Instance.AddItem(itemId, false);
                 int cashId = CharacterModule.Instance.GetCharacterDataByLevel(itemId, 1).cashid;
-                UISystem.Instance.characterSelectUIMgr.BuySuccessTheChar();
+                UISystem.Instance.characterSelectUIMgr.BuySuccessTheChar(itemId);
                 ShopModule.Instance.UpdateRechargeRecord(cashId, this.itemPrice);
                 break;
             case CallType.CharUpgrade:
@@ -224,7 +224,7 @@ public class PurchaseHelper
             case CallType.BuyChar:
                 if ((SDKManager.Instance.payPlatform == PayPlatform.PP && SDKManager.Instance.sdkPlatform == SDKPlatform.Test) || Application.platform == RuntimePlatform.WindowsEditor) {
                     CharacterModule.Instance.AddItem(itemId, false);
-                    UISystem.Instance.characterSelectUIMgr.BuySuccessTheChar();
+                    UISystem.Instance.characterSelectUIMgr.BuySuccessTheChar(itemId);
                     ShopModule.Instance.UpdateRechargeRecord(CharacterModule.Instance.GetCharacterDataByLevel(itemId, 1).cashid, this.itemPrice);
                 } else if(Application.platform == RuntimePlatform.Android) {
                     //buy角色

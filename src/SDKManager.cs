@@ -219,7 +219,7 @@ public class SDKManager
 		else if (itemID == IAPItem.BuyCowboy || itemID == IAPItem.BuyAmerican || itemID == IAPItem.BuyPiCheng || itemID == IAPItem.BuySuperman)
 		{
 			CharacterModule.Instance.AddItem(PurchaseHelper.Instance.ItemId, false, 1);
-			UISystem.Instance.characterSelectUIMgr.BuySuccessTheChar();
+			UISystem.Instance.characterSelectUIMgr.BuySuccessTheChar(PurchaseHelper.Instance.ItemId);
 		}
 		else if (itemID == IAPItem.BuyCharGift)
 		{

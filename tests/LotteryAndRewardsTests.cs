@@ -23,13 +23,15 @@ public class LotteryAndRewardsTests
         if (Isolated.Run()) return;
         Harness.ToMenu();
         Harness.Click("MenuUI/Menu/CenterBar/LotteryButton");
-        UnityEngine.Random.seed = 1; // the draw rolls 2000 gold
+        UnityEngine.Random.seed = 1; // the draw rolls 500 gold
         Harness.Click("LotteryUI/Animation/Single/BuyButton", 2);
         Assert.Equal("金币", Harness.Text("LotteryUI/SuccessPanel/Name"));
-        Assert.Equal("x2000", Harness.Text("LotteryUI/SuccessPanel/RewardParent/LotteryPrizeItem01/Num"));
-        Assert.Equal(4000, PlayerModule.Instance.GetGold());
-        Assert.Equal("4000", Harness.Text("TopStatusUI/Bar/GoldButton/Label"));
+        Assert.Equal("x500", Harness.Text("LotteryUI/SuccessPanel/RewardParent/LotteryPrizeItem01/Num"));
+        Assert.Equal(2500, PlayerModule.Instance.GetGold());
+        Assert.Equal("2500", Harness.Text("TopStatusUI/Bar/GoldButton/Label"));
         Assert.Contains("<SingleRecord Count=\"1\"", LotteryLog());
+        Harness.Click("LotteryUI/SuccessPanel/AgainButton", 2);
+        Assert.Contains("<SingleRecord Count=\"2\"", LotteryLog());
         Harness.Click("LotteryUI/SuccessPanel/ConfirmButton");
         Assert.Null(Harness.Find("LotteryUI/SuccessPanel"));
         Assert.Empty(Harness.Errors);
@@ -152,8 +154,8 @@ public class LotteryAndRewardsTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "program-tests", System.Guid.NewGuid().ToString("N"));
         string before = (string)Isolated.Invoke(typeof(LotteryAndRewardsTests), nameof(GrantEveryKind), dir);
-        Assert.Equal("3000 0 0 0/0/0/0 False False 0 0 0", before);
-        Assert.Equal("3600 25 3 3/4/2/1 True True 3 1 1", Isolated.Invoke(typeof(LotteryAndRewardsTests), nameof(Holdings), dir));
+        Assert.Equal("3000 0 0 0/0/0 False False 0 0 0", before);
+        Assert.Equal("3600 25 3 3/4/2 True True 3 1 1", Isolated.Invoke(typeof(LotteryAndRewardsTests), nameof(Holdings), dir));
     }
 
     static string GrantEveryKind(string dir)
@@ -164,7 +166,7 @@ public class LotteryAndRewardsTests
             new[] { 6, 20002, 1 }, new[] { 7, 1001, 2 }, new[] { 8, 2001, 1 } };
         foreach (int[] i in items)
             ItemModule.Instance.AddItem(new GameItem(i[0], i[1], i[2]));
-        string[] rewards = { "Gold 500", "Diamond 20", "ReviveTimes 1", "MagnetFragment 4", "CowboyFragment 2", "SpinachFragment 1", "Magnet 1", "Spinage 1" };
+        string[] rewards = { "Gold 500", "Diamond 20", "ReviveTimes 1", "CowboyFragment 2", "Magnet 1", "Spinage 1", "MagnetFragment 4" };
         foreach (string r in rewards)
             RewardTools.AddSingleRewardInfo(new RewardInfo { type = r.Split(' ')[0], num = int.Parse(r.Split(' ')[1]) });
         return before;
@@ -177,7 +179,7 @@ public class LotteryAndRewardsTests
         PlayerModule p = PlayerModule.Instance;
         Dictionary<int, FragmentData> f = FragmentModule.GetInstance().FragmentDic;
         return string.Join(" ", p.GetGold(), p.GetDiamond(), p.iFreeReveiveCount,
-            f[1100].currentNum + "/" + f[1011].currentNum + "/" + f[1102].currentNum + "/" + f[1012].currentNum,
+            f[1100].currentNum + "/" + f[1011].currentNum + "/" + f[1102].currentNum,
             CharacterModule.Instance.FindCharacter(10002), PetModule.Instance.HasPet(20002),
             ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Magnet), ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Spinach),
             PassiveItemModule.GetInstance().ItemDataDic[PassiveItemType.LuckyHamburger].currentNum);

@@ -1,4 +1,5 @@
-// The start: Boot to the main menu (jobs 1-7) and the menu's own jobs (settings, exit, more games, scene change, analytics, back key).
+// The start: Boot to the main menu (jobs 1-7) and the menu's own jobs: settings, exit, more games, scene change, analytics, back key
+// (jobs 21-23, 47, 50, 51).
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -42,9 +43,24 @@ public class StartTests
         Assert.NotNull(GameObject.Find("SceneObjectRoot/Scene_main"));
         Assert.NotNull(GameObject.Find("Boot/TeamManager"));
         // A new player's first entry belongs to the tutorial: no notice until it is finished (or the server turns it off).
+        Assert.NotNull(Harness.Find("Tutorial_101"));
         Assert.Null(Harness.Find("NoticeUI"));
         Assert.Contains("event PlayerGold 3000", ChannelSdk.Analytics.Lines);
         Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void WithNoServerTheStartStillReachesTheMenuWithoutTheServerConfig()
+    {
+        if (Isolated.Run()) return;
+        Harness.Start();
+        GameDataManager.Instance.resDownloadUrl = GameDataManager.Instance.SERVER_URL = "http://127.0.0.1:1";
+        Assert.True(Harness.RunUntil(() => Harness.Find("MenuUI") != null, 60));
+        EngineLoop.Run(3);
+        Assert.False(CheckUpdateModule.Instance.CheckUpdateDone);
+        Assert.False(File.Exists(VersionManager.Instance.GetFilePath("AB_UpdateNote.unity3d")));
+        Assert.Empty(GameDataManager.Instance.noticeList);
+        Assert.Null(Harness.Find("MenuUI/Menu/TopBar/AboutButton"));
     }
 
     [Fact]
@@ -68,44 +84,34 @@ public class StartTests
     }
 
     [Fact]
-    public void WithTheTutorialOffTheFirstEntryShowsTheNoticesThenTheNewPlayerSignIn()
+    public void WithTheTutorialOffTheFirstEntryShowsTheNoticesAndTheBackKeyGoesToTheScreenThatSetIt()
     {
         if (Isolated.Run()) return;
-        string config = Path.Combine(Path.GetTempPath(), "program-tests", "GameConfig_NoTutorial.json");
-        Directory.CreateDirectory(Path.GetDirectoryName(config));
-        File.WriteAllText(config, File.ReadAllText(Path.Combine(GameServer.Server.DataFolder, "GameConfig.json"))
-            .Replace("\"EnableTutorial\": true", "\"EnableTutorial\": false"));
-        GameServer.Server.ConfigFile = config;
-        try
-        {
-            Harness.ToMenu();
-        }
-        finally
-        {
-            GameServer.Server.ConfigFile = "GameConfig.json";
-        }
+        ToMenuWithoutTutorial();
         Assert.Equal("欢迎", Harness.Text("NoticeUI/Animation/ItemsParent/NoticeItem(Clone)/Title/Label"));
-        Harness.Click("NoticeUI/Animation/ConfirmButton");
+        Back();
         Assert.Null(Harness.Find("NoticeUI"));
         Assert.NotNull(Harness.Find("FreshAttendanceUI"));
         Assert.Contains("event GenlClick_CloseNotice", ChannelSdk.Analytics.Lines);
-    }
-
-    [Fact]
-    public void TheBackKeyClosesTheOpenPanelThenAsksToExitAndTheExitQuits()
-    {
-        if (Isolated.Run()) return;
-        Harness.ToMenu();
+        Harness.Click("FreshAttendanceUI/Animation/CloseButton");
         Harness.Click("MenuUI/Menu/TopBar/SettingBar/StackOnButton");
         Harness.Click("MenuUI/Menu/TopBar/SettingBar/HelpButton");
-        Assert.NotNull(Harness.Find("MenuUI/Help"));
         Back();
         Assert.Null(Harness.Find("MenuUI/Help"));
+        Harness.Click("MenuUI/Menu/TopBar/AboutButton");
+        Assert.Equal(GameDataManager.Instance.serviceContent, Harness.Text("MenuUI/About/Anim/Label"));
+        Back();
+        Assert.Null(Harness.Find("MenuUI/About"));
         Back();
         Assert.NotNull(Harness.Find("MenuUI/Exit"));
         Back();
         Assert.Null(Harness.Find("MenuUI/Exit"));
         Back();
+        bool confirmed = false;
+        UISystem.Instance.ShowMsgBox("", () => confirmed = true);   // a one-button box: the back key presses its button
+        Back();
+        Assert.True(confirmed);
+        Assert.Null(Harness.Find("MsgBoxUI"));
         Harness.Click("MenuUI/Exit/Confirm");
         Assert.True(EngineLoop.QuitRequested);
     }
@@ -115,7 +121,9 @@ public class StartTests
     {
         if (Isolated.Run()) return;
         ChannelSdk.Device.Channel = "Migu";
-        Harness.ToMenu();
+        ToMenuWithoutTutorial();
+        Harness.Click("NoticeUI/Animation/ConfirmButton");
+        Harness.Click("FreshAttendanceUI/Animation/CloseButton");
         Harness.Click("MenuUI/Menu/TopBar/MoreGameBtn");
         Back();
         Assert.Null(Harness.Find("MenuUI/Exit"));
@@ -137,17 +145,21 @@ public class StartTests
     }
 
     [Fact]
-    public void ASecondStartReadsBackWhatTheFirstSaved()
+    public void ASecondStartReadsBackWhatTheFirstSavedAndDownloadsNothingAgain()
     {
         string dir = Path.Combine(Path.GetTempPath(), "program-tests", System.Guid.NewGuid().ToString("N"));
         Isolated.Invoke(typeof(StartTests), nameof(EarnGoldAndTurnTheSoundAndEffectsOff), dir);
-        Assert.Equal("3500 True True 201", Isolated.Invoke(typeof(StartTests), nameof(GoldAndSettingsOnTheMenu), dir));
+        string download = Path.Combine(dir, "sailerman", "Assetbundles", "AB_UpdateNote.unity3d");
+        File.SetLastWriteTimeUtc(download, new System.DateTime(2000, 1, 1));
+        Assert.Equal("3500 True True 201 notice", Isolated.Invoke(typeof(StartTests), nameof(GoldAndSettingsOnTheMenu), dir));
+        Assert.Equal(2000, File.GetLastWriteTimeUtc(download).Year);
     }
 
     static void EarnGoldAndTurnTheSoundAndEffectsOff(string dir)
     {
         Harness.ToMenu(dir);
         PlayerModule.Instance.HandleGold(500, true);
+        PlayerModule.Instance.SetTutorialRecord(30);    // as the new-player tutorial's last step records
         Harness.Click("MenuUI/Menu/TopBar/SettingBar/StackOnButton");
         if (PlayerPrefs.GetInt("Efx") == 1)
             Harness.Click("MenuUI/Menu/TopBar/SettingBar/EfxButton");
@@ -157,11 +169,30 @@ public class StartTests
 
     static string GoldAndSettingsOnTheMenu(string dir)
     {
-        File.SetLastWriteTimeUtc(VersionManager.Instance.GetFilePath("AB_UpdateNote.unity3d"), new System.DateTime(2000, 1, 1));
         Harness.ToMenu(dir);
+        Assert.Empty(Harness.Errors);
+        string notice = Harness.Find("NoticeUI") != null ? " notice" : "";
         Harness.Click("MenuUI/Menu/TopBar/SettingBar/StackOnButton");
         return Harness.Text("MenuUI/Menu/TopBar/GoldButton/Label") + " " + (Harness.Find("MenuUI/Menu/TopBar/SettingBar/MusicOffButton/Off") != null)
-            + " " + (Harness.Find("MenuUI/Menu/TopBar/SettingBar/EfxButton/Off") != null) + " " + Shader.globalMaximumLOD;
+            + " " + (Harness.Find("MenuUI/Menu/TopBar/SettingBar/EfxButton/Off") != null) + " " + Shader.globalMaximumLOD + notice;
+    }
+
+    // Starts with the server's config but the new-player tutorial switched off.
+    static void ToMenuWithoutTutorial()
+    {
+        string config = Path.Combine(Path.GetTempPath(), "program-tests", "GameConfig_NoTutorial.json");
+        Directory.CreateDirectory(Path.GetDirectoryName(config));
+        File.WriteAllText(config, File.ReadAllText(Path.Combine(GameServer.Server.DataFolder, "GameConfig.json"))
+            .Replace("\"EnableTutorial\": true", "\"EnableTutorial\": false"));
+        GameServer.Server.ConfigFile = config;
+        try
+        {
+            Harness.ToMenu();
+        }
+        finally
+        {
+            GameServer.Server.ConfigFile = "GameConfig.json";
+        }
     }
 
     static void Back()

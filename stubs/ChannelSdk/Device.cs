@@ -8,8 +8,11 @@ namespace ChannelSdk
 {
     public static class Device
     {
-        /// <summary>The channel (store) this build is for: XiaoMi, whose SDK asks for a sign-in.</summary>
-        public static string Channel = "XiaoMi";
+        /// <summary>
+        /// The channel (store) this build is for: environment variable PROGRAM_CHANNEL (an SDKPlatform name such
+        /// as Migu), else XiaoMi, whose SDK asks for a sign-in.
+        /// </summary>
+        public static string Channel = Environment.GetEnvironmentVariable("PROGRAM_CHANNEL") ?? "XiaoMi";
 
         /// <summary>The SIM's carrier: China Mobile (pays through its MM billing).</summary>
         public static string Carrier = "ChinaMobile";

@@ -27,8 +27,16 @@ public static class Program
             if (line.Length == 0 || line.StartsWith("#"))
                 continue;
             Console.WriteLine("> " + line);
-            if (!Run(line))
-                break;
+            try
+            {
+                if (!Run(line))
+                    break;
+            }
+            catch (Exception e)
+            {
+                // As in Unity, a script's exception is logged and the player goes on.
+                Debug.LogError(e.ToString());
+            }
         }
         if (EngineLoop.QuitRequested)
             Console.WriteLine("the game quit");

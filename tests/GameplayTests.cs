@@ -1,0 +1,131 @@
+// The run (jobs 37-44): the Parkour scene's objects are built as the scene would hold them, then a run is driven by frames and keys.
+using System;
+using UnityEngine;
+using Xunit;
+
+public class GameplayTests
+{
+    // The Parkour scene: built right after it activates (the scene stand-in is empty, and the menu's objects go), before
+    // LoadSceneFinish starts the mode.
+    static InGameScriptCS BuildParkour()
+    {
+        GameObject menuScene = new GameObject("menu scene");
+        Assert.True(Harness.RunUntil(() => menuScene == null, 30), "Parkour never loaded: " + string.Join("\n", Harness.Errors));
+        new GameObject("Main Camera", typeof(Camera), typeof(CameraControllerCS));
+        GameObject player = new GameObject("Player");
+        Transform rotation = new GameObject("PlayerRotation").transform, effect = new GameObject("PlayerEffect").transform;
+        rotation.parent = effect.parent = player.transform;
+        new GameObject("PlayerMesh").transform.parent = rotation;
+        new GameObject("Eff_Spinach01").transform.parent = effect;
+        foreach (Type t in new[] { typeof(InGameScriptCS), typeof(ControllerScriptCS), typeof(SwipeControllerCS), typeof(PowerupsMainControllerCS),
+            typeof(CharacterEffectController), typeof(PatchesRandomizerCS), typeof(PlayerController), typeof(TutorialController) })
+            player.AddComponent(t);
+        new GameObject("Pet", typeof(PetController));
+        new GameObject("PlayerFrontCollider", typeof(PlayerFrontColliderScriptCS));
+        new GameObject("Boss", typeof(BossGuy));
+        return player.GetComponent<InGameScriptCS>();
+    }
+
+    // The menu, for a player past the guides: the first-play swipe guide is done and the server has tutorials off.
+    static void ToMenuPastTheGuides()
+    {
+        Harness.ToMenu();
+        PlayerPrefs.SetInt("IsFirstPlay", 1);
+        GameDataManager.EnableTutorial = false;
+    }
+
+    // Builds the run's scene and plays up to the end of the 3-2-1.
+    static InGameScriptCS Launch()
+    {
+        InGameScriptCS game = BuildParkour();
+        Assert.True(Harness.RunUntil(() => game.isCountDownEnd(), 10), "the countdown never ended: " + string.Join("\n", Harness.Errors));
+        return game;
+    }
+
+    // The player runs into the next obstacle on the track (contacts come from colliders, which do not run here),
+    // then the death plays out up to the Revive panel.
+    static void Die()
+    {
+        Transform player = GameObject.Find("Player").transform;
+        BaseObstacle obstacle = Array.Find(GameObject.Find("Patches").GetComponentsInChildren<BaseObstacle>(), o => o.transform.position.x > player.position.x);
+        player.GetComponent<PlayerController>().HandleColliderElement(obstacle);
+        Assert.True(Harness.RunUntil(() => Harness.Find("GameUI/Revive") != null, 5), "no Revive panel: " + string.Join("\n", Harness.Errors));
+    }
+
+    static void Show(Transform t, string path)
+    {
+        if (!t.gameObject.activeSelf) return;
+        UILabel l = t.GetComponent<UILabel>(); UISprite sp = t.GetComponent<UISprite>();
+        if (l != null || sp != null) Dbg(path + " : " + (l != null ? l.text : sp.spriteName));
+        foreach (Transform c in t) Show(c, path + "/" + c.name);
+    }
+    static void Dbg(string s) { System.IO.File.AppendAllText("/tmp/gp-dbg.txt", "\n" + Environment.ProcessId + " " + System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Dbg_).Assembly) + " " + s); }
+    class Dbg_ { }
+
+    static int Number(string path)
+    {
+        return int.Parse(Harness.Text(path).TrimEnd('米'));
+    }
+
+    [Fact]
+    public void AnEndlessRunEndsInTheEndlessResultWhichSavesItsRecord()
+    {
+        if (Isolated.Run()) return;
+        ToMenuPastTheGuides();
+        int gold = PlayerModule.Instance.GetGold();
+        ModeSelector.GetInstance().SelectEndless();
+        Launch();
+        EngineLoop.Run(3);
+        Die();
+        Harness.Click("GameUI/Revive/CancelBtn", 6);
+        int distance = Number("EndlessResultUI/Success/Middle/Distance/Label"), won = Number("EndlessResultUI/Success/Middle/Gold/Label");
+        Assert.InRange(distance, 250, 300);
+        Assert.Equal("最佳纪录：" + distance + "米", Harness.Text("EndlessResultUI/Success/Bottom/BestDistance"));
+        Assert.Equal(distance, PlayerModule.Instance.GetBestDistanceRecord());
+        Assert.Equal(distance, RankListManager.GetInstance().GetPlayerInfo().iDistance);
+        Assert.Equal(gold + won, PlayerModule.Instance.GetGold());
+
+        Harness.Click("EndlessResultUI/RestartBtn", 0);
+        InGameScriptCS game = Launch();
+        EngineLoop.Run(1);
+        Assert.True(game.isGameRun() && game.GetComponent<ControllerScriptCS>().getCurrentMileage() > 50);
+        Die();
+        Harness.Click("GameUI/Revive/CancelBtn", 6);
+        Harness.Click("EndlessResultUI/BackBtn", 3);
+        Assert.NotNull(Harness.Find("MenuUI"));
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void ADeathOffersARevivePaidWithAFreeReviveOrDiamonds()
+    {
+        if (Isolated.Run()) return;
+        ToMenuPastTheGuides();
+        PlayerModule.Instance.SetFreeReveiveCount(1);
+        int diamonds = PlayerModule.Instance.GetDiamond();
+        ModeSelector.GetInstance().SelectEndless();
+        InGameScriptCS game = Launch();
+        Die();
+        Assert.False(game.isGameRun());
+        Assert.Equal("1", Harness.Text("GameUI/Revive/Cost2"));
+        Harness.Click("GameUI/Revive/ConfirmBtn", 4);
+        Dbg("run " + game.isGameRun() + " " + Harness.Find("GameUI/Revive") + " life " + game.getCurrentLife()); foreach (string e in Harness.Errors) Dbg(e);
+        Assert.True(game.isGameRun() && Harness.Find("GameUI/Revive") == null);
+        Assert.Equal(0, PlayerModule.Instance.GetFreeReveiveCount());
+
+        Die();
+        Assert.NotNull(Harness.Find("GameUI/Revive/Cost"));
+        Harness.Click("GameUI/Revive/ConfirmBtn", 4);
+        Assert.True(game.isGameRun());
+        Assert.Equal(diamonds - 20, PlayerModule.Instance.GetDiamond());
+
+        PlayerModule.Instance.HandleDiamond(19 - PlayerModule.Instance.GetDiamond(), true);
+        Die();
+        Harness.Click("GameUI/Revive/ConfirmBtn");
+        Assert.False(game.isGameRun());
+        Assert.Equal(19, PlayerModule.Instance.GetDiamond());
+        Assert.NotNull(Harness.Find("MsgBoxUI"));
+        Assert.Empty(Harness.Errors);
+    }
+}

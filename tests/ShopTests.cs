@@ -1,0 +1,224 @@
+// Shops and payment: recharge shop, gift centre, gift pop-ups, prop shop and prop upgrade (jobs 12-14, 26, 28-30, 35, 49).
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ChannelSdk;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+    // Each billing order as "item paid|unpaid".
+    static List<string> Orders()
+    {
+        return Billing.Orders.Select(o => o.Split(' ')[0] + " " + o.Split(' ')[2]).ToList();
+    }
+
+    static void ClickAndConfirm(string path, float wait = 1)
+    {
+        Harness.Click(path);
+        Harness.Click("MsgBoxUI/MsgBox/Confirm", wait);
+    }
+
+    // Starts with the server's config switched to direct payment (no confirm box) and no tutorial.
+    static void ToMenuWithDirectPayment()
+    {
+        string config = Path.Combine(Path.GetTempPath(), "program-tests", System.Guid.NewGuid().ToString("N") + ".json");
+        Directory.CreateDirectory(Path.GetDirectoryName(config));
+        File.WriteAllText(config, File.ReadAllText(Path.Combine(GameServer.Server.DataFolder, "GameConfig.json"))
+            .Replace("\"DirectPayment\": false", "\"DirectPayment\": true").Replace("\"EnableTutorial\": true", "\"EnableTutorial\": false"));
+        GameServer.Server.ConfigFile = config;
+        try
+        {
+            Harness.ToMenu();
+        }
+        finally
+        {
+            GameServer.Server.ConfigFile = "GameConfig.json";
+        }
+    }
+
+    static string Sprite(string path)
+    {
+        return Harness.Find(path).GetComponent<UISprite>().spriteName;
+    }
+
+    [Fact]
+    public void RechargePacksCreditTheirOwnCurrencyOnlyWhenPaid()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Harness.Click("MenuUI/Menu/TopBar/DiamondButton");
+        Transform packs = Harness.Find("RechargeShopUI/Animation/RewardParent").transform;
+        // The packs come from DiamondConfig: 70, 140, 500 diamonds, then 10000 and 50000 gold.
+        ClickAndConfirm("RechargeShopUI/Animation/RewardParent/AtdShopItem(Clone)/RechargePrice");
+        Assert.Equal(0, PlayerModule.Instance.GetDiamond());
+        Billing.Paid = true;
+        ClickAndConfirm("RechargeShopUI/Animation/RewardParent/AtdShopItem(Clone)/RechargePrice");
+        UICamera.Click(packs.GetChild(4).Find("RechargePrice").gameObject);
+        Harness.Click("MsgBoxUI/MsgBox/Confirm");
+        Assert.Equal(70, PlayerModule.Instance.GetDiamond());
+        Assert.Equal(53000, PlayerModule.Instance.GetGold());
+        Assert.Equal(new[] { "5001 unpaid", "5001 paid", "5008 paid" }, Orders());
+        Assert.Equal(26f, ShopModule.Instance.vipConfig.GetRechargeRecord.count);
+        Assert.Contains("pay Buy50000Gold cash=20 source=1 coin=50000", Analytics.Lines);
+        Assert.Equal("53000", Harness.Text("TopStatusUI/Bar/GoldButton/Label"));
+        Harness.Click("TopStatusUI/Bar/BackButton");
+        Assert.Null(Harness.Find("RechargeShopUI"));
+        Assert.Equal("70", Harness.Text("MenuUI/Menu/TopBar/DiamondButton/Label"));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void AGiftCentreBundleIsGrantedOnceAndGreysItsOwnButton()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Harness.Click("MenuUI/Menu/CenterBar/ExchangeGiftButton");
+        ClickAndConfirm("GiftCenterUI/Anim/TopBg/btn_one");
+        Assert.Equal(0, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Magnet));
+        Billing.Paid = true;
+        ClickAndConfirm("GiftCenterUI/Anim/TopBg/btn_one");
+        Assert.Equal(3, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Magnet));
+        Assert.Equal(2, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Spinach));
+        Assert.Equal(5000, PlayerModule.Instance.GetGold());
+        Assert.Equal("x3", Harness.Text("GiftCenterUI/SuccessPanel/Anim/Reward01/Num"));
+        Harness.Click("GiftCenterUI/SuccessPanel/Anim/ConfirmBtn");
+        Harness.Click("GiftCenterUI/Anim/close_btn");
+        Harness.Click("MenuUI/Menu/CenterBar/ExchangeGiftButton");
+        Assert.Equal("btn_gray", Sprite("GiftCenterUI/Anim/TopBg/btn_one"));
+        Assert.Equal("btn_yellow", Sprite("GiftCenterUI/Anim/BottomBg/btn_three"));
+        Assert.False(UICamera.Click(Harness.Find("GiftCenterUI/Anim/TopBg/btn_one")));
+        Assert.Equal(new[] { "8003 unpaid", "8003 paid" }, Orders());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void PropShopSellsActivePropsForCurrencyAndPassivePropsOnlyThroughPayment()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/PropButton");
+        Assert.Null(Harness.Find("MenuUI"));
+        string items = "PropShopUI/Animation/ActivePanel/";
+        Harness.Click(items + "ShopItem01/BuyBtn");
+        Assert.Equal("x1", Harness.Text(items + "ShopItem01/Num"));
+        Assert.Equal("2500", Harness.Text("TopStatusUI/Bar/GoldButton/Label"));
+        // Short of diamonds, the aircraft offers the smallest diamond pack instead.
+        ClickAndConfirm(items + "ShopItem04/BuyBtn");
+        Assert.Equal(0, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Aircraft));
+        // At the maximum count nothing more is sold.
+        ActiveItemModule.Instance.AddActiveItem(ActiveItemType.Magnet, 98);
+        Harness.Click(items + "ShopItem01/BuyBtn");
+        Assert.Equal(99, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Magnet));
+        Assert.Equal(2500, PlayerModule.Instance.GetGold());
+        Harness.Click("PropShopUI/Animation/PassiveButton");
+        ClickAndConfirm("PropShopUI/Animation/PassivePanel/Item01/BuyButton");
+        Assert.False(PassiveItemModule.GetInstance().IsPurchased(PassiveItemType.LuckyHamburger));
+        Billing.Paid = true;
+        ClickAndConfirm("PropShopUI/Animation/PassivePanel/Item01/BuyButton");
+        Assert.True(PassiveItemModule.GetInstance().IsPurchased(PassiveItemType.LuckyHamburger));
+        Assert.NotNull(Harness.Find("PropShopUI/Animation/PassivePanel/Item01/MaxButton"));
+        Assert.Equal(new[] { "5001 unpaid", "6001 unpaid", "6001 paid" }, Orders());
+        Harness.Click("TopStatusUI/Bar/DiamondButton");
+        Assert.Null(Harness.Find("PropShopUI"));
+        Harness.Click("TopStatusUI/Bar/BackButton");
+        Assert.Null(Harness.Find("RechargeShopUI"));
+        Harness.Click("TopStatusUI/Bar/BackButton");
+        Assert.Null(Harness.Find("PropShopUI"));
+        Assert.NotNull(Harness.Find("MenuUI"));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void PropUpgradeSpendsFragmentsOrOffersTheUpgradeForPayment()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/PropButton");
+        Harness.Click("PropShopUI/Animation/ActivePanel/ShopItem01/UpgradeBtn");
+        Assert.Equal("0/10", Harness.Text("PropUpgradeUI/Animation/Fragment/Label"));
+        ClickAndConfirm("PropUpgradeUI/Animation/UpgradeButton");
+        Assert.Equal(1, ActiveItemModule.Instance.GetCurrentLevel(ActiveItemType.Magnet));
+        Harness.Click("PropUpgradeUI/Animation/CloseButton");
+        ActiveItemModule.Instance.AddFragment(ActiveItemType.Magnet, 12);
+        Harness.Click("PropShopUI/Animation/ActivePanel/ShopItem01/UpgradeBtn");
+        Harness.Click("PropUpgradeUI/Animation/UpgradeButton");
+        Assert.Equal(2, ActiveItemModule.Instance.GetCurrentLevel(ActiveItemType.Magnet));
+        Assert.Equal("2/20", Harness.Text("PropUpgradeUI/Animation/Fragment/Label"));
+        Billing.Paid = true;
+        ClickAndConfirm("PropUpgradeUI/Animation/UpgradeButton");
+        Assert.Equal(3, ActiveItemModule.Instance.GetCurrentLevel(ActiveItemType.Magnet));
+        Assert.Equal("当前等级：3", Harness.Text("PropUpgradeUI/Animation/Level"));
+        Assert.Equal(new[] { "1001 unpaid", "1001 paid" }, Orders());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void TheCharacterGiftShowsItsThreeDayTimerAndAddsEveryCharacterOnlyWhenPaid()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/CharacterButton", 3);
+        Harness.Click("CharacterSelectUI/BottomBar/Bottom/CharsGiftBtn");
+        Assert.StartsWith("2天23时", Harness.Text("CharGiftUI/Anim/BuyBtn/LabelTime"));
+        ClickAndConfirm("CharGiftUI/Anim/BuyBtn");
+        Harness.Click("CharGiftUI/Anim/CloseButton");
+        Assert.Null(Harness.Find("CharGiftUI"));
+        Assert.False(CharacterModule.Instance.FindCharacter(10002));
+        Billing.Paid = true;
+        Harness.Click("CharacterSelectUI/BottomBar/Bottom/CharsGiftBtn");
+        ClickAndConfirm("CharGiftUI/Anim/BuyBtn");
+        Assert.All(new[] { 10002, 10003, 10004, 10005, 10006 }, id => Assert.True(CharacterModule.Instance.FindCharacter(id)));
+        Assert.Null(Harness.Find("CharGiftUI"));
+        Assert.Equal(new[] { "3010 unpaid", "3010 paid" }, Orders());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void GoodGiftPopUpsChainOnCloseAndWithDirectPaymentBuyWithoutAConfirmBox()
+    {
+        if (Isolated.Run()) return;
+        ToMenuWithDirectPayment();
+        // The first visit of the day to character select offers the gifts in turn.
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/CharacterButton", 3);
+        Harness.Click("GoodGiftOneUI/BuyBtn");
+        Assert.Null(Harness.Find("MsgBoxUI"));
+        Assert.Equal(1, CharacterModule.Instance.GetCharacter(10001).level);
+        Harness.Click("GoodGiftOneUI/CloseButton");
+        Harness.Click("GoodGiftTwoUI/CloseButton");
+        Billing.Paid = true;
+        Harness.Click("GoodGiftThreeUI/BuyBtn", 2);
+        Assert.Null(Harness.Find("GoodGiftThreeUI"));
+        Assert.Equal(3, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Magnet));
+        Assert.Equal(2, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Spinach));
+        Assert.Equal(5000, PlayerModule.Instance.GetGold());
+        Assert.Equal(GoodGiftConfig.GoodGiftStat.OneNoTwoNoThreeGet, ShopModule.Instance.goodGiftConfig.GoodGiftStatFlag);
+        Assert.Equal(new[] { "8001 unpaid", "8003 paid" }, Orders());
+        Harness.Click("TopStatusUI/Bar/BackButton");
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/CharacterButton", 3);
+        Assert.Null(Harness.Find("GoodGiftOneUI"));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void ThePetGiftAddsEveryPetOnlyWhenPaid()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/PetButton", 3);
+        Harness.Click("PetUI/Middle/LeftBtn");
+        Harness.Click("PetUI/BottomBar/getBtn");
+        ClickAndConfirm("PetGiftUI/Anim/BuyBtn");
+        Harness.Click("PetGiftUI/Anim/CloseButton");
+        Assert.False(PetModule.Instance.HasPet(20002));
+        Billing.Paid = true;
+        Harness.Click("PetUI/BottomBar/getBtn");
+        ClickAndConfirm("PetGiftUI/Anim/BuyBtn");
+        Assert.All(new[] { 20001, 20002, 20004, 20005, 20006 }, id => Assert.True(PetModule.Instance.HasPet(id)));
+        Assert.False(PetModule.Instance.HasPet(20003));
+        Assert.Null(Harness.Find("PetGiftUI"));
+        Assert.Equal(new[] { "7001 unpaid", "7001 paid" }, Orders());
+        Assert.Empty(Harness.Errors);
+    }
+}
