@@ -337,12 +337,13 @@ public class ControllerScriptCS : MonoBehaviour
     }
 
     /// <summary>
-    /// The countdown is over: run.
+    /// The countdown is over: run (the GameUI hides its 3-2-1 and enables the pause button).
     /// </summary>
     public void StartRun()
     {
         bRunning = true;
         bControlsEnabled = true;
+        UISystem.Instance.gameUIMgr.SetCountdown(0);
         PlayClip("Run");
     }
 

@@ -1241,7 +1241,7 @@ public class SelectLevelUIMgr : BaseUIMgr {
 
 	public GameObject GetLevelItemObj(int id)
 	{
-		GameObject obj = selectLevelUI.levelParent.FindChild("LevelItem0" + id).gameObject;
+		GameObject obj = selectLevelUI.levelParent.FindChild("LevelItem" + id.ToString("D2")).gameObject;
 		Boot.Instance.StartCoroutine(HideGuidePost(obj));
 		return obj;
 		}

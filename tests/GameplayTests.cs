@@ -103,14 +103,13 @@ public class GameplayTests
         if (Isolated.Run()) return;
         ToMenuPastTheGuides();
         PlayerModule.Instance.SetFreeReveiveCount(1);
-        int diamonds = PlayerModule.Instance.GetDiamond();
+        PlayerModule.Instance.HandleDiamond(30, true);
         ModeSelector.GetInstance().SelectEndless();
         InGameScriptCS game = Launch();
         Die();
         Assert.False(game.isGameRun());
         Assert.Equal("1", Harness.Text("GameUI/Revive/Cost2"));
         Harness.Click("GameUI/Revive/ConfirmBtn", 4);
-        Dbg("run " + game.isGameRun() + " " + Harness.Find("GameUI/Revive") + " life " + game.getCurrentLife()); foreach (string e in Harness.Errors) Dbg(e);
         Assert.True(game.isGameRun() && Harness.Find("GameUI/Revive") == null);
         Assert.Equal(0, PlayerModule.Instance.GetFreeReveiveCount());
 
@@ -118,14 +117,43 @@ public class GameplayTests
         Assert.NotNull(Harness.Find("GameUI/Revive/Cost"));
         Harness.Click("GameUI/Revive/ConfirmBtn", 4);
         Assert.True(game.isGameRun());
-        Assert.Equal(diamonds - 20, PlayerModule.Instance.GetDiamond());
+        Assert.Equal(10, PlayerModule.Instance.GetDiamond());
 
-        PlayerModule.Instance.HandleDiamond(19 - PlayerModule.Instance.GetDiamond(), true);
         Die();
         Harness.Click("GameUI/Revive/ConfirmBtn");
         Assert.False(game.isGameRun());
-        Assert.Equal(19, PlayerModule.Instance.GetDiamond());
+        Assert.Equal(10, PlayerModule.Instance.GetDiamond());
         Assert.NotNull(Harness.Find("MsgBoxUI"));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void PauseHoldsTheRunUntilContinueAndBackWithItsConfirmReturnsToTheMenu()
+    {
+        if (Isolated.Run()) return;
+        ToMenuPastTheGuides();
+        int gold = PlayerModule.Instance.GetGold();
+        ModeSelector.GetInstance().SelectEndless();
+        ControllerScriptCS run = Launch().GetComponent<ControllerScriptCS>();
+        Assert.Null(Harness.Find("GameUI/Countdown"));
+        Assert.True(Harness.Find("GameUI/Stats/PauseBtn").GetComponent<UIButton>().isEnabled);
+        Harness.Click("GameUI/Stats/PauseBtn");
+        float mileage = run.getCurrentMileage();
+        EngineLoop.Run(2);
+        Assert.Equal(mileage, run.getCurrentMileage());
+        Harness.Click("GameUI/Pause/UI/ContinueBtn");
+        Assert.Null(Harness.Find("GameUI/Pause"));
+        Assert.True(run.getCurrentMileage() > mileage + 50);
+
+        Harness.Click("GameUI/Stats/PauseBtn");
+        Harness.Click("GameUI/Pause/UI/BackBtn");
+        Harness.Click("GameUI/Pause/UI/TwoConfirm/Two/CancelBtn");
+        Assert.Null(Harness.Find("GameUI/Pause/UI/TwoConfirm"));
+        Harness.Click("GameUI/Pause/UI/BackBtn");
+        Harness.Click("GameUI/Pause/UI/TwoConfirm/Two/ConfirmBtn", 3);
+        Assert.NotNull(Harness.Find("MenuUI"));
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.Equal(gold, PlayerModule.Instance.GetGold());
         Assert.Empty(Harness.Errors);
     }
 }

@@ -109,7 +109,7 @@ namespace UnityEngine
 				f.SetValue(to, Remap(f.GetValue(from), map));
 		}
 
-		/// <summary>Objects of the copied tree become their copies; lists, arrays, dictionaries and sets get new containers.</summary>
+		/// <summary>Objects of the copied tree become their copies; lists, arrays, dictionaries, sets and serializable objects get new ones.</summary>
 		static object Remap(object value, Dictionary<object, object> map)
 		{
 			if (value == null)
@@ -147,6 +147,15 @@ namespace UnityEngine
 				foreach (object item in (IEnumerable)value)
 					add.Invoke(set, new[] { Remap(item, map) });
 				return set;
+			}
+			// A [System.Serializable] class of the game is copied with the component, as Unity serializes it.
+			if (t.IsSerializable && t.IsClass && t.Assembly != typeof(object).Assembly && !t.Assembly.GetName().Name.StartsWith("System")
+				&& !(value is Object))
+			{
+				object copy = RuntimeHelpers.GetUninitializedObject(t);
+				map[value] = copy;
+				CopyFields(value, copy, map, t, typeof(object));
+				return copy;
 			}
 			return value;
 		}

@@ -80,6 +80,9 @@ namespace UnityEngine
 				Component c = type == typeof(Transform) ? go.transform : go.AddComponent(type);
 				foreach (XmlAttribute attr in child.Attributes)
 					SetMember(c, attr.Name, attr.Value, root, references);
+				foreach (XmlNode member in child.ChildNodes)
+					if (member is XmlElement items)
+						SetItems(c, items, root, references);
 			}
 			return go;
 		}
@@ -121,7 +124,47 @@ namespace UnityEngine
 			return best;
 		}
 
-		static void SetMember(Component target, string memberName, string text, Func<GameObject> root, List<Action> references)
+		static void SetMember(object target, string memberName, string text, Func<GameObject> root, List<Action> references)
+		{
+			Type memberType;
+			Action<object> assign = Member(target, memberName, out memberType);
+			if (text.StartsWith("@"))
+			{
+				references.Add(() => assign(Reference(root(), text.Substring(1), memberType)));
+				return;
+			}
+			assign(Parse(text, memberType));
+		}
+
+		/// <summary>An element inside a component's element names an array or List member; its child elements are the items
+		/// (plain serializable objects of the item type, their attributes setting the item's fields).</summary>
+		static void SetItems(object target, XmlElement member, Func<GameObject> root, List<Action> references)
+		{
+			Type memberType;
+			Action<object> assign = Member(target, member.Name, out memberType);
+			Type itemType = memberType.IsArray ? memberType.GetElementType() : memberType.GetGenericArguments()[0];
+			IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
+			foreach (XmlNode node in member.ChildNodes)
+			{
+				XmlElement element = node as XmlElement;
+				if (element == null)
+					continue;
+				object item = Activator.CreateInstance(itemType);
+				foreach (XmlAttribute attr in element.Attributes)
+					SetMember(item, attr.Name, attr.Value, root, references);
+				items.Add(item);
+			}
+			if (memberType.IsArray)
+			{
+				Array array = Array.CreateInstance(itemType, items.Count);
+				items.CopyTo(array, 0);
+				assign(array);
+			}
+			else
+				assign(items);
+		}
+
+		static Action<object> Member(object target, string memberName, out Type memberType)
 		{
 			Type type = target.GetType();
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
@@ -134,19 +177,22 @@ namespace UnityEngine
 			}
 			if (field == null && (prop == null || !prop.CanWrite))
 				throw new FormatException("No public field or property '" + memberName + "' on " + type.Name);
-			Type memberType = field != null ? field.FieldType : prop.PropertyType;
-			Action<object> assign = v => { if (field != null) field.SetValue(target, v); else prop.SetValue(target, v); };
-			if (text.StartsWith("@"))
-			{
-				references.Add(() => assign(Reference(root(), text.Substring(1), memberType)));
-				return;
-			}
-			assign(Parse(text, memberType));
+			memberType = field != null ? field.FieldType : prop.PropertyType;
+			return v => { if (field != null) field.SetValue(target, v); else prop.SetValue(target, v); };
 		}
 
 		/// <summary>A node of the same file by path from its root, as GameObject, Transform or the component of the asked type.</summary>
 		static object Reference(GameObject root, string path, Type memberType)
 		{
+			// An array member takes a comma-separated list: "@A,@B/C".
+			if (memberType.IsArray)
+			{
+				string[] paths = path.Split(',');
+				Array array = Array.CreateInstance(memberType.GetElementType(), paths.Length);
+				for (int i = 0; i < paths.Length; i++)
+					array.SetValue(Reference(root, paths[i].Trim().TrimStart('@'), memberType.GetElementType()), i);
+				return array;
+			}
 			Transform node = path.Length == 0 ? root.transform : root.transform.Find(path);
 			if (node == null)
 				throw new FormatException("View reference '@" + path + "' names no node under " + root.name);

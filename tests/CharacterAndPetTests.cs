@@ -1,0 +1,136 @@
+// Characters, pets and intensify: character select and purchase, character upgrade, pets, intensify (jobs 24, 25, 27, 31).
+using System.Linq;
+using System.Xml;
+using ChannelSdk;
+using Xunit;
+
+public class CharacterAndPetTests
+{
+    const string Select = "CharacterSelectUI/", Upgrade = "CharacterSelectUI/BottomBar/Bottom/UpgradeBtn";
+    const string Pets = "PetUI/BottomBar/Bottom/";
+
+    // Each billing order as "item paid|unpaid".
+    static string[] Orders()
+    {
+        return Billing.Orders.Select(o => o.Split(' ')[0] + " " + o.Split(' ')[2]).ToArray();
+    }
+
+    // A save file's items as "id:level", decrypted as the game reads them.
+    static string Saved(string file, string key)
+    {
+        return string.Join(" ", XmlUtility.GetItemFromXml(XmlUtility.GetLocalPath(file)).Cast<XmlElement>()
+            .Select(e => BaseTable.DecryptDES(e.GetAttribute("Id"), key) + ":" + BaseTable.DecryptDES(e.GetAttribute("Level"), key)));
+    }
+
+    static void ClickAndConfirm(string path)
+    {
+        Harness.Click(path);
+        Harness.Click("MsgBoxUI/MsgBox/Confirm");
+    }
+
+    [Fact]
+    public void BrowsingSavesOnlyOwnedCharactersTheCaptainCostsFragmentsAndTheOthersPayment()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/CharacterButton", 3);
+        Harness.Click(Select + "Middle/RightBtn", 2);
+        Assert.Equal("船长", Harness.Text(Select + "Middle/Info/InfoPanel/CharacterNameLabel"));
+        Assert.Equal("0/10", Harness.Text(Upgrade + "/CharFragment/Value"));
+        Harness.Click(Upgrade);
+        Assert.Equal("购买月卡即可获得船长", Harness.Text("MsgBoxUI/MsgBox/Content"));
+        Harness.Click("MsgBoxUI/MsgBox/Confirm");
+        Assert.False(CharacterModule.Instance.FindCharacter(10002));
+        FragmentModule.GetInstance().AddFragment(1101, 12);
+        Harness.Click(Upgrade);
+        Assert.True(CharacterModule.Instance.FindCharacter(10002));
+        Assert.Equal(2, FragmentModule.GetInstance().GetCurrentFragmentNum(1101));
+        Harness.Click(Select + "Middle/RightBtn", 2);
+        Assert.Equal("牛仔", Harness.Text(Select + "Middle/Info/InfoPanel/CharacterNameLabel"));
+        ClickAndConfirm(Upgrade);
+        Assert.False(CharacterModule.Instance.FindCharacter(10003));
+        Assert.Equal(10001, PlayerModule.Instance.GetCharacter());
+        Billing.Paid = true;
+        ClickAndConfirm(Upgrade);
+        Assert.True(CharacterModule.Instance.FindCharacter(10003));
+        Assert.Equal("升级", Harness.Text(Upgrade + "/Label"));
+        Harness.Click(Select + "Middle/LeftBtn", 2);
+        Assert.Equal(10002, PlayerModule.Instance.GetCharacter());
+        for (int i = 0; i < 2; i++)
+            Harness.Click(Select + "Middle/LeftBtn", 2);
+        Harness.Click(Select + "BottomBar/GetBtn");
+        Assert.NotNull(Harness.Find("CharGiftUI"));
+        Assert.Equal(new[] { "2002 unpaid", "2002 paid" }, Orders());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void AnUpgradeSpendsFragmentsOrOffersThePurchaseAndTheOneTapToMaxIsPaid()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/CharacterButton", 3);
+        Harness.Click(Upgrade, 2);
+        string bottom = "CharacterUpgradeUI/BottomBar/Bottom/";
+        Assert.Equal("0/10", Harness.Text(bottom + "UpgradeButton/charFragment/Label"));
+        ClickAndConfirm(bottom + "UpgradeButton");
+        Assert.Equal(1, CharacterModule.Instance.GetCharacter(10001).level);
+        FragmentModule.GetInstance().AddFragment(1100, 12);
+        Harness.Click(bottom + "UpgradeButton");
+        Assert.Equal(2, CharacterModule.Instance.GetCharacter(10001).level);
+        Assert.Equal(2, FragmentModule.GetInstance().GetCurrentFragmentNum(1100));
+        Assert.Equal("LV.2", Harness.Text("CharacterUpgradeUI/UpgradePanel/Panel/Current/Level"));
+        ClickAndConfirm(bottom + "GodButton");
+        Assert.Equal(2, CharacterModule.Instance.GetCharacter(10001).level);
+        Billing.Paid = true;
+        ClickAndConfirm(bottom + "GodButton");
+        Assert.Equal(5, CharacterModule.Instance.GetCharacter(10001).level);
+        Assert.Contains("10001:5", Saved("Character.xml", "342097xz"));
+        Harness.Click("TopStatusUI/Bar/BackButton", 2);
+        Assert.Equal("Lv.5", Harness.Text(Select + "Middle/Info/InfoPanel/CharacterLevelLabel"));
+        Assert.Equal(new[] { "1001 unpaid", "1002 unpaid", "1002 paid" }, Orders());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void PetsAreBoughtAndUpgradedWithGoldOrDiamondsEquippedAndUnequippedAndTheVipPetOpensVip()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/PetButton", 3);
+        Assert.Equal("5000", Harness.Text(Pets + "LeftBtn/Sprite/Label"));
+        // Short of gold the recharge is offered instead.
+        Harness.Click(Pets + "LeftBtn");
+        Harness.Click("MsgBoxUI/MsgBox/Cancel");
+        Assert.False(PetModule.Instance.HasPet(20001));
+        PlayerModule.Instance.HandleGold(4000, true);
+        Harness.Click(Pets + "LeftBtn");
+        Assert.True(PetModule.Instance.HasPet(20001));
+        Assert.Equal(20001, PlayerModule.Instance.GetPet());
+        Assert.Equal("升级", Harness.Text(Pets + "LeftBtn/Label"));
+        Harness.Click(Pets + "LeftBtn");
+        Assert.Equal(2, PetModule.Instance.GetPetById(20001).level);
+        Assert.Equal(0, PlayerModule.Instance.GetGold());
+        Assert.Contains("20001:2", Saved("Pet.xml", "CHANGEME"));
+        Harness.Click("PetUI/Middle/Panel/Anchor/CallBtn");
+        Assert.Equal(0, PlayerModule.Instance.GetPet());
+        Harness.Click("PetUI/Middle/Panel/Anchor/CallBtn");
+        Assert.Equal(20001, PlayerModule.Instance.GetPet());
+        // The right button's preset label sends to the lottery, never to a free one-tap max.
+        Harness.Click(Pets + "RightBtn");
+        Assert.NotNull(Harness.Find("LotteryUI"));
+        Assert.Equal(2, PetModule.Instance.GetPetById(20001).level);
+        Harness.Click("LotteryUI/Animation/CloseButton");
+        Harness.Click("PetUI/Middle/RightBtn", 2);
+        PlayerModule.Instance.HandleDiamond(100, true);
+        Harness.Click(Pets + "LeftBtn");
+        Assert.True(PetModule.Instance.HasPet(20002));
+        Assert.Equal(0, PlayerModule.Instance.GetDiamond());
+        Harness.Click("PetUI/Middle/RightBtn", 2);
+        Harness.Click(Pets + "LeftBtn");
+        Assert.NotNull(Harness.Find("VipUI"));
+        Assert.False(PetModule.Instance.HasPet(20003));
+        Assert.Empty(Orders());
+        Assert.Empty(Harness.Errors);
+    }
+}
