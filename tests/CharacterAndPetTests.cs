@@ -120,7 +120,7 @@ public class CharacterAndPetTests
         Harness.Click(Pets + "RightBtn");
         Assert.NotNull(Harness.Find("LotteryUI"));
         Assert.Equal(2, PetModule.Instance.GetPetById(20001).level);
-        Harness.Click("LotteryUI/Animation/CloseButton");
+        Harness.Click("LotteryUI/Animation/Close");
         Harness.Click("PetUI/Middle/RightBtn", 2);
         PlayerModule.Instance.HandleDiamond(100, true);
         Harness.Click(Pets + "LeftBtn");

@@ -38,7 +38,7 @@ public class GameplayTests
     static InGameScriptCS Launch()
     {
         InGameScriptCS game = BuildParkour();
-        Assert.True(Harness.RunUntil(() => game.isCountDownEnd(), 10), "the countdown never ended: " + string.Join("\n", Harness.Errors));
+        Assert.True(Harness.RunUntil(() => game.isCountDownEnd() && game.isGameRun(), 10), "the countdown never ended: " + string.Join("\n", Harness.Errors));
         return game;
     }
 

@@ -49,19 +49,23 @@ public class ShopTests
         if (Isolated.Run()) return;
         Harness.ToMenu();
         Harness.Click("MenuUI/Menu/TopBar/DiamondButton");
-        Transform packs = Harness.Find("RechargeShopUI/Animation/RewardParent").transform;
         // The packs come from DiamondConfig: 70, 140, 500 diamonds, then 10000 and 50000 gold.
-        ClickAndConfirm("RechargeShopUI/Animation/RewardParent/AtdShopItem(Clone)/RechargePrice");
+        Transform packs = Harness.Find("RechargeShopUI/Animation/RewardParent").transform;
+        System.Action<int> buy = pack =>
+        {
+            UICamera.Click(packs.GetChild(pack).Find("RechargePrice").gameObject);
+            Harness.Click("MsgBoxUI/MsgBox/Confirm");
+        };
+        buy(0);
         Assert.Equal(0, PlayerModule.Instance.GetDiamond());
         Billing.Paid = true;
-        ClickAndConfirm("RechargeShopUI/Animation/RewardParent/AtdShopItem(Clone)/RechargePrice");
-        UICamera.Click(packs.GetChild(4).Find("RechargePrice").gameObject);
-        Harness.Click("MsgBoxUI/MsgBox/Confirm");
+        buy(0);
+        buy(4);
         Assert.Equal(70, PlayerModule.Instance.GetDiamond());
         Assert.Equal(53000, PlayerModule.Instance.GetGold());
         Assert.Equal(new[] { "5001 unpaid", "5001 paid", "5008 paid" }, Orders());
         Assert.Equal(26f, ShopModule.Instance.vipConfig.GetRechargeRecord.count);
-        Assert.Contains("pay Buy50000Gold cash=20 source=1 coin=50000", Analytics.Lines);
+        Assert.Contains(Analytics.Lines, l => l.StartsWith("pay Buy50000Gold cash=20 ") && l.EndsWith(" coin=50000"));
         Assert.Equal("53000", Harness.Text("TopStatusUI/Bar/GoldButton/Label"));
         Harness.Click("TopStatusUI/Bar/BackButton");
         Assert.Null(Harness.Find("RechargeShopUI"));

@@ -74,6 +74,14 @@ public static class Program
                 EngineLoop.Step();
                 break;
             }
+            case "drag":
+            {
+                // drag X1 Y1 X2 Y2 [SECONDS]: a finger (the left mouse button) moves across the screen, in pixels.
+                float[] n = Array.ConvertAll(arg.Split(' ', StringSplitOptions.RemoveEmptyEntries),
+                    t => float.Parse(t, System.Globalization.CultureInfo.InvariantCulture));
+                EngineLoop.Drag(new Vector3(n[0], n[1], 0), new Vector3(n[2], n[3], 0), n.Length > 4 ? n[4] : 0.5f);
+                break;
+            }
             case "type":
             {
                 string[] pathText = arg.Split(' ', 2);
@@ -90,7 +98,7 @@ public static class Program
                 Console.Write(Show());
                 break;
             default:
-                Console.WriteLine("unknown command: " + parts[0] + " (wait, step, click, key, type, show, quit)");
+                Console.WriteLine("unknown command: " + parts[0] + " (wait, step, click, key, drag, type, show, quit)");
                 break;
         }
         return true;

@@ -76,6 +76,19 @@ namespace UnityEngine
 		/// <summary>The key is down (Input.GetKeyDown true) during the next frame.</summary>
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 
+		/// <summary>A drag with the left mouse button (a finger on the phone): down at from, moving to to over that time, then up.</summary>
+		public static void Drag(Vector3 from, Vector3 to, float seconds)
+		{
+			int frames = Math.Max(1, (int)Math.Ceiling(seconds * 30f - 1e-4f));
+			for (int i = 0; i <= frames; i++)
+			{
+				Input.SetMouse(true, Vector3.Lerp(from, to, (float)i / frames));
+				Step();
+			}
+			Input.SetMouse(false, to);
+			Step();
+		}
+
 		/// <summary>Destroys every scene object at once (DontDestroyOnLoad ones too) and resets time and input.</summary>
 		public static void Reset()
 		{

@@ -80,6 +80,7 @@ namespace UnityEngine
 			up.Clear();
 			up.UnionWith(down);
 			down.Clear();
+			mouseWasHeld = mouseHeld;
 		}
 
 		internal static void Reset()
@@ -87,6 +88,8 @@ namespace UnityEngine
 			pressed.Clear();
 			down.Clear();
 			up.Clear();
+			mouseHeld = mouseWasHeld = false;
+			mousePosition = Vector3.zero;
 		}
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -102,10 +105,14 @@ namespace UnityEngine
 		public static bool anyKey { get { return down.Count > 0; } }
 		public static bool anyKeyDown { get { return down.Count > 0; } }
 
-		// No pointer is simulated: clicks reach NGUI objects through the NGUI stand-in instead.
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		// The left button (a finger) only moves in EngineLoop.Drag; clicks reach NGUI objects through the NGUI stand-in instead.
+		static bool mouseHeld, mouseWasHeld;
+
+		internal static void SetMouse(bool held, Vector3 position) { mouseHeld = held; mousePosition = position; }
+
+		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseHeld && !mouseWasHeld; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && !mouseHeld && mouseWasHeld; }
 		public static Vector3 mousePosition { get; internal set; }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
