@@ -133,4 +133,63 @@ public class CharacterAndPetTests
         Assert.Empty(Orders());
         Assert.Empty(Harness.Errors);
     }
+
+    [Fact]
+    public void IntensifyUpgradesTheCharacterPetAndPropsWithFragmentsGoldOrPayment()
+    {
+        if (Isolated.Run()) return;
+        ToMapWithDirectPayment();
+        PetModule.Instance.AddItem(20001, 1);
+        Harness.Click("SelectLevelUI/Scroll View/UIGrid/LevelItem01");
+        Harness.Click("LevelConditionUI/LevelCondition/IntensifyBtn");
+        string items = "IntensifyUI/Scroll View/UIGrid/IntensifyItem0";
+        Assert.Equal("提升吉普等级", Harness.Text(items + "2/Name"));
+        Harness.Click(items + "1/UpBtn");
+        Assert.Equal(1, CharacterModule.Instance.GetCharacter(10001).level);
+        FragmentModule.GetInstance().AddFragment(1100, 10);
+        Harness.Click(items + "1/UpBtn");
+        Assert.Equal("等级 2/5", Harness.Text(items + "1/Level"));
+        Assert.Contains("10001:2", Saved("Character.xml", "342097xz"));
+        Harness.Click(items + "2/UpBtn");
+        Assert.Equal(2, PetModule.Instance.GetPetById(20001).level);
+        Assert.Equal(1000, PlayerModule.Instance.GetGold());
+        ActiveItemModule.Instance.AddFragment(ActiveItemType.Magnet, 12);
+        Harness.Click(items + "3/UpBtn");
+        Assert.Equal(2, ActiveItemModule.Instance.GetCurrentLevel(ActiveItemType.Magnet));
+        Assert.Equal(2, ActiveItemModule.Instance.GetCurrentFragment(ActiveItemType.Magnet));
+        Harness.Click(items + "4/UpBtn");
+        Assert.Equal(1, ActiveItemModule.Instance.GetCurrentLevel(ActiveItemType.Spinach));
+        Billing.Paid = true;
+        Harness.Click(items + "4/UpBtn");
+        Assert.Equal("等级 2/5", Harness.Text(items + "4/Level"));
+        Harness.Click("TopStatusUI/Bar/BackButton");
+        Assert.Null(Harness.Find("IntensifyUI"));
+        Assert.NotNull(Harness.Find("LevelConditionUI/LevelCondition"));
+        Assert.Equal(new[] { "1001 unpaid", "1001 unpaid", "1001 paid" }, Orders());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void ACharacterBoughtFromTheMapsGiftBagBeforeTheSelectScreenEverOpenedIsGrantedAndThePopUpCloses()
+    {
+        if (Isolated.Run()) return;
+        ToMapWithDirectPayment();
+        ShopModule.Instance.goodGiftConfig.GoodGiftStatFlag = GoodGiftConfig.GoodGiftStat.OneGetTwoGetThreeGet;
+        UISystem.Instance.selectLevelUIMgr.GetGiftBagBtn().SetActive(true);   // shown on 30% of the map's openings
+        Harness.Click("SelectLevelUI/GiftBagBtn");
+        Billing.Paid = true;
+        Harness.Click("GoodGiftPlayerUI/GetBtn");
+        Assert.True(CharacterModule.Instance.FindCharacter(10003) || CharacterModule.Instance.FindCharacter(10005));
+        Assert.Null(Harness.Find("GoodGiftPlayerUI"));
+        Assert.Empty(Harness.Errors);
+    }
+
+    // The map, with the server's direct payment on (the briefing's intensify button, the map's gift bag) and no guides.
+    static void ToMapWithDirectPayment()
+    {
+        Harness.ToMenu();
+        GameDataManager.EnableTutorial = false;
+        GameDataManager.LmPayment = true;
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 6);
+    }
 }

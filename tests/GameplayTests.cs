@@ -52,6 +52,23 @@ public class GameplayTests
         Assert.True(Harness.RunUntil(() => Harness.Find("GameUI/Revive") != null, 5), "no Revive panel: " + string.Join("\n", Harness.Errors));
     }
 
+    // Lays a pick-up on the track (as the patches and the boss do) ahead of the player, in that lane, then steers into its
+    // lane with A and D and runs until the player catches it.
+    static void Catch(int powerUpId, float ahead, int lane)
+    {
+        Transform player = GameObject.Find("Player").transform;
+        ControllerScriptCS run = player.GetComponent<ControllerScriptCS>();
+        PatchesRandomizerCS patches = player.GetComponent<PatchesRandomizerCS>();
+        PowerupScriptCS pickUp = patches.SpawnObject(SceneObject.PowerUp, powerUpId, new Vector3(player.position.x + ahead, 0, patches.LaneToZ(lane)), 0)
+            .GetComponent<PowerupScriptCS>();
+        Assert.True(Harness.RunUntil(() =>
+        {
+            if (lane != run.LanePosition)
+                EngineLoop.PressKey(lane < run.LanePosition ? KeyCode.A : KeyCode.D);
+            return pickUp.state != PUState.Listen;
+        }, 10), "the player never caught " + pickUp.name);
+    }
+
     static void Show(Transform t, string path)
     {
         if (!t.gameObject.activeSelf) return;
@@ -154,6 +171,70 @@ public class GameplayTests
         Assert.NotNull(Harness.Find("MenuUI"));
         Assert.Equal("Menu", Application.loadedLevelName);
         Assert.Equal(gold, PlayerModule.Instance.GetGold());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void ThePropsBarUsesAPropOrBuysOneForGoldWhenNoneIsLeft()
+    {
+        if (Isolated.Run()) return;
+        ToMenuPastTheGuides();
+        ActiveItemModule.Instance.AddActiveItem(ActiveItemType.Magnet, 1);
+        ModeSelector.GetInstance().SelectEndless();
+        PowerupsMainControllerCS powerups = Launch().GetComponent<PowerupsMainControllerCS>();
+        Assert.Equal("x1", Harness.Text("GameUI/Props/Magnet/NumBg/Num"));
+        Harness.Click("GameUI/Props/Magnet/MagnetBtn");
+        Assert.True(powerups.isPowerupActive(PowerUps.Magnetism));
+        Assert.NotNull(Harness.Find("GameUI/Props/Magnet/MagnetShadow"));
+        Assert.Equal(0, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Magnet));
+        Assert.Equal("500", Harness.Text("GameUI/Props/Magnet/TotalGold/Gold"));
+
+        Harness.Click("GameUI/Props/Helmet/HelmetBtn");
+        Assert.True(powerups.isProtectiveCapActive());
+        Assert.Equal(3000 - 500, PlayerModule.Instance.GetGold());
+        Assert.Equal(0, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.ProtectiveCap));
+
+        PlayerModule.Instance.HandleGold(799 - PlayerModule.Instance.GetGold(), true);
+        InGameScriptCS game = powerups.GetComponent<InGameScriptCS>();
+        Assert.Equal("800", Harness.Text("GameUI/Props/Invincible/TotalGold/Gold"));
+        Harness.Click("GameUI/Props/Invincible/InvincibleBtn");
+        Assert.False(game.isGameRun());
+        Harness.Click("MsgBoxUI/MsgBox/Cancel");
+        Assert.True(game.isGameRun());
+        Assert.False(powerups.isPowerupActive(PowerUps.Ghost));
+        Assert.Equal(799, PlayerModule.Instance.GetGold());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void CoinsPowerUpsAndGiftBoxesCaughtInTheRunArePaidOnceAtItsEnd()
+    {
+        if (Isolated.Run()) return;
+        ToMenuPastTheGuides();
+        ModeSelector.GetInstance().SelectEndless();
+        PowerupsMainControllerCS powerups = Launch().GetComponent<PowerupsMainControllerCS>();
+        EngineLoop.Run(1.5f);
+        Assert.Equal(4, powerups.getCurrencyUnits());
+        Assert.Equal("4", Harness.Text("GameUI/Stats/Currency/Value"));
+        Catch(1, 100, 1);
+        Assert.True(powerups.isPowerupActive(PowerUps.Magnetism));
+        Catch(5, 100, -1);
+        Catch(5, 100, 0);
+        Catch(5, 100, 1);
+        EngineLoop.Run(0.5f);
+        Assert.Equal("x3", Harness.Text("GameUI/Stats/GiftBox/Value"));
+        Assert.Equal(powerups.getCurrencyUnits() + 30, Number("GameUI/Stats/Currency/Value"));
+
+        int[] props = Array.ConvertAll(new[] { 1001, 1002, 1003, 1004 }, id => ActiveItemModule.Instance.GetCurrentNum((ActiveItemType)id));
+        Die();
+        UnityEngine.Random.seed = 1;
+        Harness.Click("GameUI/Revive/CancelBtn", 6);
+        BoxRewardItem prop = GamingRewardModule.GetInstance().GetRewardItemList().Find(i => i.type == GameRewardItemType.Item);
+        Assert.Equal(1, prop.count);
+        Show(Harness.Find("EndlessResultUI").transform, "ER");
+        Harness.Click("EndlessResultUI/BackBtn", 3);
+        for (int id = 1001; id <= 1004; id++)
+            Assert.Equal(props[id - 1001] + (id == prop.id ? 1 : 0), ActiveItemModule.Instance.GetCurrentNum((ActiveItemType)id));
         Assert.Empty(Harness.Errors);
     }
 }

@@ -150,6 +150,25 @@ public class LotteryAndRewardsTests
     }
 
     [Fact]
+    public void AReachedStarRewardOnTheMapIsGrantedOnceAndSaved()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        MissionModule missions = MissionModule.GetInstance();
+        missions.UpdateMissionStatus(missions.GetMissionData(1, 1), 3);   // as two won levels record their stars
+        missions.UpdateMissionStatus(missions.GetMissionData(1, 2), 2);
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 5);
+        Assert.Equal("5/5", Harness.Text("SelectLevelUI/StarReward/Label"));
+        Harness.Click("SelectLevelUI/StarReward/ConfirmBtn");
+        Assert.Equal(4000, PlayerModule.Instance.GetGold());
+        Assert.Equal("x1000", Harness.Text("SelectLevelUI/TipsPanel/RewardIcon/Num"));
+        Assert.Contains("Count=\"5\" State=\"True\"", File.ReadAllText(CommonFuns.GetPersistentDataPath("/StarRewardLog.xml")));
+        Assert.Equal("5/10", Harness.Text("SelectLevelUI/StarReward/Label"));
+        Assert.False(UICamera.Click(Harness.Find("SelectLevelUI/StarReward/ConfirmBtn")));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
     public void EveryKindOfRewardIsGrantedAndSaved()
     {
         string dir = Path.Combine(Path.GetTempPath(), "program-tests", System.Guid.NewGuid().ToString("N"));

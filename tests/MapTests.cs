@@ -22,14 +22,15 @@ public class MapTests
         Assert.Null(Harness.Find(Levels + "LevelItem01/UnLock"));
         Assert.NotNull(Harness.Find(Levels + "LevelItem01/GuidePost(Clone)"));
         Assert.NotNull(Harness.Find(Levels + "LevelItem10/UnLock"));
-        Harness.Click(Levels + "LevelItem02");
-        Assert.Equal("通关上一关卡解锁", Harness.Find(Map).GetComponentInChildren<PromptText>().GetComponentInChildren<UILabel>().text);
+        Harness.Click(Levels + "LevelItem02", 0.1f);
+        Assert.Equal("通关上一关卡解锁", Prompt());
         Assert.Null(Harness.Find("LevelConditionUI"));
-        Harness.Click(Map + "SelectScene/Scene_02/Bg_03");
-        Assert.Equal(1, UISystem.Instance.selectLevelUIMgr.getScene());
+        EngineLoop.Run(1);
+        Harness.Click(Map + "SelectScene/Scene_02/Bg_03", 0.1f);
+        Assert.Equal("获得24颗星星且通关上一章解锁", Prompt());
         Drag(2000);
+        Assert.Equal("获得24颗星星且通关上一章解锁", Prompt());
         Assert.Equal(1, UISystem.Instance.selectLevelUIMgr.getScene());
-        Assert.Equal("获得24颗星星且通关上一章解锁", Harness.Find(Map).GetComponentInChildren<PromptText>().GetComponentInChildren<UILabel>().text);
         Harness.Click(Map + "Top/ExitBtn");
         Assert.Null(Harness.Find("SelectLevelUI"));
         Assert.NotNull(Harness.Find("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton"));
@@ -41,17 +42,18 @@ public class MapTests
 
     static void TheMapWithChapterOneCleared(string dir)
     {
-        ToMap(dir);
-        Assert.Equal("x26", Harness.Text(Map + "SelectScene/Scene_01/Bg_02/Explain/Star/Value"));
+        ToMap(dir);   // opens on the chapter just unlocked
+        Assert.Equal("机械船舱", Harness.Text(Map + "Top/SceneTitle/Value"));
+        Assert.True(GameDataManager.Instance.missionMap[1].activeSelf);
+        Assert.Equal(2, PlayerPrefs.GetInt("LastScene"));
+        Assert.Null(Harness.Find(Levels + "LevelItem01/UnLock"));
+        Assert.NotNull(Harness.Find(Levels + "LevelItem02/UnLock"));
+        Assert.Equal("x26", Harness.Text(Map + "SelectScene/Scene_01/Bg_01/Explain/Star/Value"));
+        Harness.Click(Map + "SelectScene/Scene_01/Bg_01");
+        Assert.Equal("梦幻游轮上", Harness.Text(Map + "Top/SceneTitle/Value"));
         Assert.NotNull(Harness.Find(Levels + "LevelItem08/Star/StarFg_03"));
         Assert.Null(Harness.Find(Levels + "LevelItem09/Star/StarFg_02"));
         Assert.Null(Harness.Find(Levels + "LevelItem10/UnLock"));
-        Harness.Click(Map + "SelectScene/Scene_02/Bg_01");
-        Assert.Equal("机械船舱", Harness.Text(Map + "Top/SceneTitle/Value"));
-        Assert.True(GameDataManager.Instance.missionMap[1].activeSelf);
-        Assert.Null(Harness.Find(Levels + "LevelItem01/UnLock"));
-        Assert.NotNull(Harness.Find(Levels + "LevelItem02/UnLock"));
-        Assert.Equal(2, PlayerPrefs.GetInt("LastScene"));
         Assert.Empty(Harness.Errors);
     }
 
@@ -98,6 +100,53 @@ public class MapTests
         Assert.Empty(Harness.Errors);
     }
 
+    [Fact]
+    public void TheNewPlayersGuideLeadsFromTheMenuOverTheMapAndTheBriefingIntoLevelOne()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Assert.Equal("选择一个关卡开始冒险吧！", Harness.Text("Tutorial_101/Pages/Page_0/Message/Description"));
+        Harness.Click("Tutorial_101/Pages/Page_0");
+        Assert.NotNull(Harness.Find("Tutorial_0/Pages/Page_0/Target/MissionEnterButton(Clone)"));
+        Harness.Click("Tutorial_0/Pages/Page_0", 6);
+        Assert.Null(Harness.Find("MenuUI"));
+        Harness.Click("Tutorial_102/Pages/Page_0");
+        Assert.NotNull(Harness.Find("Tutorial_2/Pages/Page_0/Target/LevelItem01(Clone)"));
+        Assert.Null(Harness.Find(Levels + "LevelItem01/GuidePost(Clone)"));
+        Harness.Click("Tutorial_2/Pages/Page_0");
+        Assert.Equal("第一关", Harness.Text(Brief + "Title/Label"));
+        Assert.NotNull(Harness.Find("Tutorial_108/Pages/Page_0/Target/UpBg(Clone)"));
+        Harness.Click("Tutorial_108/Pages/Page_0");
+        Harness.Click("Tutorial_3/Pages/Page_0", 0.2f);
+        Assert.Null(Harness.Find("Tutorial_3"));
+        Assert.Equal(101UL, ((MissionMode)ModeSelector.GetInstance().CurrentMode).GetMission().uid);
+        Assert.Equal("Parkour", SceneManager.Instance.currentSceneName);
+        Assert.Equal("Tuto_101/Tuto_0/Tuto_102/Tuto_2/Tuto_108/Tuto_3/", PlayerModule.Instance.GetTutorialRecord());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void OnceLevelThreeIsClearedTheGuideLeadsFromTheMapBackToTheMenuAndIntoEndless()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Harness.Click("Tutorial_101/Pages/Page_0");
+        for (int mission = 1; mission <= 3; mission++)
+            MissionModule.GetInstance().UpdateMissionStatus(MissionModule.GetInstance().GetMissionData(1, mission), 1);
+        Harness.Click("Tutorial_0/Pages/Page_0", 6);
+        Assert.Null(Harness.Find("Tutorial_102"));
+        Harness.Click("Tutorial_106/Pages/Page_0");
+        Assert.NotNull(Harness.Find("Tutorial_15/Pages/Page_0/Target/ExitBtn(Clone)"));
+        Harness.Click("Tutorial_15/Pages/Page_0", 3);
+        Assert.NotNull(Harness.Find("Tutorial_17/Pages/Page_0/Target/EndlessEnterButton(Clone)"));
+        Harness.Click("Tutorial_17/Pages/Page_0");
+        Assert.NotNull(Harness.Find("Tutorial_18/Pages/Page_0/Target/Start(Clone)"));
+        Harness.Click("Tutorial_18/Pages/Page_0", 0.1f);
+        Assert.IsType<EndlessMode>(ModeSelector.GetInstance().CurrentMode);
+        Assert.Equal("Tuto_101/Tuto_0/Tuto_106/Tuto_15/Tuto_17/Tuto_18/", PlayerModule.Instance.GetTutorialRecord());
+        Assert.Empty(Harness.Errors);
+    }
+
     // The map, for a player the guides leave alone.
     static void ToMap(string dir)
     {
@@ -110,6 +159,12 @@ public class MapTests
     static void Drag(float pixels)
     {
         EngineLoop.Drag(new Vector3(0, pixels, 0), Vector3.zero, 1);
-        EngineLoop.Run(1);
+    }
+
+    // The map's prompt line, shown for 0.8 s.
+    static string Prompt()
+    {
+        PromptText prompt = Harness.Find(Map).GetComponentInChildren<PromptText>();
+        return prompt != null ? prompt.GetComponent<UILabel>().text : null;
     }
 }

@@ -225,4 +225,94 @@ public class ShopTests
         Assert.Equal(new[] { "7001 unpaid", "7001 paid" }, Orders());
         Assert.Empty(Harness.Errors);
     }
+
+    // Seeds the engine's random numbers so that the next draws give these results (each draw: a range and a wanted test).
+    static void SeedFor(params System.Func<bool>[] draws)
+    {
+        int seed = 0;
+        for (; ; seed++)
+        {
+            Random.seed = seed;
+            if (draws.All(d => d()))
+                break;
+        }
+        Random.seed = seed;
+    }
+
+    [Fact]
+    public void OnTheWayToALevelThePetPopUpSellsItsPetThenTheLevelStarts()
+    {
+        if (Isolated.Run()) return;
+        ToMenuWithDirectPayment();
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 4);
+        Harness.Click("SelectLevelUI/Scroll View/UIGrid/LevelItem01", 2);
+        // The 30 % roll offers a pet, and the pet's pop-up rather than the pet gift.
+        SeedFor(() => Random.Range(0, 100) < 30, () => Random.Range(0, 2) == 1);
+        Harness.Click("LevelConditionUI/LevelCondition/EnterGameBtn");
+        string pet = Harness.Text("GoodGiftPetUI/Title/Value");
+        Harness.Click("GoodGiftPetUI/GetBtn");
+        Assert.NotNull(Harness.Find("GoodGiftPetUI"));
+        Billing.Paid = true;
+        Harness.Click("GoodGiftPetUI/GetBtn", 0.2f);
+        Assert.Null(Harness.Find("GoodGiftPetUI"));
+        Assert.NotNull(Harness.Find("LoadSceneUI"));
+        List<string> orders = Orders();
+        Assert.Equal(2, orders.Count);
+        Assert.Equal(orders[0].Replace("unpaid", "paid"), orders[1]);
+        int id = 20004 + int.Parse(orders[0].Split(' ')[0]) - 3012;
+        Assert.Equal(PetModule.Instance.GetPetData(id, 1).physicalName, pet);
+        Assert.Equal(new[] { id }, new[] { 20004, 20005, 20006 }.Where(PetModule.Instance.HasPet));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void OnTheMapTheGiftBagOffersACharacterAndClosesOnceItIsBought()
+    {
+        if (Isolated.Run()) return;
+        ToMenuWithDirectPayment();
+        Random.seed = 1;
+        // The gift bag shows on 30 % of the visits to the map.
+        for (int i = 0; i < 20 && Harness.Find("SelectLevelUI/GiftBagBtn") == null; i++)
+        {
+            if (i > 0)
+                Harness.Click("SelectLevelUI/Top/ExitBtn", 2);
+            Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 5);
+        }
+        SeedFor(() => Random.Range(0, 2) == 1);
+        Harness.Click("SelectLevelUI/GiftBagBtn");
+        Harness.Click("GoodGiftPlayerUI/GetBtn");
+        Assert.NotNull(Harness.Find("GoodGiftPlayerUI"));
+        Billing.Paid = true;
+        Harness.Click("GoodGiftPlayerUI/GetBtn");
+        Assert.Null(Harness.Find("GoodGiftPlayerUI"));
+        Assert.Null(Harness.Find("SelectLevelUI/GiftBagBtn"));
+        List<string> orders = Orders();
+        Assert.Equal(2, orders.Count);
+        Assert.Equal(orders[0].Replace("unpaid", "paid"), orders[1]);
+        Assert.True(CharacterModule.Instance.FindCharacter(orders[1].StartsWith("2002") ? 10003 : 10005));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void BackOnTheMapAfterALevelTheMonthCardTipSellsTheCardAndCloses()
+    {
+        if (Isolated.Run()) return;
+        ToMenuWithDirectPayment();
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 5);
+        Harness.Click("SelectLevelUI/Top/ExitBtn", 2);
+        // As the result screen leaves it after a level.
+        UISystem.Instance.selectLevelUIMgr.bEnterFromInGame = true;
+        GameDataManager.Instance.PlayTimesCount = 1;
+        // The 30 % roll offers a pop-up, the month card's of the three.
+        SeedFor(() => Random.Range(0, 100) < 30, () => Random.Range(0, 3) == 2);
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 5);
+        Harness.Click("MonthCardTipUI/BuyBtn");
+        Assert.NotNull(Harness.Find("MonthCardTipUI"));
+        Billing.Paid = true;
+        Harness.Click("MonthCardTipUI/BuyBtn");
+        Assert.Null(Harness.Find("MonthCardTipUI"));
+        Assert.Equal(30, ShopModule.Instance.GetMonthCardDays());
+        Assert.Equal(new[] { "4001 unpaid", "4001 paid" }, Orders());
+        Assert.Empty(Harness.Errors);
+    }
 }
