@@ -986,7 +986,7 @@ public class CharacterSelectUIMgr : BaseUIMgr
         UISystem.Instance.topStatusUIMgr.UpdateCurrency();
         AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_characters, 1);
 
-        if (charTemp.id == 10002)
+        if (charId == 10002)
         {
             AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.player_captain, 1);
         }

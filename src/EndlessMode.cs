@@ -3,8 +3,9 @@
  * callbacks and launches the game: a 3-2-1 countdown (no goal banner as in a mission), then the
  * run, which only ends in a death the player does not revive from. InGameScriptCS.failGame then
  * reports GameOver, and this mode replaces the in-game UI with the endless result screen, giving
- * it the gift-box rewards, the run's gold and score and the distance. The fragments and props won
- * from the boxes are granted here; the result screen itself only shows them and credits the gold.
+ * it the gift-box rewards, the run's gold and score (with their bonuses) and the distance. The
+ * fragments and props won from the boxes are granted here; the result screen itself only shows
+ * them and credits the gold.
  * Exit deletes the in-game UI.
  */
 using UnityEngine;
@@ -66,7 +67,7 @@ public class EndlessMode : BaseMode
         UISystem.Instance.CloseUI(GameUI.UIName);
         UISystem.Instance.ShowUI(EndlessResultUI.UIName);
         UISystem.Instance.endlessResultUIMgr.SetResultInfo(rewardItems,
-            MoneyAndScoreControll.GetInstance().GetGoldForUI(),
+            MoneyAndScoreControll.GetInstance().GetGold(),
             MoneyAndScoreControll.GetInstance().GetScoreAddition(),
             (int)hControllerScriptCS.getCurrentMileage());
     }

@@ -594,7 +594,7 @@ public class MenuUIMgr : BaseUIMgr
 
         if (PetModule.Instance.GetCurrentPet() != null)
         {
-            GameObject Pet = GameObject.Find("Boot/TeamManager/" + TeamManager.Instance.Pet.logicName).gameObject;
+            GameObject Pet = TeamManager.Instance.Pet.character;
             Pet.SetActive(false);
             UISystem.Instance.characterSelectUIMgr.petObj = Pet;
         }

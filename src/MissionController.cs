@@ -206,7 +206,7 @@ public class MissionController : MonoBehaviour {
 		// Waits briefly before the result. With zero stars it shows the failure result, waits 2 s,
 		// then shows the same zero-reward screen as GameOver. Otherwise it shows the success
 		// result and waits 5 s if character 10006 is on the team, or 3 s if not, then shows the
-		// stars and the UI gold.
+		// stars and the run's gold with its bonuses.
 		yield return new WaitForSeconds(0.5f);
 		
 		if(stars<=0){
@@ -226,7 +226,7 @@ public class MissionController : MonoBehaviour {
 			UISystem.Instance.CloseUI(GameUI.UIName);
 			UISystem.Instance.CloseUI(GameLevelUI.UIName);
             UISystem.Instance.ShowUI(MissionResultUI.UIName);
-			UISystem.Instance.missionResultUIMgr.SetResultInfo(stars, MoneyAndScoreControll.GetInstance().GetGoldForUI());
+			UISystem.Instance.missionResultUIMgr.SetResultInfo(stars, MoneyAndScoreControll.GetInstance().GetGold());
 		}
     }
 

@@ -130,6 +130,11 @@ public class CharacterAndPetTests
         Harness.Click(Pets + "LeftBtn");
         Assert.NotNull(Harness.Find("VipUI"));
         Assert.False(PetModule.Instance.HasPet(20003));
+        // Left on a pet not owned, the screen closes to the menu, whose map hides the pet shown there.
+        Harness.Click("VipUI/Animation/CloseButton");
+        Harness.Click("TopStatusUI/Bar/BackButton", 2);
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 6);
+        Assert.NotNull(Harness.Find("SelectLevelUI"));
         Assert.Empty(Orders());
         Assert.Empty(Harness.Errors);
     }
@@ -138,8 +143,11 @@ public class CharacterAndPetTests
     public void IntensifyUpgradesTheCharacterPetAndPropsWithFragmentsGoldOrPayment()
     {
         if (Isolated.Run()) return;
-        ToMapWithDirectPayment();
+        Harness.ToMenu();
+        GameDataManager.EnableTutorial = false;
+        GameDataManager.LmPayment = true;   // the server's direct payment shows the briefing's intensify button
         PetModule.Instance.AddItem(20001, 1);
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 6);
         Harness.Click("SelectLevelUI/Scroll View/UIGrid/LevelItem01");
         Harness.Click("LevelConditionUI/LevelCondition/IntensifyBtn");
         string items = "IntensifyUI/Scroll View/UIGrid/IntensifyItem0";
@@ -167,29 +175,5 @@ public class CharacterAndPetTests
         Assert.NotNull(Harness.Find("LevelConditionUI/LevelCondition"));
         Assert.Equal(new[] { "1001 unpaid", "1001 unpaid", "1001 paid" }, Orders());
         Assert.Empty(Harness.Errors);
-    }
-
-    [Fact]
-    public void ACharacterBoughtFromTheMapsGiftBagBeforeTheSelectScreenEverOpenedIsGrantedAndThePopUpCloses()
-    {
-        if (Isolated.Run()) return;
-        ToMapWithDirectPayment();
-        ShopModule.Instance.goodGiftConfig.GoodGiftStatFlag = GoodGiftConfig.GoodGiftStat.OneGetTwoGetThreeGet;
-        UISystem.Instance.selectLevelUIMgr.GetGiftBagBtn().SetActive(true);   // shown on 30% of the map's openings
-        Harness.Click("SelectLevelUI/GiftBagBtn");
-        Billing.Paid = true;
-        Harness.Click("GoodGiftPlayerUI/GetBtn");
-        Assert.True(CharacterModule.Instance.FindCharacter(10003) || CharacterModule.Instance.FindCharacter(10005));
-        Assert.Null(Harness.Find("GoodGiftPlayerUI"));
-        Assert.Empty(Harness.Errors);
-    }
-
-    // The map, with the server's direct payment on (the briefing's intensify button, the map's gift bag) and no guides.
-    static void ToMapWithDirectPayment()
-    {
-        Harness.ToMenu();
-        GameDataManager.EnableTutorial = false;
-        GameDataManager.LmPayment = true;
-        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 6);
     }
 }

@@ -237,4 +237,58 @@ public class GameplayTests
             Assert.Equal(props[id - 1001] + (id == prop.id ? 1 : 0), ActiveItemModule.Instance.GetCurrentNum((ActiveItemType)id));
         Assert.Empty(Harness.Errors);
     }
+
+    // From the menu over the map and the level's briefing into that mission's run.
+    static InGameScriptCS EnterMission(int level)
+    {
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 6);
+        Harness.Click("SelectLevelUI/Scroll View/UIGrid/LevelItem" + level.ToString("D2"));
+        Harness.Click("LevelConditionUI/LevelCondition/EnterGameBtn", 0);
+        return BuildParkour();
+    }
+
+    [Fact]
+    public void AMissionRunShowsItsGoalCountdownProgressAndStarsAndItsEndOpensTheResultWhichSavesIt()
+    {
+        if (Isolated.Run()) return;
+        ToMenuPastTheGuides();
+        CharacterModule.Instance.CharacterUpgradeToMaxLevel(10001);   // 20 % more gold from a run
+        InGameScriptCS game = EnterMission(1);
+        ControllerScriptCS run = game.GetComponent<ControllerScriptCS>();
+        Assert.True(Harness.RunUntil(() => Harness.Find("GameLevelUI/LevelGoal") != null, 1));
+        Assert.Equal("跑到", Harness.Text("GameLevelUI/LevelGoal/Info/GoalBg/Value"));
+        Assert.Equal("x1000", Harness.Text("GameLevelUI/Game/EvaluateStar/Star/TargetNum_03"));
+        Assert.Null(Harness.Find("GameUI/Countdown"));
+        foreach (string number in new[] { "3", "2", "1" })
+            Assert.True(Harness.RunUntil(() => Harness.Find("GameUI/Countdown/Num_0" + number) != null, 3), "no " + number);
+        Assert.Equal(0, run.getCurrentMileage());
+        Assert.True(Harness.RunUntil(() => game.isGameRun(), 2));
+        EngineLoop.PressKey(KeyCode.A);   // the first coins lie in the left lane
+        Assert.True(Harness.RunUntil(() => Harness.Find("GameLevelUI/Game/EvaluateStar/Star/Fg_01") != null, 10));
+        Assert.InRange(run.getCurrentMileage(), 300, 320);
+        Assert.Null(Harness.Find("GameLevelUI/Game/EvaluateStar/Star/Fg_02"));
+        Assert.InRange(Number("GameUI/Stats/DistanceBg/Distance"), 290, 320);
+        Assert.True(Number("GameUI/Stats/ScoreBg/Score") >= 600);
+        Assert.Equal("AAA", Harness.Text("GameUI/Stats/Life/Fg_01"));
+        int coins = game.GetComponent<PowerupsMainControllerCS>().getCurrencyUnits();
+        Assert.True(coins >= 4);
+        Assert.Equal(coins.ToString(), Harness.Text("GameUI/Stats/Currency/Value"));
+
+        int gold = PlayerModule.Instance.GetGold();
+        Assert.True(Harness.RunUntil(() => Harness.Find("MissionResultUI") != null, 20));
+        Assert.InRange(run.getCurrentMileage(), 1200, 1230);
+        coins = MoneyAndScoreControll.GetInstance().GetGoldForUI();   // the run's gold as the GameUI counted it
+        EngineLoop.Run(5);
+        Assert.NotNull(Harness.Find("MissionResultUI/Success/Middle/Star_03"));
+        Assert.NotNull(Harness.Find("MissionResultUI/Bottom/Reward/Star_03/StateY"));
+        int won = Number("MissionResultUI/Bottom/Gold/Num");
+        Assert.Equal(coins + (int)Math.Round(coins * 0.2) + 200 + 400 + 800, won);
+        Assert.Equal(gold + won, PlayerModule.Instance.GetGold());
+        Assert.Equal(3, MissionModule.GetInstance().GetMissionPreview(1, 1).currentStar);
+        Harness.Click("MissionResultUI/ContinueBtn", 4);
+        Assert.Null(Harness.Find("MissionResultUI"));
+        Assert.Null(Harness.Find("SelectLevelUI/Scroll View/UIGrid/LevelItem02/UnLock"));
+        Assert.NotNull(Harness.Find("SelectLevelUI/Scroll View/UIGrid/LevelItem01/Star/StarFg_03"));
+        Assert.Empty(Harness.Errors);
+    }
 }

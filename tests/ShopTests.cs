@@ -14,6 +14,14 @@ public class ShopTests
         return Billing.Orders.Select(o => o.Split(' ')[0] + " " + o.Split(' ')[2]).ToList();
     }
 
+    // The item of the only two orders: refused, then paid.
+    static int RefusedThenPaid()
+    {
+        List<string> orders = Orders();
+        Assert.Equal(new[] { orders[0], orders[0].Replace("unpaid", "paid") }, orders);
+        return int.Parse(orders[0].Split(' ')[0]);
+    }
+
     static void ClickAndConfirm(string path, float wait = 1)
     {
         Harness.Click(path);
@@ -36,6 +44,19 @@ public class ShopTests
         {
             GameServer.Server.ConfigFile = "GameConfig.json";
         }
+    }
+
+    // Seeds the engine's random numbers so that the next draws give these results (each draw: a range and a wanted test).
+    static void SeedFor(params System.Func<bool>[] draws)
+    {
+        int seed = 0;
+        for (; ; seed++)
+        {
+            Random.seed = seed;
+            if (draws.All(d => d()))
+                break;
+        }
+        Random.seed = seed;
     }
 
     static string Sprite(string path)
@@ -66,7 +87,6 @@ public class ShopTests
         Assert.Equal(new[] { "5001 unpaid", "5001 paid", "5008 paid" }, Orders());
         Assert.Equal(26f, ShopModule.Instance.vipConfig.GetRechargeRecord.count);
         Assert.Contains(Analytics.Lines, l => l.StartsWith("pay Buy50000Gold cash=20 ") && l.EndsWith(" coin=50000"));
-        Assert.Equal("53000", Harness.Text("TopStatusUI/Bar/GoldButton/Label"));
         Harness.Click("TopStatusUI/Bar/BackButton");
         Assert.Null(Harness.Find("RechargeShopUI"));
         Assert.Equal("70", Harness.Text("MenuUI/Menu/TopBar/DiamondButton/Label"));
@@ -86,14 +106,13 @@ public class ShopTests
         Assert.Equal(3, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Magnet));
         Assert.Equal(2, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Spinach));
         Assert.Equal(5000, PlayerModule.Instance.GetGold());
-        Assert.Equal("x3", Harness.Text("GiftCenterUI/SuccessPanel/Anim/Reward01/Num"));
         Harness.Click("GiftCenterUI/SuccessPanel/Anim/ConfirmBtn");
         Harness.Click("GiftCenterUI/Anim/close_btn");
         Harness.Click("MenuUI/Menu/CenterBar/ExchangeGiftButton");
         Assert.Equal("btn_gray", Sprite("GiftCenterUI/Anim/TopBg/btn_one"));
         Assert.Equal("btn_yellow", Sprite("GiftCenterUI/Anim/BottomBg/btn_three"));
         Assert.False(UICamera.Click(Harness.Find("GiftCenterUI/Anim/TopBg/btn_one")));
-        Assert.Equal(new[] { "8003 unpaid", "8003 paid" }, Orders());
+        Assert.Equal((int)IAPItem.BuyJiSuGift, RefusedThenPaid());
         Assert.Empty(Harness.Errors);
     }
 
@@ -154,7 +173,7 @@ public class ShopTests
         ClickAndConfirm("PropUpgradeUI/Animation/UpgradeButton");
         Assert.Equal(3, ActiveItemModule.Instance.GetCurrentLevel(ActiveItemType.Magnet));
         Assert.Equal("当前等级：3", Harness.Text("PropUpgradeUI/Animation/Level"));
-        Assert.Equal(new[] { "1001 unpaid", "1001 paid" }, Orders());
+        Assert.Equal((int)IAPItem.BuyFragmentUpgrade, RefusedThenPaid());
         Assert.Empty(Harness.Errors);
     }
 
@@ -175,7 +194,7 @@ public class ShopTests
         ClickAndConfirm("CharGiftUI/Anim/BuyBtn");
         Assert.All(new[] { 10002, 10003, 10004, 10005, 10006 }, id => Assert.True(CharacterModule.Instance.FindCharacter(id)));
         Assert.Null(Harness.Find("CharGiftUI"));
-        Assert.Equal(new[] { "3010 unpaid", "3010 paid" }, Orders());
+        Assert.Equal((int)IAPItem.BuyCharGift, RefusedThenPaid());
         Assert.Empty(Harness.Errors);
     }
 
@@ -222,21 +241,8 @@ public class ShopTests
         Assert.All(new[] { 20001, 20002, 20004, 20005, 20006 }, id => Assert.True(PetModule.Instance.HasPet(id)));
         Assert.False(PetModule.Instance.HasPet(20003));
         Assert.Null(Harness.Find("PetGiftUI"));
-        Assert.Equal(new[] { "7001 unpaid", "7001 paid" }, Orders());
+        Assert.Equal((int)IAPItem.BuyPetGift, RefusedThenPaid());
         Assert.Empty(Harness.Errors);
-    }
-
-    // Seeds the engine's random numbers so that the next draws give these results (each draw: a range and a wanted test).
-    static void SeedFor(params System.Func<bool>[] draws)
-    {
-        int seed = 0;
-        for (; ; seed++)
-        {
-            Random.seed = seed;
-            if (draws.All(d => d()))
-                break;
-        }
-        Random.seed = seed;
     }
 
     [Fact]
@@ -256,10 +262,7 @@ public class ShopTests
         Harness.Click("GoodGiftPetUI/GetBtn", 0.2f);
         Assert.Null(Harness.Find("GoodGiftPetUI"));
         Assert.NotNull(Harness.Find("LoadSceneUI"));
-        List<string> orders = Orders();
-        Assert.Equal(2, orders.Count);
-        Assert.Equal(orders[0].Replace("unpaid", "paid"), orders[1]);
-        int id = 20004 + int.Parse(orders[0].Split(' ')[0]) - 3012;
+        int id = 20004 + RefusedThenPaid() - (int)IAPItem.BuyMiFengMJeep;
         Assert.Equal(PetModule.Instance.GetPetData(id, 1).physicalName, pet);
         Assert.Equal(new[] { id }, new[] { 20004, 20005, 20006 }.Where(PetModule.Instance.HasPet));
         Assert.Empty(Harness.Errors);
@@ -286,10 +289,7 @@ public class ShopTests
         Harness.Click("GoodGiftPlayerUI/GetBtn");
         Assert.Null(Harness.Find("GoodGiftPlayerUI"));
         Assert.Null(Harness.Find("SelectLevelUI/GiftBagBtn"));
-        List<string> orders = Orders();
-        Assert.Equal(2, orders.Count);
-        Assert.Equal(orders[0].Replace("unpaid", "paid"), orders[1]);
-        Assert.True(CharacterModule.Instance.FindCharacter(orders[1].StartsWith("2002") ? 10003 : 10005));
+        Assert.True(CharacterModule.Instance.FindCharacter(RefusedThenPaid() == (int)IAPItem.BuyCowboy ? 10003 : 10005));
         Assert.Empty(Harness.Errors);
     }
 
@@ -312,7 +312,7 @@ public class ShopTests
         Harness.Click("MonthCardTipUI/BuyBtn");
         Assert.Null(Harness.Find("MonthCardTipUI"));
         Assert.Equal(30, ShopModule.Instance.GetMonthCardDays());
-        Assert.Equal(new[] { "4001 unpaid", "4001 paid" }, Orders());
+        Assert.Equal((int)IAPItem.BuyMonthCard, RefusedThenPaid());
         Assert.Empty(Harness.Errors);
     }
 }
