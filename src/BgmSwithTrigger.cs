@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class BgmSwithTrigger : BaseTrigger {
-
+	public PatchLocation location = PatchLocation.Boat;	// the place whose music plays from here on
 
 	// Use this for initialization
 	void Start () {
@@ -9,5 +9,6 @@ public class BgmSwithTrigger : BaseTrigger {
 	}
 
 	public override void TriggerEvent(){
+		GameDataManager.Instance.hPatchesRandomizerCS.ChangeMusic(location);
 	}
 }

@@ -34,7 +34,6 @@ public class BossBaseScriptCS : MonoBehaviour
     protected int iHp;
     protected bool bFighting;
 
-    private int iEncounterCount;
     private float fAttackTimer;
     private Transform tPlayer;
     private InGameScriptCS hInGameScriptCS;
@@ -42,6 +41,8 @@ public class BossBaseScriptCS : MonoBehaviour
     void Awake()
     {
         GameDataManager.Instance.hBossScriptCS = this;
+        // A run starts without an encounter (GetCurrentBossLevel reads the count).
+        GameDataManager.Instance.bossEncounter = new List<BossEncounter> { new BossEncounter((int)bossType, 0) };
     }
 
     void Update()
@@ -82,8 +83,8 @@ public class BossBaseScriptCS : MonoBehaviour
             Debug.LogWarning("No boss behavior for boss " + bossType);
             return;
         }
-        iEncounterCount++;
-        int level = System.Math.Min(iEncounterCount, maxLevel);
+        GameDataManager.Instance.bossEncounter.Find(o => o.id == (int)bossType).times++;
+        int level = GameDataManager.Instance.GetCurrentBossLevel((int)bossType);
         behavior = MapModule.Instance.GetBoss((int)bossType, level);
         if (behavior == null)
         {

@@ -158,6 +158,9 @@ public class MissionController : MonoBehaviour {
 
 	private void GameComplete() {
 		mission.GameComplete ();
+		// Goals met only at the finish line (UseTime) count now; each check earns at most one star.
+		for (int i = 0; i < 3; i++)
+			mission.Check ();
 		currentStar = mission.GetStar ();
 		
 		// Only a run that earns at least one star unlocks further levels. The mission status is

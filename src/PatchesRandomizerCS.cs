@@ -293,6 +293,17 @@ public class PatchesRandomizerCS : MonoBehaviour
         return v3Origin.z - lane * GameDataManager.Instance.hControllerScriptCS.fLaneWidth;
     }
 
+    /// <summary>
+    /// Plays the music of that place (a BgmSwithTrigger on the track switches it).
+    /// </summary>
+    public void ChangeMusic(PatchLocation location)
+    {
+        if (mapManager != null)
+        {
+            mapManager.ChangeMapBGMusic(location);
+        }
+    }
+
     public void OnBossDefeated()
     {
         if (mapManager != null)

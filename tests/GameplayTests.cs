@@ -218,6 +218,13 @@ public class GameplayTests
         Assert.Equal("4", Harness.Text("GameUI/Stats/Currency/Value"));
         Catch(1, 100, 1);
         Assert.True(powerups.isPowerupActive(PowerUps.Magnetism));
+        AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
+        Dbg("music " + music.clip.name);
+        BgmSwithTrigger forestMusic = new GameObject("BgmSwith").AddComponent<BgmSwithTrigger>();
+        forestMusic.location = PatchLocation.Forest;
+        powerups.GetComponent<PlayerController>().HandleColliderElement(forestMusic);
+        EngineLoop.Run(2);
+        Dbg("music " + music.clip.name);
         Catch(5, 100, -1);
         Catch(5, 100, 0);
         Catch(5, 100, 1);
@@ -289,6 +296,23 @@ public class GameplayTests
         Assert.Null(Harness.Find("MissionResultUI"));
         Assert.Null(Harness.Find("SelectLevelUI/Scroll View/UIGrid/LevelItem02/UnLock"));
         Assert.NotNull(Harness.Find("SelectLevelUI/Scroll View/UIGrid/LevelItem01/Star/StarFg_03"));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void AUseTimeMissionEarnsItsStarsAtTheFinish()
+    {
+        if (Isolated.Run()) return;
+        ToMenuPastTheGuides();
+        for (int level = 1; level <= 15; level++)   // as the results of the levels before 2-6 record them
+            MissionModule.GetInstance().UpdateMissionStatus(MissionModule.GetInstance().GetMissionData(1 + level / 11, 1 + (level - 1) % 10), 3);
+        InGameScriptCS game = EnterMission(6);
+        Assert.Equal(206UL, ((MissionMode)ModeSelector.GetInstance().CurrentMode).GetMission().uid);
+        Assert.True(Harness.RunUntil(() => Harness.Find("MissionResultUI") != null, 40));
+        Dbg("usetime " + GameEvent.GetInt("UseTime"));
+        EngineLoop.Run(5);
+        Show(Harness.Find("MissionResultUI").transform, "MR");
+        Assert.Equal(3, MissionModule.GetInstance().GetMissionPreview(2, 6).currentStar);
         Assert.Empty(Harness.Errors);
     }
 }

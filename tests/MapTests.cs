@@ -25,10 +25,9 @@ public class MapTests
         Harness.Click(Levels + "LevelItem02", 0.1f);
         Assert.Equal("通关上一关卡解锁", Prompt());
         Assert.Null(Harness.Find("LevelConditionUI"));
-        EngineLoop.Run(1);
-        Harness.Click(Map + "SelectScene/Scene_02/Bg_03", 0.1f);
-        Assert.Equal("获得24颗星星且通关上一章解锁", Prompt());
-        Drag(2000);
+        Harness.Click(Map + "SelectScene/Scene_02/Bg_03");
+        Assert.Null(Prompt());
+        DragToTheMapsEnd();
         Assert.Equal("获得24颗星星且通关上一章解锁", Prompt());
         Assert.Equal(1, UISystem.Instance.selectLevelUIMgr.getScene());
         Harness.Click(Map + "Top/ExitBtn");
@@ -45,15 +44,19 @@ public class MapTests
         ToMap(dir);   // opens on the chapter just unlocked
         Assert.Equal("机械船舱", Harness.Text(Map + "Top/SceneTitle/Value"));
         Assert.True(GameDataManager.Instance.missionMap[1].activeSelf);
-        Assert.Equal(2, PlayerPrefs.GetInt("LastScene"));
         Assert.Null(Harness.Find(Levels + "LevelItem01/UnLock"));
         Assert.NotNull(Harness.Find(Levels + "LevelItem02/UnLock"));
         Assert.Equal("x26", Harness.Text(Map + "SelectScene/Scene_01/Bg_01/Explain/Star/Value"));
         Harness.Click(Map + "SelectScene/Scene_01/Bg_01");
         Assert.Equal("梦幻游轮上", Harness.Text(Map + "Top/SceneTitle/Value"));
+        Assert.Equal(1, PlayerPrefs.GetInt("LastScene"));
         Assert.NotNull(Harness.Find(Levels + "LevelItem08/Star/StarFg_03"));
         Assert.Null(Harness.Find(Levels + "LevelItem09/Star/StarFg_02"));
         Assert.Null(Harness.Find(Levels + "LevelItem10/UnLock"));
+        DragToTheMapsEnd();
+        EngineLoop.Run(1);
+        Assert.Equal("机械船舱", Harness.Text(Map + "Top/SceneTitle/Value"));
+        Assert.Equal(2, PlayerPrefs.GetInt("LastScene"));
         Assert.Empty(Harness.Errors);
     }
 
@@ -155,10 +158,10 @@ public class MapTests
         Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 6);
     }
 
-    // A finger drags the map down the screen by that many pixels.
-    static void Drag(float pixels)
+    // A finger drags the map down the screen, to its far end and on: the next chapter's turn.
+    static void DragToTheMapsEnd()
     {
-        EngineLoop.Drag(new Vector3(0, pixels, 0), Vector3.zero, 1);
+        EngineLoop.Drag(new Vector3(0, 2000, 0), Vector3.zero, 0.3f);
     }
 
     // The map's prompt line, shown for 0.8 s.
