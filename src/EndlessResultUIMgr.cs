@@ -206,6 +206,7 @@ public class EndlessResultUIMgr : BaseUIMgr
         m_CurrentDistance = distanceNum;
         gFunction.SetResultBuffState(endlessResultUI.tf_BuffParent);
         SetBestDistance(PlayerModule.Instance.GetBestDistanceRecord());
+        SetWeChatShareState();
     }
 
     private IEnumerator PlayFallAnimation()

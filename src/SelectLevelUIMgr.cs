@@ -1255,9 +1255,9 @@ public class SelectLevelUIMgr : BaseUIMgr {
 		yield return new WaitForSeconds(0.001f);
 		if(obj != null)
 		{
-			GameObject guideObj = obj.transform.FindChild("GuidePost(Clone)").gameObject;
+			Transform guideObj = obj.transform.FindChild("GuidePost(Clone)");
 			if(guideObj != null)
-				guideObj.SetActive(false);
+				guideObj.gameObject.SetActive(false);
 		}
 	}
 }

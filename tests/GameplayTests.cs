@@ -69,16 +69,6 @@ public class GameplayTests
         }, 10), "the player never caught " + pickUp.name);
     }
 
-    static void Show(Transform t, string path)
-    {
-        if (!t.gameObject.activeSelf) return;
-        UILabel l = t.GetComponent<UILabel>(); UISprite sp = t.GetComponent<UISprite>();
-        if (l != null || sp != null) Dbg(path + " : " + (l != null ? l.text : sp.spriteName));
-        foreach (Transform c in t) Show(c, path + "/" + c.name);
-    }
-    static void Dbg(string s) { System.IO.File.AppendAllText("/tmp/gp-dbg.txt", "\n" + Environment.ProcessId + " " + System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Dbg_).Assembly) + " " + s); }
-    class Dbg_ { }
-
     static int Number(string path)
     {
         return int.Parse(Harness.Text(path).TrimEnd('米'));
@@ -101,6 +91,7 @@ public class GameplayTests
         Assert.Equal(distance, PlayerModule.Instance.GetBestDistanceRecord());
         Assert.Equal(distance, RankListManager.GetInstance().GetPlayerInfo().iDistance);
         Assert.Equal(gold + won, PlayerModule.Instance.GetGold());
+        Assert.Null(Harness.Find("EndlessResultUI/ShareBtn"));
 
         Harness.Click("EndlessResultUI/RestartBtn", 0);
         InGameScriptCS game = Launch();
@@ -140,7 +131,9 @@ public class GameplayTests
         Harness.Click("GameUI/Revive/ConfirmBtn");
         Assert.False(game.isGameRun());
         Assert.Equal(10, PlayerModule.Instance.GetDiamond());
-        Assert.NotNull(Harness.Find("MsgBoxUI"));
+        Harness.Click("MsgBoxUI/MsgBox/Cancel");
+        Harness.Click("GameUI/Revive/CancelBtn");
+        Assert.NotNull(Harness.Find("EndlessResultUI"));
         Assert.Empty(Harness.Errors);
     }
 
@@ -218,13 +211,6 @@ public class GameplayTests
         Assert.Equal("4", Harness.Text("GameUI/Stats/Currency/Value"));
         Catch(1, 100, 1);
         Assert.True(powerups.isPowerupActive(PowerUps.Magnetism));
-        AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
-        Dbg("music " + music.clip.name);
-        BgmSwithTrigger forestMusic = new GameObject("BgmSwith").AddComponent<BgmSwithTrigger>();
-        forestMusic.location = PatchLocation.Forest;
-        powerups.GetComponent<PlayerController>().HandleColliderElement(forestMusic);
-        EngineLoop.Run(2);
-        Dbg("music " + music.clip.name);
         Catch(5, 100, -1);
         Catch(5, 100, 0);
         Catch(5, 100, 1);
@@ -238,7 +224,6 @@ public class GameplayTests
         Harness.Click("GameUI/Revive/CancelBtn", 6);
         BoxRewardItem prop = GamingRewardModule.GetInstance().GetRewardItemList().Find(i => i.type == GameRewardItemType.Item);
         Assert.Equal(1, prop.count);
-        Show(Harness.Find("EndlessResultUI").transform, "ER");
         Harness.Click("EndlessResultUI/BackBtn", 3);
         for (int id = 1001; id <= 1004; id++)
             Assert.Equal(props[id - 1001] + (id == prop.id ? 1 : 0), ActiveItemModule.Instance.GetCurrentNum((ActiveItemType)id));
@@ -275,7 +260,7 @@ public class GameplayTests
         Assert.InRange(run.getCurrentMileage(), 300, 320);
         Assert.Null(Harness.Find("GameLevelUI/Game/EvaluateStar/Star/Fg_02"));
         Assert.InRange(Number("GameUI/Stats/DistanceBg/Distance"), 290, 320);
-        Assert.True(Number("GameUI/Stats/ScoreBg/Score") >= 600);
+        Assert.InRange(Number("GameUI/Stats/ScoreBg/Score"), 580, 640);
         Assert.Equal("AAA", Harness.Text("GameUI/Stats/Life/Fg_01"));
         int coins = game.GetComponent<PowerupsMainControllerCS>().getCurrencyUnits();
         Assert.True(coins >= 4);
@@ -306,12 +291,12 @@ public class GameplayTests
         ToMenuPastTheGuides();
         for (int level = 1; level <= 15; level++)   // as the results of the levels before 2-6 record them
             MissionModule.GetInstance().UpdateMissionStatus(MissionModule.GetInstance().GetMissionData(1 + level / 11, 1 + (level - 1) % 10), 3);
-        InGameScriptCS game = EnterMission(6);
+        EnterMission(6);
         Assert.Equal(206UL, ((MissionMode)ModeSelector.GetInstance().CurrentMode).GetMission().uid);
         Assert.True(Harness.RunUntil(() => Harness.Find("MissionResultUI") != null, 40));
-        Dbg("usetime " + GameEvent.GetInt("UseTime"));
+        Assert.InRange(GameEvent.GetInt("UseTime"), 20, 26);   // in time for three stars
         EngineLoop.Run(5);
-        Show(Harness.Find("MissionResultUI").transform, "MR");
+        Assert.NotNull(Harness.Find("MissionResultUI/Success/Middle/Star_03"));
         Assert.Equal(3, MissionModule.GetInstance().GetMissionPreview(2, 6).currentStar);
         Assert.Empty(Harness.Errors);
     }

@@ -25,8 +25,10 @@ public class MapTests
         Harness.Click(Levels + "LevelItem02", 0.1f);
         Assert.Equal("通关上一关卡解锁", Prompt());
         Assert.Null(Harness.Find("LevelConditionUI"));
-        Harness.Click(Map + "SelectScene/Scene_02/Bg_03");
-        Assert.Null(Prompt());
+        EngineLoop.Run(1);
+        Harness.Click(Map + "SelectScene/Scene_02/Bg_03", 0.1f);
+        Assert.Equal("获得24颗星星且通关上一章解锁", Prompt());
+        EngineLoop.Run(1);
         DragToTheMapsEnd();
         Assert.Equal("获得24颗星星且通关上一章解锁", Prompt());
         Assert.Equal(1, UISystem.Instance.selectLevelUIMgr.getScene());
@@ -47,7 +49,7 @@ public class MapTests
         Assert.Null(Harness.Find(Levels + "LevelItem01/UnLock"));
         Assert.NotNull(Harness.Find(Levels + "LevelItem02/UnLock"));
         Assert.Equal("x26", Harness.Text(Map + "SelectScene/Scene_01/Bg_01/Explain/Star/Value"));
-        Harness.Click(Map + "SelectScene/Scene_01/Bg_01");
+        Harness.Click(Map + "SelectScene/Scene_01/Bg_01", 2);
         Assert.Equal("梦幻游轮上", Harness.Text(Map + "Top/SceneTitle/Value"));
         Assert.Equal(1, PlayerPrefs.GetInt("LastScene"));
         Assert.NotNull(Harness.Find(Levels + "LevelItem08/Star/StarFg_03"));
@@ -147,6 +149,23 @@ public class MapTests
         Harness.Click("Tutorial_18/Pages/Page_0", 0.1f);
         Assert.IsType<EndlessMode>(ModeSelector.GetInstance().CurrentMode);
         Assert.Equal("Tuto_101/Tuto_102/Tuto_0/Tuto_106/Tuto_15/Tuto_17/Tuto_18/", PlayerModule.Instance.GetTutorialRecord());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void OnceLevelOneIsClearedTheMapsGuidePointsAtLevelTwo()
+    {
+        if (Isolated.Run()) return;
+        Harness.ToMenu();
+        Harness.Click("Tutorial_101/Pages/Page_0");
+        foreach (int guide in new[] { 102, 2, 108, 3 })   // as the first visit and level 1 recorded them
+            PlayerModule.Instance.SetTutorialRecord(guide);
+        MissionModule.GetInstance().UpdateMissionStatus(MissionModule.GetInstance().GetMissionData(1, 1), 2);
+        Harness.Click("Tutorial_0/Pages/Page_0", 6);
+        Assert.NotNull(Harness.Find("Tutorial_5/Pages/Page_0/Target/LevelItem02(Clone)"));   // a level without the guide post
+        Harness.Click("Tutorial_5/Pages/Page_0");
+        Assert.Equal("第二关", Harness.Text(Brief + "Title/Label"));
+        Assert.NotNull(Harness.Find("Tutorial_6/Pages/Page_0/Target/EnterGameBtn(Clone)"));
         Assert.Empty(Harness.Errors);
     }
 
