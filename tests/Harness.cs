@@ -23,20 +23,14 @@ public static class Harness
         };
     }
 
-    // A fresh engine and game (no object, no static state) with an empty save folder, then the first scene's Boot.
+    // An empty save folder, then the first scene as the player makes it.
     public static void Start(string dataDir = null)
     {
         Errors.Clear();
         dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataDir);
         Environment.SetEnvironmentVariable("PROGRAM_DATA", dataDir);
-        PlayerPrefs.SetString("ServerUrl", GameServer.Server.Url + "game");
-        PlayerPrefs.SetString("ResServerUrl", GameServer.Server.Url.TrimEnd('/'));
-        GameObject boot = new GameObject("Boot");
-        boot.AddComponent<LanguageManager>();
-        boot.AddComponent<TimeManager>();
-        boot.AddComponent<Boot>();
-        EngineLoop.Step();
+        Program.StartFirstScene();
     }
 
     // Starts the game and runs frames until the main menu is open.

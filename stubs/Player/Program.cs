@@ -8,17 +8,8 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        // The game-server stand-in on this machine, and the two settings that point the game at it.
         GameServer.Server.Start();
-        PlayerPrefs.SetString("ServerUrl", GameServer.Server.Url + "game");
-        PlayerPrefs.SetString("ResServerUrl", GameServer.Server.Url.TrimEnd('/'));
-
-        // The first scene: one GameObject Boot with Boot, LanguageManager and TimeManager.
-        GameObject boot = new GameObject("Boot");
-        boot.AddComponent<LanguageManager>();
-        boot.AddComponent<TimeManager>();
-        boot.AddComponent<Boot>();
-        EngineLoop.Step();
+        StartFirstScene();
 
         string line;
         while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
@@ -43,6 +34,19 @@ public static class Program
         PlayerPrefs.Save();
         GameServer.Server.Stop();
         return 0;
+    }
+
+    // The two settings that point the game at the game-server stand-in on this machine, then the first scene:
+    // one GameObject Boot with Boot, LanguageManager and TimeManager, and its first frame.
+    public static void StartFirstScene()
+    {
+        PlayerPrefs.SetString("ServerUrl", GameServer.Server.Url + "game");
+        PlayerPrefs.SetString("ResServerUrl", GameServer.Server.Url.TrimEnd('/'));
+        GameObject boot = new GameObject("Boot");
+        boot.AddComponent<LanguageManager>();
+        boot.AddComponent<TimeManager>();
+        boot.AddComponent<Boot>();
+        EngineLoop.Step();
     }
 
     static bool Run(string line)
