@@ -23,15 +23,19 @@ namespace UnityEngine
 			get
 			{
 				if (textCache == null)
-				{
-					int skip = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-					textCache = Encoding.UTF8.GetString(data, skip, data.Length - skip);
-				}
+					textCache = TextAsset.Decode(data);
 				return textCache;
 			}
 		}
 
 		public override string ToString() { return text; }
+
+		/// <summary>Bytes as UTF-8 text, a leading byte-order mark dropped.</summary>
+		internal static string Decode(byte[] data)
+		{
+			int skip = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
+			return Encoding.UTF8.GetString(data, skip, data.Length - skip);
+		}
 	}
 
 	public class ResourceRequest : AsyncOperation

@@ -134,10 +134,7 @@ namespace UnityEngine
 			get
 			{
 				if (textCache == null)
-				{
-					int skip = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-					textCache = Encoding.UTF8.GetString(data, skip, data.Length - skip);
-				}
+					textCache = TextAsset.Decode(data);
 				return textCache;
 			}
 		}
