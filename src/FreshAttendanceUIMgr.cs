@@ -55,6 +55,7 @@ public class FreshAttendanceUIMgr : BaseUIMgr
             freshSignConfig = new FreshSignConfig();
         }
 
+        DeviceManager.Instance.AndroidBackEvent = () => CloseAttendance(null);
         freshAttendanceUI.animPanel.SetActive(true);
         CommonFuns.PlayTweenBounceInAnim(freshAttendanceUI.animPanel, 0.4f, new Vector3(-400, 0, 0), new Vector3(0, 0, 0));
     }

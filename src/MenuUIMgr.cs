@@ -102,6 +102,7 @@ public class MenuUIMgr : BaseUIMgr
         UIEventListener.Get(menuUI.activityBtn).onClick = OnClickActivity;
         UIEventListener.Get(menuUI.rankingBtn).onClick = OnClickRanking;
         UIEventListener.Get(menuUI.endlessEnterGameBtn).onClick = OnClickEndlessEnterGame;
+        UIEventListener.Get(menuUI.endlessNoEnterBtn).onClick = OnClickEndlessEnterGame;
         UIEventListener.Get(menuUI.missionEnterGameBtn).onClick = OnClickMissionEnterGame;
         UIEventListener.Get(menuUI.rankCloseBtn).onClick = OnClickCloseRank;
         UIEventListener.Get(menuUI.achievementCloseBtn).onClick = OnClickCloseAchievement;

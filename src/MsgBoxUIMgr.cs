@@ -4,6 +4,8 @@ using UnityEngine;
 public class MsgBoxUIMgr : BaseUIMgr
 {
     public MsgBoxUI msgBoxUI = null;
+    // The back handler of the screen below, given back when the box closes.
+    private Action m_backEvent;
 
     public MsgBoxUIMgr()
     {
@@ -17,6 +19,7 @@ public class MsgBoxUIMgr : BaseUIMgr
 
     public override void Open()
     {
+        m_backEvent = DeviceManager.Instance.AndroidBackEvent;
         BackgroundChar.bCanSwiep = false;
         BackgroundPet.bCanSwiep = false;
         Background.SetCurrentSwiepState(Dir.Stop);
@@ -37,6 +40,7 @@ public class MsgBoxUIMgr : BaseUIMgr
         msgBoxUI.contentLabel.text = content;
         UIEventListener.Get(msgBoxUI.confirmBtn.gameObject).onClick = delegate(GameObject go)
         {
+            DeviceManager.Instance.AndroidBackEvent = m_backEvent;
             if (onClick != null)
             {
                 onClick(true);
@@ -45,6 +49,7 @@ public class MsgBoxUIMgr : BaseUIMgr
         };
         UIEventListener.Get(msgBoxUI.cancelBtn.gameObject).onClick = delegate(GameObject go)
         {
+            DeviceManager.Instance.AndroidBackEvent = m_backEvent;
             if (onClick != null)
             {
                 onClick(false);
@@ -72,6 +77,7 @@ public class MsgBoxUIMgr : BaseUIMgr
         msgBoxUI.contentLabel.text = content;
         UIEventListener.Get(msgBoxUI.confirmBtn.gameObject).onClick = delegate(GameObject go)
         {
+            DeviceManager.Instance.AndroidBackEvent = m_backEvent;
             if (onClick != null)
             {
                 onClick();

@@ -133,6 +133,10 @@ public class NoticeUIMgr : BaseUIMgr
             {
                 UISystem.Instance.ShowUI(FreshAttendanceUI.UIName);
             }
+            else
+            {
+                UISystem.Instance.menuUIMgr.SetAndroidBack();
+            }
         }
         else
         {

@@ -90,6 +90,9 @@ public class MapTests
         ToMap(null);
         Harness.Click(Map + "Top/ExitBtn");
         Assert.Null(Harness.Find("MenuUI/Menu/BottomBar/EnterGame/EndlessEnterButton"));
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/EndlessNoEnterButton");
+        Assert.Equal("需要完成关卡模式前三关才能进入", Harness.Text("MsgBoxUI/MsgBox/Content"));
+        Harness.Click("MsgBoxUI/MsgBox/Confirm");
         MissionModule.GetInstance().UpdateMissionStatus(MissionModule.GetInstance().GetMissionData(1, 3), 1);
         Harness.Click("MenuUI/Menu/BottomBar/EnterGame/MissionEnterButton", 6);
         Harness.Click(Map + "Top/ExitBtn", 2);

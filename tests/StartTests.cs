@@ -93,7 +93,8 @@ public class StartTests
         Assert.Null(Harness.Find("NoticeUI"));
         Assert.NotNull(Harness.Find("FreshAttendanceUI"));
         Assert.Contains("event GenlClick_CloseNotice", ChannelSdk.Analytics.Lines);
-        Harness.Click("FreshAttendanceUI/Animation/CloseButton");
+        Back();
+        Assert.Null(Harness.Find("FreshAttendanceUI"));
         Harness.Click("MenuUI/Menu/TopBar/SettingBar/StackOnButton");
         Harness.Click("MenuUI/Menu/TopBar/SettingBar/HelpButton");
         Back();
@@ -112,6 +113,9 @@ public class StartTests
         Back();
         Assert.True(confirmed);
         Assert.Null(Harness.Find("MsgBoxUI"));
+        Back();                                                     // closed, the box leaves the back key to the screen below
+        Assert.Null(Harness.Find("MenuUI/Exit"));
+        Back();
         Harness.Click("MenuUI/Exit/Confirm");
         Assert.True(EngineLoop.QuitRequested);
     }
@@ -151,14 +155,15 @@ public class StartTests
         Isolated.Invoke(typeof(StartTests), nameof(EarnGoldAndTurnTheSoundAndEffectsOff), dir);
         string download = Path.Combine(dir, "sailerman", "Assetbundles", "AB_UpdateNote.unity3d");
         File.SetLastWriteTimeUtc(download, new System.DateTime(2000, 1, 1));
-        Assert.Equal("3500 True True 201 notice", Isolated.Invoke(typeof(StartTests), nameof(GoldAndSettingsOnTheMenu), dir));
+        Assert.Equal("3500 True True 201 notice exit", Isolated.Invoke(typeof(StartTests), nameof(GoldAndSettingsOnTheMenu), dir));
         Assert.Equal(2000, File.GetLastWriteTimeUtc(download).Year);
     }
 
     static void EarnGoldAndTurnTheSoundAndEffectsOff(string dir)
     {
         Harness.ToMenu(dir);
-        PlayerModule.Instance.HandleGold(500, true);
+        Harness.Click("MenuUI/Menu/CenterBar/EveryDaySignBtn");
+        Harness.Click("FreshAttendanceUI/Animation/Day01/AttendanceDay");   // today's 500 gold
         PlayerModule.Instance.SetTutorialRecord(30);    // as the new-player tutorial's last step records
         Harness.Click("MenuUI/Menu/TopBar/SettingBar/StackOnButton");
         if (PlayerPrefs.GetInt("Efx") == 1)
@@ -172,6 +177,10 @@ public class StartTests
         Harness.ToMenu(dir);
         Assert.Empty(Harness.Errors);
         string notice = Harness.Find("NoticeUI") != null ? " notice" : "";
+        Harness.Click("NoticeUI/Animation/ConfirmButton");     // today is signed: the menu takes the back key again
+        Back();
+        notice += Harness.Find("MenuUI/Exit") != null ? " exit" : "";
+        Back();
         Harness.Click("MenuUI/Menu/TopBar/SettingBar/StackOnButton");
         return Harness.Text("MenuUI/Menu/TopBar/GoldButton/Label") + " " + (Harness.Find("MenuUI/Menu/TopBar/SettingBar/MusicOffButton/Off") != null)
             + " " + (Harness.Find("MenuUI/Menu/TopBar/SettingBar/EfxButton/Off") != null) + " " + Shader.globalMaximumLOD + notice;
