@@ -147,6 +147,7 @@ public class AttendanceUIMgr:BaseUIMgr
 
         UpdateReceivedInfo ();
         ShowSuccessPanel (daily);
+        FirstAddReward ();
 
         DeviceManager.Instance.GeneralEventReport ("GenlClick_SignDay" + daily);
 

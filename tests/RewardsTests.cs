@@ -30,6 +30,9 @@ public class RewardsTests
         Assert.Equal("x500", Harness.Text("AttendanceUI/SuccessPanel/PrizeInfo/Label"));
         Assert.Equal(3500, PlayerModule.Instance.GetGold());
         Assert.Equal(1, new LoginRewardConfig().GetSignRecord.count);
+        Assert.Equal("首次签到额外奖励", Harness.Text("AttendanceUI/SuccessPanel/FirstAddReward"));
+        Assert.Equal(2, PlayerModule.Instance.GetFreeReveiveCount());    // the first sign-in's bonus, once
+        Assert.False(PlayerModule.Instance.IsFirstAttendance);
         Harness.Click("AttendanceUI/SuccessPanel/ConfirmButton");
         Assert.Null(Harness.Find("AttendanceUI"));
 
@@ -142,6 +145,7 @@ public class RewardsTests
         Harness.Click("MenuUI/Menu/CenterBar/BroadcastButton");
         string list = "MessageUI/Anim/Scroll View/UIGrid";
         Assert.Equal(2, Harness.Find(list).transform.childCount);    // that message and the seaman's achievement
+        Assert.Null(Harness.Find("MessageUI/Anim/Background/Label"));    // no "no messages" over them
         Harness.Click(list + "/MessageItem(Clone)/GetBtn");
         Assert.Equal("获得2次免费复活", Harness.Text("MsgBoxUI/MsgBox/Content"));
         Assert.Equal(2, PlayerModule.Instance.iFreeReveiveCount);      // what the revive screen reads

@@ -70,7 +70,7 @@ public static class Program
                 break;
             case "click":
             {
-                GameObject go = GameObject.Find(arg);
+                GameObject go = Find(arg);
                 if (go == null)
                     Console.WriteLine("no active object at " + arg);
                 else if (!UICamera.Click(go))
@@ -89,7 +89,7 @@ public static class Program
             case "type":
             {
                 string[] pathText = arg.Split(' ', 2);
-                GameObject go = GameObject.Find(pathText[0]);
+                GameObject go = Find(pathText[0]);
                 UIInput input = go != null ? go.GetComponent<UIInput>() : null;
                 if (input == null)
                     Console.WriteLine("no active input at " + pathText[0]);
@@ -106,6 +106,31 @@ public static class Program
                 break;
         }
         return true;
+    }
+
+    // A path as GameObject.Find takes it, except that a part NAME#N (from the second part on) is the N-th active child
+    // of that name, counted from 1, e.g. UISystem/Root/RechargeShopUI/Animation/RewardParent/AtdShopItem(Clone)#3.
+    static GameObject Find(string path)
+    {
+        string[] parts = path.Split('/');
+        int i = Array.FindIndex(parts, p => p.Contains('#'));
+        if (i <= 0)
+            return GameObject.Find(path);
+        GameObject go = GameObject.Find(string.Join("/", parts, 0, i));
+        for (; i < parts.Length && go != null; i++)
+        {
+            string[] nameN = parts[i].Split('#');
+            int n = nameN.Length > 1 ? int.Parse(nameN[1]) : 1;
+            Transform parent = go.transform;
+            go = null;
+            for (int c = 0; c < parent.childCount && go == null; c++)
+            {
+                Transform child = parent.GetChild(c);
+                if (child.name == nameN[0] && child.gameObject.activeInHierarchy && --n == 0)
+                    go = child.gameObject;
+            }
+        }
+        return go;
     }
 
     // Every active object under the UI root that shows a label or a sprite, as an indented tree.
