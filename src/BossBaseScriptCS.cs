@@ -1,6 +1,7 @@
 /*
  * The boss, on the scene object "Boss" (kept active: the bombs look it up by name). It fights
- * while the player runs through a BossOn... patch (PatchesRandomizerCS calls Appear): it keeps
+ * while the player runs through a BossOn... patch (PatchesRandomizerCS calls Appear on entering
+ * it and Leave on entering any other): it keeps
  * ahead of the player and, at the pace of its BossBehavior attack state (Xml/BossBehavior: simple,
  * then medium, then hard as it loses hit points), throws objects into random lanes in front of the
  * player: a bomb (createWeapon, with createWeaponPro percent) that the player can kick back, or an
@@ -98,6 +99,16 @@ public class BossBaseScriptCS : MonoBehaviour
         bFighting = true;
         fAttackTimer = GetAttackState().frequency;
         GameDataManager.Instance.bossType = bossType;
+        OnHpChanged();
+    }
+
+    /// <summary>
+    /// The player has run out of the boss's place: the fight ends, beaten or not.
+    /// </summary>
+    public void Leave()
+    {
+        bFighting = false;
+        GameDataManager.Instance.bossType = BossType.None;
         OnHpChanged();
     }
 

@@ -2,8 +2,9 @@
  * The run's camera, on "Main Camera". It follows the player from behind and above (v3Offset, the
  * run going along +x) after every frame's moves, shaking for a moment when the player crashes.
  * The states say what it shows: Ready before the start, Gameplay while running, DefeatBoss while
- * the last bomb flies at the boss (the world is slowed meanwhile and this camera brings the time
- * back), MissionComplete once a mission is won (it stops following and holds the view).
+ * the last bomb flies at the boss (the world is slowed and the player untouchable meanwhile, and
+ * this camera brings both back), MissionComplete once a mission is won (it stops following and
+ * holds the view).
  */
 using UnityEngine;
 using System.Collections;
@@ -98,7 +99,8 @@ public class CameraControllerCS : MonoBehaviour
     }
 
     /// <summary>
-    /// The boss's last hit is on its way: hold the boss-defeat view, then bring the time back.
+    /// The boss's last hit is on its way: hold the boss-defeat view, then bring the time back and
+    /// end the invulnerability the kick gave (PlayerController), unless a power-up keeps it.
     /// </summary>
     public void DefeatBossCamera()
     {
@@ -115,6 +117,10 @@ public class CameraControllerCS : MonoBehaviour
             yield return null;
         }
         Time.timeScale = 1f;
+        if (!GameDataManager.Instance.hPowerupsMainControllerCS.isUseGhostPowerUp())
+        {
+            PowerupsMainControllerCS.IsGhost = false;
+        }
         if (CamState == CameraState.DefeatBoss)
         {
             CamState = CameraState.Gameplay;

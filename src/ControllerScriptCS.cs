@@ -66,11 +66,11 @@ public class ControllerScriptCS : MonoBehaviour
     public float fBigJumpVelocity = 220f;   // a big jump rises 80 m
     public float fGravity = 300f;
     public float fDuckTime = 0.8f;
-    public float fFlyHeight = 60f;
+    public float fFlyHeight = 90f;
     public float fPitDepth = 80f;           // a fall this deep is fatal
 
     private const float fStandHeight = 10f;
-    private const float fFlySpeed = 100f;
+    private const float fFlySpeed = 150f;
     private const float fAccelerateFactor = 1.5f;
     private const float fSpeedUpFactor = 1.2f;
     private const float fPatchLength = 600f;

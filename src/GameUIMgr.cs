@@ -528,6 +528,7 @@ public class GameUIMgr : BaseUIMgr
 
 	public void EnterBuyProps() 
 	{
+		gameUI.buyProps.SetActive(true);
 		if (ModeSelector.GetInstance().Mode == ParkourMode.Mission && UISystem.Instance.selectLevelUIMgr.getScene() == 1 && TeamManager.CurrentLevel == 4 && PlayerPrefs.GetInt("IsFirstPlay") == 1) 
 		{
 			gameUI.playerguideOne.SetActive(true);

@@ -31,6 +31,7 @@ public class IntensifyUIMgr : BaseUIMgr
 	{
 		intensifyUI = new IntensifyUI();
 		intensifyItemPreb = Resources.Load("UI/Item/IntensifyItem") as GameObject;
+		UIEventListener.Get(intensifyUI.closeBtn).onClick = go => CloseIntensifyUI();
 	}
 	
 	public override void Open ()
@@ -154,7 +155,7 @@ public class IntensifyUIMgr : BaseUIMgr
 				}
 			}else
 			{
-	            CharacterModule.Instance.CharacterUpgrade(character.id, true, currentNum, needNum);
+	            CharacterModule.Instance.CharacterUpgrade(character.id, false, currentNum, needNum);
 	            UISystem.Instance.characterUpgradeUIMgr.AddAchievementCount(character.id);
 	            UISystem.Instance.characterUpgradeUIMgr.UpdateGiftOne(character.id, character.level + 1);
 			}

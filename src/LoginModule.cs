@@ -226,7 +226,7 @@ public class LoginModule
     private void OnCoolDownFinish(int time)
     {
         // Timers are refreshed only while the character gift window is showing.
-        if (UISystem.Instance.charGiftUIMgr.charGiftUI.uiRoot.gameObject.activeSelf)
+        if (UISystem.Instance.IsOpening(CharGiftUI.UIName))
             Boot.Instance.StartCoroutine(CharGiftUpdate());
     }
     private IEnumerator CharGiftUpdate()

@@ -7,8 +7,8 @@
  * y up from the start height). Every placed element is initialized and registered (BaseElement,
  * PowerupScriptCS). Patches are laid up to 1200 m ahead of the player and removed once well
  * behind. Entering a patch plays its location's music, sets the endless target's factor and, on a
- * BossOn... location, calls the boss in. The boss throws its objects through SpawnObject.
- * Objects are placed only while GameDataManager.allowToCreateElement is on.
+ * BossOn... location, calls the boss in (on any other, sends it away). The boss throws its objects
+ * through SpawnObject. Objects are placed only while GameDataManager.allowToCreateElement is on.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -216,8 +216,12 @@ public class PatchesRandomizerCS : MonoBehaviour
                 }
                 break;
             default:
-                // Out of the boss's place, a later boss place brings a new fight.
+                // Out of the boss's place the boss leaves, and a later boss place brings a new fight.
                 mapManager.IsDefeatBoss = false;
+                if (GameDataManager.Instance.hBossScriptCS != null)
+                {
+                    GameDataManager.Instance.hBossScriptCS.Leave();
+                }
                 break;
         }
     }

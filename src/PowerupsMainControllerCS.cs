@@ -10,7 +10,8 @@
  * Springboards and big-jump triggers throw the player up through ControllerScriptCS, which also
  * reads the aircraft and speed ribbon here to fly and to run faster. IsGhost, static, is the
  * player's invulnerability: set by the ghost, aircraft and speed ribbon here, and by
- * PlayerController for a moment after a revive.
+ * PlayerController for a moment after a revive and for the boss-defeat view (which
+ * CameraControllerCS ends).
  */
 using UnityEngine;
 using System;

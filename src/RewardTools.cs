@@ -145,11 +145,11 @@ public class RewardTools {
       name = FragmentModule.GetInstance().fragmentConfig.GetFragmentName(1105);
     } else if (type.Equals("ReviveTimes")) {
       name = LanguageManager.Instance.XMLGetText("Revive_Times");
-    } else if (type.Equals("CocoPet")) {
+    } else if (type.Equals("PetJeep")) {
       name = PetModule.Instance.petConfig.GetPetName(20001);
-    } else if (type.Equals("HamuPet")) {
+    } else if (type.Equals("FirePetJeep")) {
       name = PetModule.Instance.petConfig.GetPetName(20002);
-    } else if (type.Equals("XiaoluPet")) {
+    } else if (type.Equals("IcePetJeep")) {
       name = PetModule.Instance.petConfig.GetPetName(20003);
     }
     return name;

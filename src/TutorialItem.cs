@@ -299,6 +299,7 @@ public class TutorialItem : MonoBehaviour
 	private void TutorialFinish()
 	{
 		TutorialManager.Instance.OnClickFinish();
+		this.enabled = false;	//no more TutorialUpdate until destroyed: it would mark a tutorial as still open
 		GameObject.Destroy(this.gameObject);
 	}
 }

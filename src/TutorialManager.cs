@@ -246,6 +246,8 @@ public class TutorialManager
             {
                 tutorial.SetSingleInfo();
             }
+            // open from now on: a guide spot checked again before its first Update would open the next guide over it
+            m_bCurrentTutorial = true;
             return true;
         }
         else

@@ -154,9 +154,10 @@ public class CharacterAndPetTests
         Assert.Equal("提升吉普等级", Harness.Text(items + "2/Name"));
         Harness.Click(items + "1/UpBtn");
         Assert.Equal(1, CharacterModule.Instance.GetCharacter(10001).level);
-        FragmentModule.GetInstance().AddFragment(1100, 10);
+        FragmentModule.GetInstance().AddFragment(1100, 25);
         Harness.Click(items + "1/UpBtn");
         Assert.Equal("等级 2/5", Harness.Text(items + "1/Level"));
+        Assert.Equal(15, FragmentModule.GetInstance().GetCurrentFragmentNum(1100));
         Assert.Contains("10001:2", Saved("Character.xml", "342097xz"));
         Harness.Click(items + "2/UpBtn");
         Assert.Equal(2, PetModule.Instance.GetPetById(20001).level);
@@ -170,8 +171,9 @@ public class CharacterAndPetTests
         Billing.Paid = true;
         Harness.Click(items + "4/UpBtn");
         Assert.Equal("等级 2/5", Harness.Text(items + "4/Level"));
-        Harness.Click("TopStatusUI/Bar/BackButton");
+        Harness.Click("IntensifyUI/CloseBtn");
         Assert.Null(Harness.Find("IntensifyUI"));
+        Assert.Null(Harness.Find("TopStatusUI"));
         Assert.NotNull(Harness.Find("LevelConditionUI/LevelCondition"));
         Assert.Equal(new[] { "1001 unpaid", "1001 unpaid", "1001 paid" }, Orders());
         Assert.Empty(Harness.Errors);

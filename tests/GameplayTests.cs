@@ -1,4 +1,4 @@
-// The run (jobs 37-44): the Parkour scene's objects are built as the scene would hold them, then a run is driven by frames and keys.
+// The run (jobs 37-45): the Parkour scene's objects are built as the scene would hold them, then a run is driven by frames and keys.
 using System;
 using UnityEngine;
 using Xunit;
@@ -69,9 +69,57 @@ public class GameplayTests
         }, 10), "the player never caught " + pickUp.name);
     }
 
+    // Past that place, the player steers into that lane and runs until an aircraft of the track lifts it.
+    static void FlyIn(int lane, float from)
+    {
+        ControllerScriptCS run = GameObject.Find("Player").GetComponent<ControllerScriptCS>();
+        Assert.True(Harness.RunUntil(() => run.transform.position.x > from, 60));
+        Assert.True(Harness.RunUntil(() =>
+        {
+            if (lane != run.LanePosition)
+                EngineLoop.PressKey(lane < run.LanePosition ? KeyCode.A : KeyCode.D);
+            return run.GetComponent<PowerupsMainControllerCS>().isPowerupActive(PowerUps.Aircraft);
+        }, 60), "no aircraft: " + string.Join("\n", Harness.Errors));
+    }
+
     static int Number(string path)
     {
         return int.Parse(Harness.Text(path).TrimEnd('米'));
+    }
+
+    // With the tutorial on (the server's default), for a player who has passed the levels before that one and done those
+    // guides: the menu's guides lead to the map, the clicks from there into the run, whose scene is then built.
+    static InGameScriptCS Guided(int level, int[] guidesDone, params string[] clicks)
+    {
+        Harness.ToMenu();
+        Harness.Click("Tutorial_101/Pages/Page_0");
+        foreach (int guide in guidesDone)
+            PlayerModule.Instance.SetTutorialRecord(guide);
+        for (int mission = 1; mission < level; mission++)
+            MissionModule.GetInstance().UpdateMissionStatus(MissionModule.GetInstance().GetMissionData(1, mission), 3);
+        if (level > 1)
+            PlayerPrefs.SetInt("IsFirstPlay", 1);   // as level 1's guides of the moves saved it
+        Harness.Click("Tutorial_0/Pages/Page_0", 6);
+        for (int i = 0; i < clicks.Length; i++)
+            Harness.Click(clicks[i], i < clicks.Length - 1 ? 3 : 0);
+        return BuildParkour();
+    }
+
+    // A guide of the run (Tutorial_<id>) shows when the player reaches its place; the player clicks it.
+    static void Guide(int id)
+    {
+        Assert.True(Harness.RunUntil(() => Harness.Find("Tutorial_" + id) != null, 80), "no guide " + id + ": " + string.Join("\n", Harness.Errors));
+        EngineLoop.Run(0.5f);
+        Harness.Click("Tutorial_" + id + "/Pages/Page_0", 0);
+    }
+
+    // A guide of a move (a GameUI sign or a Tutorial_<id>) holds the run at its place until the player swipes that way.
+    static void SwipeAt(string guide, Vector3 way)
+    {
+        Assert.True(Harness.RunUntil(() => Harness.Find(guide) != null, 30), "no " + guide + ": " + string.Join("\n", Harness.Errors));
+        EngineLoop.Run(0.5f);
+        EngineLoop.Drag(new Vector3(300, 300, 0), new Vector3(300, 300, 0) + way * 100, 0.1f);
+        Assert.Null(Harness.Find(guide));
     }
 
     [Fact]
@@ -194,6 +242,11 @@ public class GameplayTests
         Assert.False(game.isGameRun());
         Harness.Click("MsgBoxUI/MsgBox/Cancel");
         Assert.True(game.isGameRun());
+        Harness.Click("GameUI/Props/Invincible/InvincibleBtn");
+        Harness.Click("MsgBoxUI/MsgBox/Confirm");   // the billing answers unpaid: the buy-props panel waits for Continue
+        Assert.False(game.isGameRun());
+        Harness.Click("GameUI/BuyProps/ContinueBtn");
+        Assert.True(game.isGameRun() && Harness.Find("GameUI/BuyProps") == null);
         Assert.False(powerups.isPowerupActive(PowerUps.Ghost));
         Assert.Equal(799, PlayerModule.Instance.GetGold());
         Assert.Empty(Harness.Errors);
@@ -267,8 +320,8 @@ public class GameplayTests
         Assert.Equal(coins.ToString(), Harness.Text("GameUI/Stats/Currency/Value"));
 
         int gold = PlayerModule.Instance.GetGold();
-        Assert.True(Harness.RunUntil(() => Harness.Find("MissionResultUI") != null, 20));
-        Assert.InRange(run.getCurrentMileage(), 1200, 1230);
+        Assert.True(Harness.RunUntil(() => Harness.Find("MissionResultUI") != null, 80));
+        Assert.InRange(run.getCurrentMileage(), 9000, 9040);   // the start of the last of its 16 maps
         coins = MoneyAndScoreControll.GetInstance().GetGoldForUI();   // the run's gold as the GameUI counted it
         EngineLoop.Run(5);
         Assert.NotNull(Harness.Find("MissionResultUI/Success/Middle/Star_03"));
@@ -298,6 +351,134 @@ public class GameplayTests
         EngineLoop.Run(5);
         Assert.NotNull(Harness.Find("MissionResultUI/Success/Middle/Star_03"));
         Assert.Equal(3, MissionModule.GetInstance().GetMissionPreview(2, 6).currentStar);
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void ANewPlayersFirstLevelHoldsForTheGoalTheMovesAndTheMagnetAndGoesOnToItsEnd()
+    {
+        if (Isolated.Run()) return;
+        InGameScriptCS game = Guided(1, new int[0], "Tutorial_102/Pages/Page_0", "Tutorial_2/Pages/Page_0", "Tutorial_108/Pages/Page_0",
+            "Tutorial_3/Pages/Page_0");
+        Assert.True(Harness.RunUntil(() => Harness.Find("Tutorial_109/Pages/Page_0/Target/Info(Clone)") != null, 5));
+        Assert.Equal(0, Time.timeScale);
+        Harness.Click("Tutorial_109/Pages/Page_0");
+        Assert.Equal(1, Time.timeScale);
+        SwipeAt("GameUI/Guide/Up", Vector3.up);
+        SwipeAt("GameUI/Guide/Down", Vector3.down);
+        SwipeAt("GameUI/Guide/Right", Vector3.right);
+        SwipeAt("GameUI/Guide/Left", Vector3.left);
+        Guide(113);
+        Guide(123);
+        Assert.InRange(game.transform.position.x, 8540, 8550);
+        Assert.False(game.isGameRun());   // held on for the next guide
+        Guide(22);
+        Assert.True(game.isGameRun() && game.GetComponent<PowerupsMainControllerCS>().isPowerupActive(PowerUps.Magnetism));
+        Assert.True(Harness.RunUntil(() => Harness.Find("MissionResultUI") != null, 10));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void LevelTwosGuidesGrantAPetAndACapAtItsStartAndHoldTheRunAt1300m()
+    {
+        if (Isolated.Run()) return;
+        InGameScriptCS game = Guided(2, new[] { 102, 2, 108, 3, 109, 113, 123, 22, 103 }, "Tutorial_5/Pages/Page_0", "Tutorial_6/Pages/Page_0");
+        Guide(118);
+        Assert.NotNull(GameObject.Find("Pet/pet_001(Clone)"));
+        Guide(115);
+        Guide(20);
+        Assert.True(game.GetComponent<PowerupsMainControllerCS>().isProtectiveCapActive());
+        Guide(110);
+        Assert.InRange(game.transform.position.x, 1300, 1305);
+        FlyIn(-1, 3000);   // the aircraft at 3300 m, in the left lane
+        SwipeAt("Tutorial_111", Vector3.right);
+        Assert.InRange(game.transform.position.x, 3505, 3530);
+        FlyIn(1, 8400);   // the one at 8700 m, in the right lane
+        SwipeAt("Tutorial_112", Vector3.left);
+        Assert.InRange(game.transform.position.x, 8825, 8855);
+        Assert.True(Harness.RunUntil(() => Harness.Find("MissionResultUI") != null, 10));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void LevelFoursGuidesTeachJumpDuckAndTheMagnetWhichAPlayerShortOfGoldGetsFree()
+    {
+        if (Isolated.Run()) return;
+        InGameScriptCS game = Guided(4, new[] { 102, 108, 109, 106, 15, 17, 18 }, "SelectLevelUI/Scroll View/UIGrid/LevelItem04",
+            "LevelConditionUI/LevelCondition/EnterGameBtn");
+        ControllerScriptCS run = game.GetComponent<ControllerScriptCS>();
+        PlayerModule.Instance.HandleGold(100 - PlayerModule.Instance.GetGold(), true);
+        SwipeAt("Tutorial_121", Vector3.up);
+        Assert.True(game.isGameRun() && game.transform.position.y > 0);
+        SwipeAt("Tutorial_122", Vector3.down);
+        Assert.True(game.isGameRun() && run.InDuckState);
+
+        Harness.Click("GameUI/Props/Magnet/MagnetBtn");   // none left, and 100 gold is short of its 500
+        Harness.Click("MsgBoxUI/MsgBox/Confirm");
+        Harness.Click("GameUI/BuyProps/PlayerGuide/bg");   // a free magnet
+        Assert.NotNull(Harness.Find("GameUI/PlayerGuide/Dommy"));
+        Harness.Click("GameUI/PlayerGuide/bg");
+        Assert.NotNull(Harness.Find("GameUI/BuyProps"));
+        Harness.Click("GameUI/PlayerGuide/bg");   // used at once
+        Assert.True(game.isGameRun() && game.GetComponent<PowerupsMainControllerCS>().isPowerupActive(PowerUps.Magnetism));
+        Assert.Null(Harness.Find("GameUI/BuyProps"));
+        Assert.Equal(0, ActiveItemModule.Instance.GetCurrentNum(ActiveItemType.Magnet));
+        Assert.Equal(20, FragmentModule.GetInstance().GetCurrentFragmentNum(1100));
+
+        Guide(117);
+        Assert.InRange(game.transform.position.x, 7100, 7110);
+        Guide(21);
+        Assert.True(Harness.RunUntil(() => Harness.Find("MissionResultUI") != null, 10));
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void TheFirstEndlessResultsGuideLeadsBackToTheMenu()
+    {
+        if (Isolated.Run()) return;
+        Guided(4, new[] { 102, 104 }, "Tutorial_106/Pages/Page_0", "Tutorial_15/Pages/Page_0", "Tutorial_17/Pages/Page_0", "Tutorial_18/Pages/Page_0");
+        Assert.True(Harness.RunUntil(() => GameObject.Find("Player").GetComponent<InGameScriptCS>().isGameRun(), 10));
+        Die();
+        Harness.Click("GameUI/Revive/CancelBtn");
+        Assert.True(Harness.RunUntil(() => Harness.Find("Tutorial_124/Pages/Page_0/Target/BackBtn(Clone)") != null, 10));
+        Harness.Click("Tutorial_124/Pages/Page_0", 3);
+        Assert.NotNull(Harness.Find("Tutorial_30/Pages/Page_0/Target/MissionEnterButton(Clone)"));
+        Assert.Empty(Harness.Errors);
+    }
+
+    // The player kicks a bomb that lies just ahead back at the boss.
+    static void Kick(PlayerController player)
+    {
+        GameObject bomb = player.GetComponent<PatchesRandomizerCS>().SpawnObject(SceneObject.Weapon, 1, player.transform.position + new Vector3(30, 0, 0), 0);
+        player.HandleColliderElement(bomb.GetComponent<AttackBossProjectile>());
+    }
+
+    [Fact]
+    public void TheBossFightsInItsPlaceAndItsDefeatLeavesThePlayerVulnerable()
+    {
+        if (Isolated.Run()) return;
+        ToMenuPastTheGuides();
+        ModeSelector.GetInstance().SelectEndless();
+        PlayerController player = Launch().GetComponent<PlayerController>();
+        BossGuy boss = GameObject.Find("Boss").GetComponent<BossGuy>();
+        Assert.True(Harness.RunUntil(() => boss.IsFighting(), 60));   // the boss's place, 4200-6600 m
+        Assert.True(Harness.RunUntil(() => player.transform.position.x > 6610, 30));
+        Assert.False(boss.IsFighting());
+
+        Assert.True(Harness.RunUntil(() => boss.IsFighting(), 60));   // the next, from 10200 m
+        while (!boss.IsBossDead())
+        {
+            Kick(player);
+            EngineLoop.Run(0.7f);
+        }
+        Kick(player);
+        Assert.True(PowerupsMainControllerCS.IsGhost);
+        Assert.True(Harness.RunUntil(() => !boss.IsFighting(), 3));
+        EngineLoop.Run(3);   // the defeat's view
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(PowerupsMainControllerCS.IsGhost);
+        Assert.True(Harness.RunUntil(() => player.transform.position.x > 12000, 30));   // obstacles again, out of the boss's place
+        Die();
         Assert.Empty(Harness.Errors);
     }
 }

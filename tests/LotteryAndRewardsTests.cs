@@ -30,7 +30,10 @@ public class LotteryAndRewardsTests
         Assert.Equal(2500, PlayerModule.Instance.GetGold());
         Assert.Equal("2500", Harness.Text("TopStatusUI/Bar/GoldButton/Label"));
         Assert.Contains("<SingleRecord Count=\"1\"", LotteryLog());
+        UnityEngine.Random.seed = 12; // the second draw rolls the fire jeep
         Harness.Click("LotteryUI/SuccessPanel/AgainButton", 2);
+        Assert.Equal("火焰吉普", Harness.Text("LotteryUI/SuccessPanel/Name"));
+        Assert.True(PetModule.Instance.HasPet(20002));
         Assert.Contains("<SingleRecord Count=\"2\"", LotteryLog());
         Harness.Click("LotteryUI/SuccessPanel/ConfirmButton");
         Assert.Null(Harness.Find("LotteryUI/SuccessPanel"));
@@ -66,17 +69,27 @@ public class LotteryAndRewardsTests
     [Fact]
     public void AGiftCodeGrantsItsItemsOnceAndABadCodeShowsTheServersError()
     {
-        if (Isolated.Run()) return;
-        Harness.ToMenu();
+        string dir = Path.Combine(Path.GetTempPath(), "program-tests", System.Guid.NewGuid().ToString("N"));
+        Isolated.Invoke(typeof(LotteryAndRewardsTests), nameof(RedeemGiftCodes), dir, true);
+        GameServer.Server.Stop();   // the player's process ends, and the server with it; the next start starts it anew
+        Isolated.Invoke(typeof(LotteryAndRewardsTests), nameof(RedeemGiftCodes), dir, false);
+    }
+
+    static void RedeemGiftCodes(string dir, bool first)
+    {
+        Harness.ToMenu(dir);
         Harness.Click("MenuUI/Menu/TopBar/SettingBar/StackOnButton");
-        Harness.Click("MenuUI/Menu/TopBar/SettingBar/ExchangeBtn");
-        Harness.Find("SerialCodeUI/InputBox/Animation/Input").GetComponent<UIInput>().value = "welcome2016";
-        Harness.Click("SerialCodeUI/InputBox/Animation/ConfirmBtn");
-        Assert.Equal("x1000", Harness.Text("SerialCodeUI/Success/Reward/LotteryPrizeItem01/Num"));
-        Assert.Equal("x20", Harness.Text("SerialCodeUI/Success/Reward/LotteryPrizeItem02/Num"));
-        Assert.Equal(4000, PlayerModule.Instance.GetGold());
-        Assert.Equal(20, PlayerModule.Instance.GetDiamond());
-        Harness.Click("SerialCodeUI/Success/ConfirmBtn");
+        if (first)
+        {
+            Harness.Click("MenuUI/Menu/TopBar/SettingBar/ExchangeBtn");
+            Harness.Find("SerialCodeUI/InputBox/Animation/Input").GetComponent<UIInput>().value = "welcome2016";
+            Harness.Click("SerialCodeUI/InputBox/Animation/ConfirmBtn");
+            Assert.Equal("x1000", Harness.Text("SerialCodeUI/Success/Reward/LotteryPrizeItem01/Num"));
+            Assert.Equal("x20", Harness.Text("SerialCodeUI/Success/Reward/LotteryPrizeItem02/Num"));
+            Assert.Equal(4000, PlayerModule.Instance.GetGold());
+            Assert.Equal(20, PlayerModule.Instance.GetDiamond());
+            Harness.Click("SerialCodeUI/Success/ConfirmBtn");
+        }
 
         Dictionary<string, string> answers = new Dictionary<string, string> { { "WELCOME2016", "已经领取过该礼包" }, { "", "兑换码错误" } };
         foreach (KeyValuePair<string, string> answer in answers)

@@ -182,6 +182,10 @@ public class ShopTests
     {
         if (Isolated.Run()) return;
         Harness.ToMenu();
+        JaTimer.TimerToolRigister.AllSearchRigists["CharGift"].EndTimeMs = 0;   // the three days run out while the game runs
+        EngineLoop.Run(1);
+        Assert.Empty(Harness.Errors);
+        Assert.InRange(Schedule<int>.GetRemainTime("CharGift"), 259000000, 259200000);   // and the next three begin
         Harness.Click("MenuUI/Menu/BottomBar/EnterGame/CharacterButton", 3);
         Harness.Click("CharacterSelectUI/BottomBar/Bottom/CharsGiftBtn");
         Assert.StartsWith("2天23时", Harness.Text("CharGiftUI/Anim/BuyBtn/LabelTime"));

@@ -9,7 +9,10 @@
 //   /logic/getCodeReward  -> Code looked up in GiftCodes.json: {"Result":true,"Message":
 //                            {"ExchangeItems":[{"Type","Id","Num"}...]}}; an empty or unknown code
 //                            answers {"Result":false,"Message":{"ErrorCode":"code_error"}}, a code
-//                            this Uid already redeemed in this run "code_received".
+//                            this Uid already redeemed "code_received". The redeemed codes are kept
+//                            ("Uid Code" a line) in GameServerCodes.txt beside the game's save (the
+//                            folder of PROGRAM_DATA, else save/ under the working folder), so they
+//                            outlast a run and a fresh save starts with none.
 //   GET /<Dir>/AssetsList.xml -> the list of the files in res/<Dir>/ (Name, Size, MD5), built live.
 //   GET /<Dir>/<Name>         -> the file res/<Dir>/<Name>.
 using System;
@@ -42,6 +45,7 @@ namespace GameServer
         public static string ConfigFile = Environment.GetEnvironmentVariable("GAMESERVER_CONFIG") ?? "GameConfig.json";
 
         private const string GiftCodesFile = "GiftCodes.json";
+        private const string RedeemedFile = "GameServerCodes.txt";
         private const string ResFolder = "res";
         private const string AssetsListName = "AssetsList.xml";
 
@@ -50,9 +54,6 @@ namespace GameServer
         private static readonly object sync = new object();
         private static HttpListener listener;
         private static Thread thread;
-
-        // code -> Uids that redeemed it in this run
-        private static readonly Dictionary<string, HashSet<string>> redeemed = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
 
         public static void Start()
         {
@@ -245,18 +246,21 @@ namespace GameServer
                 return Error("code_error");
             }
 
-            lock (redeemed)
+            lock (sync)
             {
-                HashSet<string> users;
-                if (!redeemed.TryGetValue(code, out users))
+                string folder = Environment.GetEnvironmentVariable("PROGRAM_DATA");
+                if (string.IsNullOrEmpty(folder))
                 {
-                    users = new HashSet<string>();
-                    redeemed[code] = users;
+                    folder = Path.Combine(Directory.GetCurrentDirectory(), "save");
                 }
-                if (!users.Add(uid))
+                Directory.CreateDirectory(folder);
+                string file = Path.Combine(folder, RedeemedFile);
+                string record = uid + " " + code;
+                if (File.Exists(file) && Array.IndexOf(File.ReadAllLines(file), record) >= 0)
                 {
                     return Error("code_received");
                 }
+                File.AppendAllText(file, record + Environment.NewLine);
             }
 
             JsonObject message = new JsonObject();
