@@ -103,7 +103,7 @@ public class BossBaseScriptCS : MonoBehaviour
     }
 
     /// <summary>
-    /// The player has run out of the boss's place: the fight ends, beaten or not.
+    /// The fight ends: the player has run out of the boss's place, or the boss is beaten (Defeated).
     /// </summary>
     public void Leave()
     {
@@ -143,9 +143,8 @@ public class BossBaseScriptCS : MonoBehaviour
 
     private void Defeated()
     {
-        bFighting = false;
+        Leave();
         Time.timeScale = 1f;
-        GameDataManager.Instance.bossType = BossType.None;
         if (GameDataManager.Instance.hPatchesRandomizerCS != null)
         {
             GameDataManager.Instance.hPatchesRandomizerCS.OnBossDefeated();

@@ -61,12 +61,18 @@ public class GameplayTests
         PatchesRandomizerCS patches = player.GetComponent<PatchesRandomizerCS>();
         PowerupScriptCS pickUp = patches.SpawnObject(SceneObject.PowerUp, powerUpId, new Vector3(player.position.x + ahead, 0, patches.LaneToZ(lane)), 0)
             .GetComponent<PowerupScriptCS>();
-        Assert.True(Harness.RunUntil(() =>
+        Assert.True(SteerUntil(run, lane, () => pickUp.state != PUState.Listen, 10), "the player never caught " + pickUp.name);
+    }
+
+    // Runs frames, steering into that lane with A and D, until done.
+    static bool SteerUntil(ControllerScriptCS run, int lane, Func<bool> done, float seconds)
+    {
+        return Harness.RunUntil(() =>
         {
             if (lane != run.LanePosition)
                 EngineLoop.PressKey(lane < run.LanePosition ? KeyCode.A : KeyCode.D);
-            return pickUp.state != PUState.Listen;
-        }, 10), "the player never caught " + pickUp.name);
+            return done();
+        }, seconds);
     }
 
     // Past that place, the player steers into that lane and runs until an aircraft of the track lifts it.
@@ -74,12 +80,8 @@ public class GameplayTests
     {
         ControllerScriptCS run = GameObject.Find("Player").GetComponent<ControllerScriptCS>();
         Assert.True(Harness.RunUntil(() => run.transform.position.x > from, 60));
-        Assert.True(Harness.RunUntil(() =>
-        {
-            if (lane != run.LanePosition)
-                EngineLoop.PressKey(lane < run.LanePosition ? KeyCode.A : KeyCode.D);
-            return run.GetComponent<PowerupsMainControllerCS>().isPowerupActive(PowerUps.Aircraft);
-        }, 60), "no aircraft: " + string.Join("\n", Harness.Errors));
+        Assert.True(SteerUntil(run, lane, () => run.GetComponent<PowerupsMainControllerCS>().isPowerupActive(PowerUps.Aircraft), 60),
+            "no aircraft: " + string.Join("\n", Harness.Errors));
     }
 
     static int Number(string path)
