@@ -142,6 +142,10 @@ public  class AchievementModlue {
 				
 							AddToList(tmpXmlData);
 						}
+
+						foreach(AchievementData data in achievementConfig.GetAchievementDataList()){
+							AddItem(data.id);
+						}
 				}
 		}
 
@@ -160,6 +164,7 @@ public  class AchievementModlue {
 				}
 
 				tmpXmlData.id = achievementId;
+				tmpXmlData.count = 0;
 				tmpXmlData.state = AchievementState.NoAccess;
 
 			
