@@ -48,9 +48,9 @@ public class AttackBossProjectile : BaseObstacle
         {
             trailer.SetActive(false);
         }
-        // rotate is cleared on every registration, so the spin in Update runs only if something
-        // sets the flag again.
-        rotate = false;
+        // rotate is set again on every registration, so the spin in Update runs until the
+        // projectile is kicked.
+        rotate = true;
     }
 
     public override void Initialize()
