@@ -585,7 +585,13 @@ public class AudioManager : MonoBehaviour
     /// <param name="volume">声音大小</param>
     public void ChangeBgmVolume(float volume)
     {
-        // Fades with no callback, so the source keeps playing at the new level.
+        // Fades with no callback, so the source keeps playing at the new level. A running fade is
+        // stopped first, as in StopMusic, so the two do not step the volume against each other.
+        if (isMusicTransfer == true)
+        {
+            StopAllCoroutines();
+            isMusicTransfer = false;
+        }
         StartCoroutine(BGMVolumeTransfer(volume));
     }
 
