@@ -45,6 +45,7 @@ public abstract class BaseTable
             fileStreamInput = new StreamReader(this.filePath);
 
             this.serializedInput = DecryptDES(fileStreamInput.ReadLine(),keyss);
+            fileStreamInput.Close();
 
             if (this.serializedInput != null && this.serializedInput != String.Empty)
             {
