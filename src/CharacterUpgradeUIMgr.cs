@@ -309,6 +309,10 @@ public class CharacterUpgradeUIMgr : BaseUIMgr {
                         break;
                 }
                 characterUpgradeUI.costLabel.text = currentFragment + "/" + needCount;
+                characterUpgradeUI.upgradeBtn.GetComponent<TweenRotation>().enabled = false;
+                characterUpgradeUI.charFragment.gameObject.SetActive(true);
+                characterUpgradeUI.upgradeBtnLabel.gameObject.SetActive(true);
+                characterUpgradeUI.upgradeBtnLabel2.gameObject.SetActive(false);
             } else {
                 string countStr = string.Empty;
                 currentFragment = FragmentModule.GetInstance().GetFragmentData(System.Convert.ToInt32(cc.GetCharacterDataByLevel(characterData.id, 1).upgradeExpense.currency)).currentNum;
