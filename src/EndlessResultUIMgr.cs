@@ -16,6 +16,9 @@ public class EndlessResultUIMgr : BaseUIMgr
 
     private bool m_bAnimFinish = false;
 
+    private List<Coroutine> m_Coroutines = new List<Coroutine>();
+    private Coroutine m_GoldScrollCoroutine;
+
     public EndlessResultUIMgr()
     {
         UISystem.Instance.RegisterUIMgr(EndlessResultUI.UIName, this);
@@ -45,7 +48,7 @@ public class EndlessResultUIMgr : BaseUIMgr
         m_bAnimFinish = false;
         SetGoldScoreDistance();
 
-        Boot.Instance.StartCoroutine(PlayFallAnimation());
+        StartTrackedCoroutine(PlayFallAnimation());
     }
 
     public override void Close()
@@ -159,7 +162,7 @@ public class EndlessResultUIMgr : BaseUIMgr
         }
         AudioManager.Instance.PlaySound(AudioManager.AudioName.se_button);
         Application.CaptureScreenshot("Screenshot.png");
-        Boot.Instance.StartCoroutine(WaitForScreenShot());
+        StartTrackedCoroutine(WaitForScreenShot());
     }
 
     void RestartClicked(GameObject btn)
@@ -195,6 +198,24 @@ public class EndlessResultUIMgr : BaseUIMgr
         Boot.Instance.StopCoroutine("PlayScoreScrollAni");
         Boot.Instance.StopCoroutine("PlayDistanceScrollAni");
         Boot.Instance.StopCoroutine("WaitForScreenShot");
+        foreach (Coroutine c in m_Coroutines)
+        {
+            if (c != null)
+            {
+                Boot.Instance.StopCoroutine(c);
+            }
+        }
+        m_Coroutines.Clear();
+        if (m_GoldScrollCoroutine != null)
+        {
+            Boot.Instance.StopCoroutine(m_GoldScrollCoroutine);
+            m_GoldScrollCoroutine = null;
+        }
+    }
+
+    private void StartTrackedCoroutine(IEnumerator routine)
+    {
+        m_Coroutines.Add(Boot.Instance.StartCoroutine(routine));
     }
 
     public void SetResultInfo(List<BoxRewardItem> itemList, int goldNum = 0, int scoreNum = 0, int distanceNum = 0)
@@ -212,14 +233,14 @@ public class EndlessResultUIMgr : BaseUIMgr
     private IEnumerator PlayFallAnimation()
     {
         yield return new WaitForSeconds(1.0f);
-        Boot.Instance.StartCoroutine(AddRewardItemAni());
+        StartTrackedCoroutine(AddRewardItemAni());
 
         yield return new WaitForSeconds(0.28f);
         AddTotalGold(0, 10);
         // 盛装得分
-        Boot.Instance.StartCoroutine(PlayScoreScrollAni(m_CurrentScore));
+        StartTrackedCoroutine(PlayScoreScrollAni(m_CurrentScore));
         //设置距离
-        Boot.Instance.StartCoroutine(PlayDistanceScrollAni(m_CurrentDistance));
+        StartTrackedCoroutine(PlayDistanceScrollAni(m_CurrentDistance));
     }
 
     private IEnumerator AddRewardItemAni()
@@ -243,7 +264,7 @@ public class EndlessResultUIMgr : BaseUIMgr
                 GameObject item = CommonFuns.InstantiateObject(m_PrebRewardItem, endlessResultUI.tf_RewardParent);
                 item.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
                 item.transform.localPosition = v3PosArray[i];
-                item.name.Replace("(Clone)", (i + 1).ToString("D2"));
+                item.name = item.name.Replace("(Clone)", (i + 1).ToString("D2"));
                 PrizeItem script = item.GetComponent<PrizeItem>();
                 script.SetIcon(m_RewardItemList[i].id);
                 script.SetNum(m_RewardItemList[i].count);
@@ -257,7 +278,7 @@ public class EndlessResultUIMgr : BaseUIMgr
         {
             yield return new WaitForSeconds(0.7f);
         }
-        Boot.Instance.StartCoroutine(PlayDoubleGoldAni());
+        StartTrackedCoroutine(PlayDoubleGoldAni());
 
     }
 
@@ -329,8 +350,11 @@ public class EndlessResultUIMgr : BaseUIMgr
     {
         m_ReceiveTotalGold += addNum;
         PlayAddGoldAni(addNum);
-        Boot.Instance.StopCoroutine("PlayGoldScrollAni");
-        Boot.Instance.StartCoroutine(PlayGoldScrollAni(m_ReceiveTotalGold));
+        if (m_GoldScrollCoroutine != null)
+        {
+            Boot.Instance.StopCoroutine(m_GoldScrollCoroutine);
+        }
+        m_GoldScrollCoroutine = Boot.Instance.StartCoroutine(PlayGoldScrollAni(m_ReceiveTotalGold));
     }
 
     private void PlayAddGoldAni(int addNum)
