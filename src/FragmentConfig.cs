@@ -206,10 +206,11 @@ public class FragmentConfig
                 }
             }
 
-            // Every save ID must also exist in the bundled file, because GetFragment returns null
-            // otherwise and the following Add then fails reading its id. A duplicate ID in the
-            // save also makes Add throw.
+            // Save IDs missing from the bundled file are skipped, because GetFragment returns null
+            // for them. A duplicate ID in the save makes Add throw.
             itemData.fragment = GetFragment(int.Parse(node.Attributes["ID"].Value));
+            if (itemData.fragment == null)
+                continue;
 
             //加入道具字典
             fragmentDic.Add(itemData.fragment.id, itemData);
