@@ -83,7 +83,7 @@ public class FreshSignConfig
         if (GameDataManager.Instance.signInItemList != null && GameDataManager.Instance.signInItemList.Count > 0)
         {
             signInItemList.Clear();
-            signInItemList = GameDataManager.Instance.signInItemList;
+            signInItemList = new List<SignInItem>(GameDataManager.Instance.signInItemList);
         }
         //签到日期；
         XmlNode personNode = persistentDoc.SelectSingleNode("Login");
@@ -108,6 +108,7 @@ public class FreshSignConfig
         xmlPerDoc = new XmlDocument();
         xmlPerDoc.Load(CommonFuns.GetPersistentDataPath(xmlPerName));
         XmlNodeList list = xmlPerDoc.SelectSingleNode("Login").ChildNodes;
+        signInItemList.Clear();
         foreach (XmlElement item in list)
         {
             ReceiveRecord record = new ReceiveRecord();
