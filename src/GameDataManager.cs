@@ -271,8 +271,8 @@ public class GameDataManager
             cn.sType = CommonFuns.GetValue<string>(o, "Type", "TEXT");
             cn.sStartTime = CommonFuns.GetValue<string>(o, "StartTime", "2015-12-24");
             // Title and content are Base64 strings decoded to UTF-8 text.
-            cn.sTitle = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(CommonFuns.GetValue<string>(o, "Title", "2015-12-24")));
-            cn.sContent = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(CommonFuns.GetValue<string>(o, "Content", "2015-12-24")));
+            cn.sTitle = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(CommonFuns.GetValue<string>(o, "Title", "")));
+            cn.sContent = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(CommonFuns.GetValue<string>(o, "Content", "")));
 
             noticeList.Add(cn);
         }
