@@ -379,7 +379,7 @@ public class GiftCenterUIMgr : BaseUIMgr
     private IEnumerator Reward(string reward, Transform tParent, string uiName)
     {
         UnityEngine.GameObject giftCenterValue = Resources.Load("UI/Item/MonthCardValue") as UnityEngine.GameObject; 
-        string[] rewardArray = reward.Split(',');
+        string[] rewardArray = reward.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < rewardArray.Length; i++)
         {
             yield return new WaitForSeconds(0.2f);
