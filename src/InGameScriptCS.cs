@@ -237,7 +237,6 @@ public class InGameScriptCS : MonoBehaviour
 
     public void resumeGame()
     {
-        countState = CountdownState.Start;
         gameState = GameState.Run;
         AudioManager.Instance.ResumeMusic();
         hControllerScriptCS.SetAnimatorSpeed(1f);
