@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 
 public class LotteryConfig
 {
@@ -47,9 +48,9 @@ public class LotteryConfig
                     rewardInfo.type = elem.InnerText;
                 }
                 else if (elem.Name == "OncePercent")
-                    data.oncePercent = float.Parse(elem.InnerText);
+                    data.oncePercent = float.Parse(elem.InnerText, CultureInfo.InvariantCulture);
                 else if (elem.Name == "MorePercent")
-                    data.morePercent = float.Parse(elem.InnerText);
+                    data.morePercent = float.Parse(elem.InnerText, CultureInfo.InvariantCulture);
                 else if (elem.Name == "Num")
                     rewardInfo.num = Int32.Parse(elem.InnerText);
                 data.prizeInfo = rewardInfo;
