@@ -27,7 +27,7 @@ public class MagicBall : BaseObstacle
             // The cap is checked before adding, so the speed can end up one step above 100.
             if (fCurrentSpeed < fMaxSpeed)
             {
-                fCurrentSpeed += fCurrentAccleration * Time.fixedDeltaTime;
+                fCurrentSpeed += fCurrentAccleration * Time.deltaTime;
             }
             // Moves along local -x, with frame time scaling the current speed.
             transform.Translate(-Time.deltaTime*fCurrentSpeed,0,0);
