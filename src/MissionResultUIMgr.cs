@@ -86,6 +86,12 @@ public class MissionResultUIMgr : BaseUIMgr
     private int m_ReceiveTotalGold;
     private int m_GamingGold;
 
+    private Coroutine m_FallCoroutine;
+    private Coroutine m_StarCoroutine;
+    private List<Coroutine> m_GoldScrollCoroutines = new List<Coroutine>();
+    private Coroutine m_DoubleGoldCoroutine;
+    private Coroutine m_ScreenShotCoroutine;
+
     /// <summary>
     /// 动画是否执行完成
     /// </summary>
@@ -119,7 +125,7 @@ public class MissionResultUIMgr : BaseUIMgr
         m_bAnimFinish = false;
         m_bContinueBtnClicked = false;
         m_MissionPreview = UISystem.Instance.levelConditionUIMgr.getPreview();
-        Boot.Instance.StartCoroutine(PlayFallAnimation());
+        m_FallCoroutine = Boot.Instance.StartCoroutine(PlayFallAnimation());
     }
 
     public override void Close() { }
@@ -179,7 +185,7 @@ public class MissionResultUIMgr : BaseUIMgr
         AudioManager.Instance.PlaySound(AudioManager.AudioName.se_button);
         // 截屏
         Application.CaptureScreenshot("Screenshot.png");
-        Boot.Instance.StartCoroutine(WaitForScreenShot());
+        m_ScreenShotCoroutine = Boot.Instance.StartCoroutine(WaitForScreenShot());
     }
 
     /// <summary>
@@ -220,11 +226,24 @@ public class MissionResultUIMgr : BaseUIMgr
     /// </summary>
     void StopAllSoroutine()
     {
-        Boot.Instance.StopCoroutine("PlayFallAnimation");
-        Boot.Instance.StopCoroutine("PlayStarEffect");
-        Boot.Instance.StopCoroutine("PlayGoldScrollAni");
-        Boot.Instance.StopCoroutine("PlayDoubleGoldAni");
-        Boot.Instance.StopCoroutine("WaitForScreenShot");
+        StopRoutine(ref m_FallCoroutine);
+        StopRoutine(ref m_StarCoroutine);
+        foreach (Coroutine routine in m_GoldScrollCoroutines)
+        {
+            Boot.Instance.StopCoroutine(routine);
+        }
+        m_GoldScrollCoroutines.Clear();
+        StopRoutine(ref m_DoubleGoldCoroutine);
+        StopRoutine(ref m_ScreenShotCoroutine);
+    }
+
+    private void StopRoutine(ref Coroutine routine)
+    {
+        if (routine != null)
+        {
+            Boot.Instance.StopCoroutine(routine);
+            routine = null;
+        }
     }
 
     /// <summary>
@@ -283,8 +302,7 @@ public class MissionResultUIMgr : BaseUIMgr
     {
         m_ReceiveTotalGold += addNum;
         PlayAddGoldAni(addNum);
-        Boot.Instance.StopCoroutine("PlayGoldScrollAni");
-        Boot.Instance.StartCoroutine(PlayGoldScrollAni(speed));
+        m_GoldScrollCoroutines.Add(Boot.Instance.StartCoroutine(PlayGoldScrollAni(speed)));
     }
 
     /// <summary>
@@ -333,7 +351,7 @@ public class MissionResultUIMgr : BaseUIMgr
         //先播放坠落动画
         yield return new WaitForSeconds(1f);
 
-        Boot.Instance.StartCoroutine(PlayStarEffect());
+        m_StarCoroutine = Boot.Instance.StartCoroutine(PlayStarEffect());
 
         yield return new WaitForSeconds(0.28f);
         m_bAnimFinish = true;
@@ -361,7 +379,7 @@ public class MissionResultUIMgr : BaseUIMgr
         }
         if (m_CurrentStar > 0)
         {
-            Boot.Instance.StartCoroutine(PlayDoubleGoldAni());
+            m_DoubleGoldCoroutine = Boot.Instance.StartCoroutine(PlayDoubleGoldAni());
         }
         else
         {
