@@ -1,7 +1,8 @@
 /*
  * A singleton, created on first use, that holds gold and score totals for a run. Each call to
  * AdditionGold or AdditionScore replaces the base value and recomputes the pet, character, VIP and
- * month-card bonuses; the lucky methods then raise the stored bonus. Separate display totals add
+ * month-card bonuses, then the lucky percentages, which the lucky methods add up during the run and
+ * which are cleared with the NPC and gift-box sums at a run's start. Separate display totals add
  * the in-game UI values to NPC score and gift-box gold. The NPC and gift-box sums keep growing
  * until they are set back to zero.
  */
@@ -20,6 +21,8 @@ public class MoneyAndScoreControll
 
 	private int goldGetAddition;
 	private int scoreGetAddition;
+	private int goldLuckyPrecent;
+	private int scoreLuckyPrecent;
 
 //the num from UI
 	private int scoreFromUI;
@@ -63,17 +66,18 @@ public class MoneyAndScoreControll
 		if(ShopModule.Instance.GetMonthCardDays() > 0) {
 			goldGetAddition += Convert.ToInt32(goldGet * 5 * 0.01f);
 		}
+		goldGetAddition += Convert.ToInt32(Convert.ToSingle((goldGet + goldGetAddition) * goldLuckyPrecent * 0.01));
     }
 
 	//get gold by socklecase
 	public void SetAdditionGoldByLucky(int GoldAddPrecent){
-		goldGetAddition += Convert.ToInt32(Convert.ToSingle(goldGetAddition * GoldAddPrecent * 0.01));
+		goldLuckyPrecent += GoldAddPrecent;
 	}
 
 
 	//get score by socklecase
 	public void SetAdditionSocreByLucky(int SocreAddPrecent){
-		scoreGetAddition += Convert.ToInt32(Convert.ToSingle(scoreGetAddition * SocreAddPrecent * 0.01));
+		scoreLuckyPrecent += SocreAddPrecent;
 	}
 
 	public void AdditionScore(int scoreNum,PetData petData, CharacterData characterData)
@@ -93,6 +97,7 @@ public class MoneyAndScoreControll
 		if(ShopModule.Instance.GetMonthCardDays() > 0) {
 			scoreGetAddition += Convert.ToInt32(scoreGet * 5 * 0.01f);
 		}
+		scoreGetAddition += Convert.ToInt32(Convert.ToSingle(scoreGetAddition * scoreLuckyPrecent * 0.01));
 
 		AddScoreAchievement(scoreGetAddition); 
     }
@@ -138,6 +143,7 @@ public class MoneyAndScoreControll
 	public void SetScoreByNpcToZero()
 	{	
 		scoreNpc=0;
+		scoreLuckyPrecent=0;
 	}
 
 	public int GetGoldForUI()
@@ -148,5 +154,6 @@ public class MoneyAndScoreControll
 	public void SetGoldByGiftBoxToZero()
 	{	
 		goldGiftBox=0;
+		goldLuckyPrecent=0;
 	}
 }
