@@ -41,7 +41,10 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
 
                     DontDestroyOnLoad(m_Instance);
                 }
-                m_Instance.Init();
+                else
+                {
+                    m_Instance.Init();
+                }
             }
             return m_Instance;
         }
