@@ -301,7 +301,7 @@ public class MonthCardItem : MonoBehaviour
 
     IEnumerator Reward(string reward)
     {
-        string[] rewardArray = reward.Split(',');
+        string[] rewardArray = reward.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
 		for (int i = 0; i < rewardArray.Length; i++)
         {
