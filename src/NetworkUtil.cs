@@ -245,7 +245,9 @@ public class NetworkUtil : MonoBehaviour
                 {
                     // A restart is a new WWW to the same URL with the same form, and this
                     // coroutine ends so that only the new one reports.
-                    StartCoroutine(WaitForDownload(new WWW(www.url, webArg), eventHandler, webArg, count + 1, slider));
+                    WWW retry = new WWW(www.url, webArg);
+                    www.Dispose();
+                    StartCoroutine(WaitForDownload(retry, eventHandler, webArg, count + 1, slider));
                     yield break;
                 }
             }
@@ -270,7 +272,13 @@ public class NetworkUtil : MonoBehaviour
 
         if (string.IsNullOrEmpty(www.text))
         {
-            // An empty body with no error starts a new attempt with count raised by one.
+            // An empty body with no error starts a new attempt with count raised by one, up to the
+            // same restart budget as a stall, after which failure is reported with null text.
+            if (count >= 3)
+            {
+                eventHandler(new WWWProgressEventArgs(www, null), null);
+                yield break;
+            }
             StartCoroutine(WaitForDownload(new WWW(www.url, webArg), eventHandler, webArg, count + 1, slider));
             yield break;
 
