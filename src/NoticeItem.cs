@@ -150,6 +150,7 @@ public class NoticeItem : MonoBehaviour {
             int width = tx_Message.mainTexture.width > 500 ? 500 : tx_Message.mainTexture.width;
             int height = tx_Message.mainTexture.width > 500 ? (int)(tx_Message.mainTexture.height * (500f / tx_Message.mainTexture.width)) : tx_Message.mainTexture.height;
             tx_Message.SetDimensions(width, height);
+            Reset();
         }
     }
 }
