@@ -53,6 +53,7 @@ public class Props : MonoBehaviour
     private float[] fPropsActiveTime;
     private int iPropsCount;
     private float m_nPropsTime = 4.9f;
+    private float m_nBlessingPropsTime = 4.9f;
     private float m_nBlessingTitleTime = 1.5f;
     private int m_nCountDown;
     private bool isActiveAerocraft;
@@ -289,16 +290,16 @@ public class Props : MonoBehaviour
         if (ShopModule.Instance.vipConfig.GetVipLevel() >= 2 && isActiveBlessing == false)
         {
             blessing.SetActive(true);
-            if (m_nPropsTime > 1.1f)
+            if (m_nBlessingPropsTime > 1.1f)
             {
-                m_nPropsTime = m_nPropsTime - Time.deltaTime * 0.8f; 
+                m_nBlessingPropsTime = m_nBlessingPropsTime - Time.deltaTime * 0.8f; 
             }
             else
             {
                 blessing.SetActive(false);
                  isActiveBlessing = true;
             }
-            blessingCount.text = ((int)m_nPropsTime).ToString();
+            blessingCount.text = ((int)m_nBlessingPropsTime).ToString();
         }
         else
         {
