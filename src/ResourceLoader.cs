@@ -168,6 +168,7 @@ public sealed class ResourceLoader
                 // Read errors are logged and still reported through the callback with a null
                 // object, so a waiting caller always hears back.
                 Debug.LogError(www.error);
+                www.Dispose();
 
                 if (callback != null)
                 {
