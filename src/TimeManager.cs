@@ -84,7 +84,7 @@ public class TimeManager : MonoBehaviour {
       fTimeRecorder = Time.realtimeSinceStartup;
       System.DateTime now = System.DateTime.Now;
       float now_ms = Time.realtimeSinceStartup * 1000f;
-      g_float_realdeltatime = Mathf.Clamp01(g_float_sinceStart - now_ms);
+      g_float_realdeltatime = now_ms - g_float_sinceStart;
       g_float_sinceStart = now_ms;
       if (g_int_Year != now.Year) {
         g_int_Year = now.Year;
@@ -110,17 +110,18 @@ public class TimeManager : MonoBehaviour {
         g_int_Second = now.Second;
         OnSecondChange();
       }
-      if (g_float_sinceStart - m_float_prerefesh_sinceStart_5 > 500f) {
-        m_float_prerefesh_sinceStart_5 = g_float_sinceStart;
-        OnHalfSecondChange();
-      }
-      if (g_float_sinceStart - m_float_prerefesh_sinceStart_1 > 100f) {
-        m_float_prerefesh_sinceStart_1 = g_float_sinceStart;
-        OnDeciSecondChange();
-      }
-      if (UpdateEveryFrame != null) {
-        UpdateEveryFrame();
-      }
+    }
+    float cur_ms = Time.realtimeSinceStartup * 1000f;
+    if (cur_ms - m_float_prerefesh_sinceStart_5 > 500f) {
+      m_float_prerefesh_sinceStart_5 = cur_ms;
+      OnHalfSecondChange();
+    }
+    if (cur_ms - m_float_prerefesh_sinceStart_1 > 100f) {
+      m_float_prerefesh_sinceStart_1 = cur_ms;
+      OnDeciSecondChange();
+    }
+    if (UpdateEveryFrame != null) {
+      UpdateEveryFrame();
     }
   }
 
