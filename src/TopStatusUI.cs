@@ -55,6 +55,9 @@ public class TopStatusUIMgr : BaseUIMgr
     private int m_iLastGoldNum = 0;
     private int m_iLastDiamondNum = 0;
 
+    private IEnumerator m_GoldScrollAni = null;
+    private IEnumerator m_DiamondScrollAni = null;
+
     private bool m_bBackAvailable = true;
 
     public TopStatusUIMgr()
@@ -85,8 +88,12 @@ public class TopStatusUIMgr : BaseUIMgr
 
     public override void Destroy()
     {
-        Boot.Instance.StopCoroutine("PlayGoldScrollAni");
-        Boot.Instance.StopCoroutine("PlayDiamondScrollAni");
+        if (m_GoldScrollAni != null)
+            Boot.Instance.StopCoroutine(m_GoldScrollAni);
+        if (m_DiamondScrollAni != null)
+            Boot.Instance.StopCoroutine(m_DiamondScrollAni);
+        m_GoldScrollAni = null;
+        m_DiamondScrollAni = null;
     }
 
     public void SetBackRechargeEvent(System.Action backEvent, System.Action rechargeEvent)
@@ -163,16 +170,20 @@ public class TopStatusUIMgr : BaseUIMgr
         {
             m_iLastGoldNum = iGold;
 
-            Boot.Instance.StopCoroutine("PlayGoldScrollAni");
-            Boot.Instance.StartCoroutine(PlayGoldScrollAni(iGold));
+            if (m_GoldScrollAni != null)
+                Boot.Instance.StopCoroutine(m_GoldScrollAni);
+            m_GoldScrollAni = PlayGoldScrollAni(iGold);
+            Boot.Instance.StartCoroutine(m_GoldScrollAni);
         }
 
         if (m_iLastDiamondNum != iDiamond)
         {
             m_iLastDiamondNum = iDiamond;
 
-            Boot.Instance.StopCoroutine("PlayDiamondScrollAni");
-            Boot.Instance.StartCoroutine(PlayDiamondScrollAni(iDiamond));
+            if (m_DiamondScrollAni != null)
+                Boot.Instance.StopCoroutine(m_DiamondScrollAni);
+            m_DiamondScrollAni = PlayDiamondScrollAni(iDiamond);
+            Boot.Instance.StartCoroutine(m_DiamondScrollAni);
         }
     }
 
@@ -182,7 +193,7 @@ public class TopStatusUIMgr : BaseUIMgr
 
         bool addFlag = true;
 
-        int speed = targetGold / 30;
+        int speed = Math.Max(targetGold, int.Parse(label.text)) / 30;
         if (speed < 1)
             speed = 1;
 
@@ -237,7 +248,7 @@ public class TopStatusUIMgr : BaseUIMgr
 
         bool addFlag = true;
 
-        int speed = targetDiamond / TotalCount;
+        int speed = Math.Max(targetDiamond, int.Parse(label.text)) / TotalCount;
         if (speed < 1)
             speed = 1;
 
