@@ -87,7 +87,7 @@ public class TrapObstacle : BaseObstacle
         base.KnockEvent();
         if (enableKnockAnim)
         {
-            animator.SetInteger("state", 2);
+            if (animator) animator.SetInteger("state", 2);
             transform.localEulerAngles = knockAngle;
         }
     }
