@@ -642,14 +642,19 @@ public class gFunction
             {
                 // The texture is assigned only when the download reports no error and returned a
                 // texture; an exception is logged and the old texture stays.
-                if (www.error == null && www.texture != null)
+                Texture2D downloaded = www.error == null ? www.texture : null;
+                if (downloaded != null)
                 {
-                    texture.mainTexture = www.texture;
+                    texture.mainTexture = downloaded;
                 }
             }
             catch (Exception ex)
             {
                 Debug.LogError("ImageLoadError : " + ex.ToString());
+            }
+            finally
+            {
+                www.Dispose();
             }
         }
     }
@@ -702,7 +707,7 @@ public class gFunction
             {
                 float sub = value - 1;
                 float mua = sub * 100;
-                ActiveBuffItem(buffDic[number], CurrencyType.Gold, number, (int)mua);
+                ActiveBuffItem(buffDic[number], CurrencyType.Gold, number, Mathf.RoundToInt(mua));
             }
         }
     }
