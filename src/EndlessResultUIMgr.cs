@@ -313,7 +313,7 @@ public class EndlessResultUIMgr : BaseUIMgr
             float goldBuffValue = activity.GetGameBuff(GameBuffType.GoldBuff).buffValue;
             if (goldBuffValue > 1.0f)
             {
-                float addGold = m_GamingGold * (goldBuffValue - 1);
+                float addGold = m_GamingGold * Mathf.RoundToInt((goldBuffValue - 1) * 100) / 100;
                 endlessResultUI.lb_Gold.text = m_ReceiveTotalGold.ToString();
                 AddTotalGold((int)addGold, 10 * 2);
                 yield return new WaitForSeconds(0.2f);

@@ -419,7 +419,7 @@ public class MissionResultUIMgr : BaseUIMgr
             float goldBuffValue = gameBuffActivity.GetGameBuff(GameBuffType.GoldBuff).buffValue;
             if (goldBuffValue > 1)
             {
-                int addGold = (int)(m_GamingGold * (goldBuffValue - 1));
+                int addGold = m_GamingGold * Mathf.RoundToInt((goldBuffValue - 1) * 100) / 100;
                 missionResultUI.lb_TotalGold.text = m_ReceiveTotalGold.ToString();
                 AddTotalGold(addGold, 20);
                 yield return new WaitForSeconds(0.2f);
