@@ -1,7 +1,7 @@
 /*
  * Obstacle that starts moving along local x once the player is within 300 units and stops when it
  * is gone. The inspector direction picks the sign: Back moves toward -x and Forward toward +x.
- * Speed rises by fCurrentAccleration scaled by the fixed timestep each Update until it reaches
+ * Speed rises by fCurrentAccleration scaled by the frame time each Update until it reaches
  * MoveSpeed.
  */
 using UnityEngine;
@@ -39,10 +39,9 @@ public class MovingObstacle : BaseObstacle
         {
             if (fCurrentSpeed < MoveSpeed)
             {
-                // With a fixedDeltaTime of 0.02, each Update adds 2, so the speed reaches the
-                // default 100 after about 50 frames; the check is done before adding, so it can go
-                // one step over.
-                fCurrentSpeed += fCurrentAccleration * Time.fixedDeltaTime;
+                // The speed reaches the default 100 after about one second of frames; the check is
+                // done before adding, so it can go one step over.
+                fCurrentSpeed += fCurrentAccleration * Time.deltaTime;
             }
             transform.Translate(fMoveDirc * Time.deltaTime * fCurrentSpeed, 0, 0);
         }
