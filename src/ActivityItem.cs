@@ -10,7 +10,7 @@ public class ActivityItem : MonoBehaviour
             activity.StartActivity();
         };
         UITexture bg = background.GetComponent<UITexture>();
-        bg.mainTexture = ActivityModule.Instance.GetActivityPicture(activity.activityType) as Texture;
+        bg.mainTexture = ActivityModule.Instance.GetActivityPicture(activity.activityType);
         UILabel date = transform.Find("Date").GetComponent<UILabel>();
         date.text = "活动时间: " + activity.startDate.ToString("M月d日") + "-" + activity.endDate.ToString("M月d日");
     }

@@ -104,9 +104,7 @@ public class AttackBossProjectile : BaseObstacle
             }
         }
 
-        // The integer overload of Range returns 5 to 11 inclusive, so the cast does not change the
-        // value.
-        Vector3 newPos = bossObj.transform.position + new Vector3(50, (int)UnityEngine.Random.Range(5, 12), 0);
+        Vector3 newPos = bossObj.transform.position + new Vector3(50, UnityEngine.Random.Range(5, 12), 0);
         // iTween calls AttackBoss by name on this object when the tween ends, at constant speed
         // because of the linear easing.
         iTween.MoveTo(this.gameObject, iTween.Hash("easeType", iTween.EaseType.linear, "position", newPos, "speed", 600f,

@@ -89,7 +89,7 @@ public abstract class BaseTable
 			this.database.Add(key,value);
             isUpdated = true;
 		}
-		else if(this.database[key] != (object)null) {
+		else if(this.database[key] != null) {
 			this.database[key] = value;
 			isUpdated = true;
 		}
@@ -101,7 +101,7 @@ public abstract class BaseTable
 			this.database.Add(key,value);
             isUpdated = true;
 		}
-		else if(this.database[key] != (object)null) {
+		else if(this.database[key] != null) {
 			this.database[key] = value;
 			isUpdated = true;
 		}
@@ -128,7 +128,7 @@ public abstract class BaseTable
         }
         else
         {
-            this.database.Add((object)key, defaultValue);
+            this.database.Add(key, defaultValue);
             isUpdated = true;
             return defaultValue;
         }
@@ -153,7 +153,7 @@ public abstract class BaseTable
         }
         else
         {
-			this.database.Add((object)key,defaultValue);
+			this.database.Add(key,defaultValue);
             isUpdated = true;
             return defaultValue;
         }

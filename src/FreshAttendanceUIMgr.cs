@@ -66,7 +66,7 @@ public class FreshAttendanceUIMgr : BaseUIMgr
         UISystem.Instance.DelUI(FreshAttendanceUI.UIName);
 
         TutorialManager.Instance.MenuTutorial();
-        (UISystem.Instance.menuUIMgr as MenuUIMgr).SetAndroidBack();
+        UISystem.Instance.menuUIMgr.SetAndroidBack();
     }
 
     public void ShowSuccessPanel(int daily, SignInItem item)
@@ -88,7 +88,7 @@ public class FreshAttendanceUIMgr : BaseUIMgr
         AudioManager.Instance.PlaySound(AudioManager.AudioName.se_button);
 
         TutorialManager.Instance.MenuTutorial();
-        (UISystem.Instance.menuUIMgr as MenuUIMgr).SetAndroidBack();
+        UISystem.Instance.menuUIMgr.SetAndroidBack();
     }
 
     public override void Close()

@@ -263,7 +263,7 @@ public class GameDataManager
         // Appends without clearing, so a second call adds every notice again.
         for (int i = 0; i < json.list.Count; ++i)
         {
-            JSONObject o = json.list[i] as JSONObject;
+            JSONObject o = json.list[i];
 
             CommonNotice cn = new CommonNotice();
 
@@ -290,7 +290,7 @@ public class GameDataManager
         // duplicates.
         for (int i = 0; i < json.list.Count; ++i)
         {
-            JSONObject ja = json.list[i] as JSONObject;
+            JSONObject ja = json.list[i];
 
             SignInItem siItem = new SignInItem();
 

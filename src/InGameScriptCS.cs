@@ -334,9 +334,9 @@ public class InGameScriptCS : MonoBehaviour
 
     public void CalculateResult(bool victory)
     {
-        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.game_fail, (int)GameEvent.GetInt("DeathCount"));
+        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.game_fail, GameEvent.GetInt("DeathCount"));
         AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.game_distance, Convert.ToInt32(hControllerScriptCS.getCurrentMileage()));
-        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.game_hinder, (int)GameEvent.GetInt("ObstacleCount"));
+        AchievementModlue.GetInstance().IncrementAchievementCount(AchievementType.game_hinder, GameEvent.GetInt("ObstacleCount"));
 
         PetData petData = PetModule.Instance.GetCurrentPetData();
         CharacterData characterData = CharacterModule.Instance.GetCurrentCharacterData();

@@ -263,8 +263,7 @@ public class LotteryUIMgr : BaseUIMgr
             {
                 Debug.Log("Out of Range!");
             }
-            RewardInfo rewardInfoTemp = new RewardInfo();
-            rewardInfoTemp = lotteryConfig.GetPrizeInfoByID(prizeID);
+            RewardInfo rewardInfoTemp = lotteryConfig.GetPrizeInfoByID(prizeID);
 
             prizeDic.Add(rewardInfoTemp);
         }

@@ -97,7 +97,7 @@ public class NoticeUIMgr : BaseUIMgr
         foreach (CommonNotice data in GameDataManager.Instance.noticeList)
         {
             GameObject go = CommonFuns.InstantiateObject(m_PrebItem, noticeUI.tf_ItemParent);
-            NoticeItem sitem = (go.GetComponent<NoticeItem>() as NoticeItem);
+            NoticeItem sitem = go.GetComponent<NoticeItem>();
             sitem.Init(data);
             if (i != 0)
             {

@@ -191,8 +191,7 @@ public class SerialCodeUIMgr : BaseUIMgr
         if (obj == null)
             sText = lManager.XMLGetText("Connect_Server_Fail");
         else {
-            JSONObject js = obj as JSONObject;
-            string sCode = CommonFuns.GetValue<string>(js, "ErrorCode", "code_error");
+            string sCode = CommonFuns.GetValue<string>(obj, "ErrorCode", "code_error");
 
             switch (sCode)
             {
@@ -230,7 +229,7 @@ public class SerialCodeUIMgr : BaseUIMgr
 
         for (int i = 0; i < rewardsField.list.Count; i++)
         {
-            JSONObject objField = rewardsField.list[i] as JSONObject; 
+            JSONObject objField = rewardsField.list[i]; 
             GameItem itemObj = new GameItem(CommonFuns.GetValue<int>(objField, "Type", 1),
                 CommonFuns.GetValue<int>(objField, "Id", 1), CommonFuns.GetValue<int>(objField, "Num", 1));
 
