@@ -906,7 +906,7 @@ public class MenuUIMgr : BaseUIMgr
 
                 successCount++;
             }
-            else if ((int)userList[i].state == 0)
+            else if (userList[i].state == AchievementState.NoAccess)
             {
                 Color canGetColor = Color.white;
                 Color canGetOutlineColor = CommonFuns.RGBToColor(106f, 255f);

@@ -193,7 +193,7 @@ public class TopStatusUIMgr : BaseUIMgr
 
         bool addFlag = true;
 
-        int speed = Math.Max(targetGold, int.Parse(label.text)) / 30;
+        int speed = Math.Max(targetGold, int.Parse(label.text)) / TotalCount;
         if (speed < 1)
             speed = 1;
 
