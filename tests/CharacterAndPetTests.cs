@@ -1,4 +1,4 @@
-// Characters, pets and intensify: character select and purchase, character upgrade, pets, intensify (jobs 24, 25, 27, 31).
+// Characters, pets and intensify: character select and purchase, character upgrade, pets, intensify.
 using System.Linq;
 using System.Xml;
 using ChannelSdk;

@@ -1,4 +1,4 @@
-// The run (jobs 37-45): the Parkour scene's objects are built as the scene would hold them, then a run is driven by frames and keys.
+// The run: the Parkour scene's objects are built as the scene would hold them, then a run is driven by frames and keys.
 using System;
 using UnityEngine;
 using Xunit;
@@ -205,7 +205,11 @@ public class GameplayTests
         Assert.Null(Harness.Find("GameUI/Pause"));
         Assert.True(run.getCurrentMileage() > mileage + 50);
 
-        Harness.Click("GameUI/Stats/PauseBtn");
+        run.SendMessage("OnApplicationPause", false);   // the phone brings the game back from the background: paused again
+        Assert.NotNull(Harness.Find("GameUI/Pause"));
+        mileage = run.getCurrentMileage();
+        EngineLoop.Run(1);
+        Assert.Equal(mileage, run.getCurrentMileage());
         Harness.Click("GameUI/Pause/UI/BackBtn");
         Harness.Click("GameUI/Pause/UI/TwoConfirm/Two/CancelBtn");
         Assert.Null(Harness.Find("GameUI/Pause/UI/TwoConfirm"));
@@ -251,6 +255,30 @@ public class GameplayTests
         Assert.True(game.isGameRun() && Harness.Find("GameUI/BuyProps") == null);
         Assert.False(powerups.isPowerupActive(PowerUps.Ghost));
         Assert.Equal(799, PlayerModule.Instance.GetGold());
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void AVipPlayersAircraftAndBlessingOffersCountDownEachOnItsOwnAndTheGoldBlessingRaisesTheRunsGold()
+    {
+        if (Isolated.Run()) return;
+        ToMenuPastTheGuides();
+        ShopModule.Instance.UpdateRechargeRecord(8, 60);   // VIP 2: the blessing offer, and 8 % more gold
+        ActiveItemModule.Instance.AddActiveItem(ActiveItemType.Aircraft, 1);
+        ModeSelector.GetInstance().SelectEndless();
+        Launch();
+        EngineLoop.Run(2);
+        Assert.Equal("3", Harness.Text("GameUI/Props/Aerocraft/CountdownAerocraft"));
+        Assert.Equal("3", Harness.Text("GameUI/Props/Blessing/LuckBlessing/CountdownBlessing"));
+        UnityEngine.Random.seed = 1;   // the roll draws the gold blessing, 20 %
+        Harness.Click("GameUI/Props/Blessing/LuckBlessing/BlessingBtn");
+        Catch(5, 100, 0);   // a gift box's 10 gold
+        Die();
+        Harness.Click("GameUI/Revive/CancelBtn", 6);
+        int coins = MoneyAndScoreControll.GetInstance().GetGoldForUI();   // the run's gold as the GameUI counted it
+        Assert.True(coins >= 14);   // the first coins and the box
+        int paid = coins + (int)Math.Round(coins * 0.08);   // with VIP 2's 8 %, then the blessing's 20 % of that
+        Assert.Equal(paid + (int)Math.Round(paid * 0.2), Number("EndlessResultUI/Success/Middle/Gold/Label"));
         Assert.Empty(Harness.Errors);
     }
 

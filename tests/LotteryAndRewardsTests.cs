@@ -1,5 +1,6 @@
-// Lottery, gift codes, activities, star rewards and the reward service (jobs 15, 19, 20, 33, 48).
+// Lottery, gift codes, activities, star rewards and the reward service.
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -38,6 +39,27 @@ public class LotteryAndRewardsTests
         Harness.Click("LotteryUI/SuccessPanel/ConfirmButton");
         Assert.Null(Harness.Find("LotteryUI/SuccessPanel"));
         Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
+    public void OnAPhoneSetToFrenchTheMenuOpensAndADrawGrants()
+    {
+        if (Isolated.Run()) return;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");     // a quarter is "0,25" there, "0.25" in the lottery's config
+        try
+        {
+            Harness.ToMenu();
+            Harness.Click("MenuUI/Menu/CenterBar/LotteryButton");
+            UnityEngine.Random.seed = 1; // the draw rolls 500 gold
+            Harness.Click("LotteryUI/Animation/Single/BuyButton", 2);
+            Assert.Equal("x500", Harness.Text("LotteryUI/SuccessPanel/RewardParent/LotteryPrizeItem01/Num"));
+            Assert.Empty(Harness.Errors);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

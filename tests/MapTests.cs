@@ -1,4 +1,4 @@
-// The mission map, the level briefing, the endless start and the guides on those screens (jobs 32, 34, 36, 45).
+// The mission map, the level briefing, the endless start and the guides on those screens.
 using System.IO;
 using UnityEngine;
 using Xunit;

@@ -1,5 +1,5 @@
 // Daily rewards and the player's records from the main menu: sign-in, new-player sign-in, month card, VIP, messages,
-// achievements, rank list (jobs 8-11, 16-18).
+// achievements, rank list.
 using System;
 using System.IO;
 using UnityEngine;
@@ -188,7 +188,10 @@ public class RewardsTests
 
     static void SeamanStaysClaimed(string dir)
     {
+        // The config has gained the golden spinach coin since the save was written: it is added, not reached.
+        XmlUtility.DelItemByAttr(Path.Combine(dir, "Achievement.xml"), "Uid", "40007");
         Harness.ToMenu(dir);
+        Assert.Equal(0, AchievementModlue.GetInstance().GetAchievementDict()[40007].count);
         Harness.Click("MenuUI/Menu/CenterBar/AchvButton");
         Transform list = Harness.Find(Achievements).transform;
         Transform seaman = list.GetChild(list.childCount - 1);
@@ -196,6 +199,7 @@ public class RewardsTests
         Assert.False(seaman.Find("GetBtn").gameObject.activeSelf);
         Assert.Equal(3500, PlayerModule.Instance.GetGold());
         Assert.DoesNotContain(MessageModule.GetInstance().GetMessageBoxList(), m => m.id == 10001);
+        Assert.Empty(Harness.Errors);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Shops and payment: recharge shop, gift centre, gift pop-ups, prop shop and prop upgrade (jobs 12-14, 26, 28-30, 35, 49).
+// Shops and payment: recharge shop, gift centre, gift pop-ups, prop shop and prop upgrade.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -150,6 +150,11 @@ public class ShopTests
         Harness.Click("TopStatusUI/Bar/BackButton");
         Assert.Null(Harness.Find("PropShopUI"));
         Assert.NotNull(Harness.Find("MenuUI"));
+        // The last 500 gold buys a cap: the label counts down to 0 in about a second, not one gold a frame.
+        PlayerModule.Instance.HandleGold(-2000, false);
+        Harness.Click("MenuUI/Menu/BottomBar/EnterGame/PropButton");
+        Harness.Click(items + "ShopItem03/BuyBtn", 2);
+        Assert.Equal("0", Harness.Text("TopStatusUI/Bar/GoldButton/Label"));
         Assert.Empty(Harness.Errors);
     }
 

@@ -1,5 +1,4 @@
-// The start: Boot to the main menu (jobs 1-7) and the menu's own jobs: settings, exit, more games, scene change, analytics, back key
-// (jobs 21-23, 47, 50, 51).
+// The start: Boot to the main menu and the menu's own jobs: settings, exit, more games, scene change, analytics, back key.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -61,6 +60,26 @@ public class StartTests
         Assert.False(File.Exists(VersionManager.Instance.GetFilePath("AB_UpdateNote.unity3d")));
         Assert.Empty(GameDataManager.Instance.noticeList);
         Assert.Null(Harness.Find("MenuUI/Menu/TopBar/AboutButton"));
+    }
+
+    [Fact]
+    public void ANoticeWithoutATitleStillLetsTheMenuOpen()
+    {
+        if (Isolated.Run()) return;
+        string config = Path.Combine(Path.GetTempPath(), "program-tests", "GameConfig_UntitledNotice.json");
+        Directory.CreateDirectory(Path.GetDirectoryName(config));
+        File.WriteAllText(config, File.ReadAllText(Path.Combine(GameServer.Server.DataFolder, "GameConfig.json")).Replace("\"Title\": \"欢迎\",", ""));
+        GameServer.Server.ConfigFile = config;
+        try
+        {
+            Harness.ToMenu();
+        }
+        finally
+        {
+            GameServer.Server.ConfigFile = "GameConfig.json";
+        }
+        Assert.Equal("", GameDataManager.Instance.noticeList[0].sTitle);
+        Assert.Empty(Harness.Errors);
     }
 
     [Fact]
