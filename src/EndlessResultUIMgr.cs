@@ -191,13 +191,6 @@ public class EndlessResultUIMgr : BaseUIMgr
     #region 结算动画
     private void StopAllSoroutine()
     {
-        Boot.Instance.StopCoroutine("PlayFallAnimation");
-        Boot.Instance.StopCoroutine("AddRewardItemAni");
-        Boot.Instance.StopCoroutine("PlayDoubleGoldAni");
-        Boot.Instance.StopCoroutine("PlayGoldScrollAni");
-        Boot.Instance.StopCoroutine("PlayScoreScrollAni");
-        Boot.Instance.StopCoroutine("PlayDistanceScrollAni");
-        Boot.Instance.StopCoroutine("WaitForScreenShot");
         foreach (Coroutine c in m_Coroutines)
         {
             if (c != null)

@@ -86,11 +86,7 @@ public class MissionResultUIMgr : BaseUIMgr
     private int m_ReceiveTotalGold;
     private int m_GamingGold;
 
-    private Coroutine m_FallCoroutine;
-    private Coroutine m_StarCoroutine;
-    private List<Coroutine> m_GoldScrollCoroutines = new List<Coroutine>();
-    private Coroutine m_DoubleGoldCoroutine;
-    private Coroutine m_ScreenShotCoroutine;
+    private List<Coroutine> m_Coroutines = new List<Coroutine>();
 
     /// <summary>
     /// 动画是否执行完成
@@ -125,7 +121,7 @@ public class MissionResultUIMgr : BaseUIMgr
         m_bAnimFinish = false;
         m_bContinueBtnClicked = false;
         m_MissionPreview = UISystem.Instance.levelConditionUIMgr.getPreview();
-        m_FallCoroutine = Boot.Instance.StartCoroutine(PlayFallAnimation());
+        m_Coroutines.Add(Boot.Instance.StartCoroutine(PlayFallAnimation()));
     }
 
     public override void Close() { }
@@ -185,7 +181,7 @@ public class MissionResultUIMgr : BaseUIMgr
         AudioManager.Instance.PlaySound(AudioManager.AudioName.se_button);
         // 截屏
         Application.CaptureScreenshot("Screenshot.png");
-        m_ScreenShotCoroutine = Boot.Instance.StartCoroutine(WaitForScreenShot());
+        m_Coroutines.Add(Boot.Instance.StartCoroutine(WaitForScreenShot()));
     }
 
     /// <summary>
@@ -226,24 +222,11 @@ public class MissionResultUIMgr : BaseUIMgr
     /// </summary>
     void StopAllSoroutine()
     {
-        StopRoutine(ref m_FallCoroutine);
-        StopRoutine(ref m_StarCoroutine);
-        foreach (Coroutine routine in m_GoldScrollCoroutines)
+        foreach (Coroutine routine in m_Coroutines)
         {
             Boot.Instance.StopCoroutine(routine);
         }
-        m_GoldScrollCoroutines.Clear();
-        StopRoutine(ref m_DoubleGoldCoroutine);
-        StopRoutine(ref m_ScreenShotCoroutine);
-    }
-
-    private void StopRoutine(ref Coroutine routine)
-    {
-        if (routine != null)
-        {
-            Boot.Instance.StopCoroutine(routine);
-            routine = null;
-        }
+        m_Coroutines.Clear();
     }
 
     /// <summary>
@@ -302,7 +285,7 @@ public class MissionResultUIMgr : BaseUIMgr
     {
         m_ReceiveTotalGold += addNum;
         PlayAddGoldAni(addNum);
-        m_GoldScrollCoroutines.Add(Boot.Instance.StartCoroutine(PlayGoldScrollAni(speed)));
+        m_Coroutines.Add(Boot.Instance.StartCoroutine(PlayGoldScrollAni(speed)));
     }
 
     /// <summary>
@@ -351,7 +334,7 @@ public class MissionResultUIMgr : BaseUIMgr
         //先播放坠落动画
         yield return new WaitForSeconds(1f);
 
-        m_StarCoroutine = Boot.Instance.StartCoroutine(PlayStarEffect());
+        m_Coroutines.Add(Boot.Instance.StartCoroutine(PlayStarEffect()));
 
         yield return new WaitForSeconds(0.28f);
         m_bAnimFinish = true;
@@ -379,7 +362,7 @@ public class MissionResultUIMgr : BaseUIMgr
         }
         if (m_CurrentStar > 0)
         {
-            m_DoubleGoldCoroutine = Boot.Instance.StartCoroutine(PlayDoubleGoldAni());
+            m_Coroutines.Add(Boot.Instance.StartCoroutine(PlayDoubleGoldAni()));
         }
         else
         {
