@@ -112,16 +112,16 @@ public class LuckyBlessingModule
             return bless.description_chij;
 
         else if (type == LanguageManager.LanguageType.CHIF)
-            return bless.description_chij;
+            return bless.description_chif;
 
         else if (type == LanguageManager.LanguageType.ENG)
-            return bless.description_chij;
+            return bless.description_eng;
 
         else if (type == LanguageManager.LanguageType.JAP)
-            return bless.description_chij;
+            return bless.description_jap;
 
         else if (type == LanguageManager.LanguageType.KOR)
-            return bless.description_chij;
+            return bless.description_kor;
 
         return null;
     }

@@ -271,7 +271,11 @@ public class GameplayTests
         Assert.Equal("3", Harness.Text("GameUI/Props/Aerocraft/CountdownAerocraft"));
         Assert.Equal("3", Harness.Text("GameUI/Props/Blessing/LuckBlessing/CountdownBlessing"));
         UnityEngine.Random.seed = 1;   // the roll draws the gold blessing, 20 %
-        Harness.Click("GameUI/Props/Blessing/LuckBlessing/BlessingBtn");
+        LanguageManager.Instance.lanType = LanguageManager.LanguageType.ENG;   // a build set to English
+        LanguageManager.Instance.SetLanguage();
+        Harness.Click("GameUI/Props/Blessing/LuckBlessing/BlessingBtn", 0);
+        Assert.True(Harness.RunUntil(() => Harness.Find("GameUI/Props/Blessing/blessingTitle") != null, 5));
+        Assert.Equal("Lucky blessing: +20% gold this run", Harness.Text("GameUI/Props/Blessing/blessingTitle"));
         Catch(5, 100, 0);   // a gift box's 10 gold
         Die();
         Harness.Click("GameUI/Revive/CancelBtn", 6);
